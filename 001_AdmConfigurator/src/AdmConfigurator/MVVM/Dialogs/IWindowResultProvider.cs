@@ -1,0 +1,7 @@
+namespace AdmConfigurator.MVVM.Dialogs
+{
+    internal interface IWindowResultProvider<out TResult>
+    {
+        TResult GetWindowResult();
+    }
+}

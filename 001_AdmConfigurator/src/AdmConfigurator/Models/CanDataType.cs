@@ -1,0 +1,11 @@
+namespace AdmConfigurator.Models
+{
+    internal enum CanDataType
+    {
+        // шина CAN
+        Bus = 0,
+
+        // CANLog
+        CANLog = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace AdmConfigurator.Models.Configuration
+{
+    internal static class ConfigurationConstants
+    {
+        public const int UnsetValue = 255;
+    }
+}

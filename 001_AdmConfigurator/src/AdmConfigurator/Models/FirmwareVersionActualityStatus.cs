@@ -1,0 +1,9 @@
+namespace AdmConfigurator.Models
+{
+    internal enum FirmwareVersionActualityStatus
+    {
+        NotDefined = 0,
+        Actual,
+        NotActual
+    }
+}

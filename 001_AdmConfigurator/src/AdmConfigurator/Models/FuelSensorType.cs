@@ -1,0 +1,8 @@
+namespace AdmConfigurator.Models
+{
+    internal enum FuelSensorType
+    {
+        Omnicom = 0,
+        Autotracker
+    }
+}

@@ -1,0 +1,11 @@
+namespace AdmConfigurator.Models
+{
+    internal enum HotkeyDebugMode
+    {
+        Disabled = 0,
+        Navigation,
+        Modem,
+        Rs485,
+        Rs232
+    }
+}

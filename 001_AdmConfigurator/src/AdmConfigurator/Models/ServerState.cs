@@ -1,0 +1,9 @@
+namespace AdmConfigurator.Models
+{
+    internal enum ServerState
+    {
+        NotConfigured,
+        Connected,
+        Disconnected
+    }
+}

@@ -1,0 +1,10 @@
+namespace AdmConfigurator.Models
+{
+    internal enum TachoPortType
+    {
+        Rs232_0 = 0,
+        Rs232_1,
+        Rs485,
+        Can
+    }
+}

@@ -1,0 +1,8 @@
+namespace AdmConfigurator.ViewModels.Device
+{
+    enum PasswordOperation
+    {
+        Change,
+        Remove
+    }
+}

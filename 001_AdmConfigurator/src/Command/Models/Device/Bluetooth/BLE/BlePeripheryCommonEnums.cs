@@ -1,0 +1,8 @@
+namespace AdmConfigurator.Models.Device.Bluetooth.BLE
+{
+    internal enum BleSensorType
+    {
+        ADM,
+        Fuel
+    }
+}

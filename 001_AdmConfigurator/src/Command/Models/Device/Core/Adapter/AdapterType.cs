@@ -1,0 +1,13 @@
+using System;
+
+namespace AdmConfigurator.Models.Device.Core.Adapter
+{
+    [Serializable]
+    public enum AdapterType
+    {
+        NotSelected,
+        Usb,
+        Bluetooth,
+        Remote
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace AdmConfigurator.Models.Device.Commands.BluetoothPeriphery.BleSensorAdm3x
+{
+    internal class BleTrackFuelCapSensorInfo : BleFuelSensorInfoBase
+    {
+        [Flags]
+        public enum CapStatus
+        {
+            Empty = 0x00,
+            DetachmentFlag = 0x01,
+            DetachmentEventFlag = 0x02,
+            AttachmentEventFlag = 0x03,
+            UnlockFlag = 0x04,
+            RotationFlag = 0x05,
+            RotationEventFlag = 0x06,
+        }
+
+        public CapStatus CapStat
+        {
+            get;
+        }
+
+        public bool IsCapRotated
+        {
+            get;
+        }
+
+        public bool IsCapOpened
+        {
+            get;
+        }
+
+        public uint BatteryVoltagePercent
+        {
+            get;
+        }
+
+        public BleTrackFuelCapSensorInfo(int index, string address, BleAutoCatchDeviceType bleDeviceType, uint firmwareVersion, int rssi, int lastMessageTimeSec,
+            ushort fuelLevel, int fuelTemperature, CapStatus capStatus, uint batteryVoltagePercent, bool isCapOpened, bool isCapRotated)
+            : base(index, address, bleDeviceType, firmwareVersion, rssi, lastMessageTimeSec, fuelLevel, fuelTemperature)
+        {
+            CapStat = capStatus;
+            BatteryVoltagePercent = batteryVoltagePercent;
+            IsCapOpened = isCapOpened;
+            IsCapRotated = isCapRotated;
+        }
+    }
+}

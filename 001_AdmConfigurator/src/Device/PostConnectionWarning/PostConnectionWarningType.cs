@@ -1,0 +1,9 @@
+namespace AdmConfigurator.ViewModels.PostConnectionWarning
+{
+    enum PostConnectionWarningType
+    {
+        None,
+        AuthorizationWarning,
+        ConfigurationLoadingFailedWarning
+    }
+}

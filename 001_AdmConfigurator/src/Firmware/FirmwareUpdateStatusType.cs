@@ -1,0 +1,10 @@
+namespace AdmConfigurator.Models.Update.Firmware
+{
+    enum FirmwareUpdateStatusType
+    {
+        Download,
+        SelectFile,
+        PrepareDevice,
+        CopyFile,
+    }
+}

@@ -1,0 +1,7 @@
+namespace AdmConfigurator.Models.Logging
+{
+    static class LogContextMember
+    {
+        public const string ConnectionType = "ConnectionType";
+    }
+}

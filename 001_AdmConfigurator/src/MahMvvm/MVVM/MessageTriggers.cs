@@ -1,0 +1,75 @@
+namespace AdmConfigurator.MVVM
+{
+    internal static class MessageTriggers
+    {
+        public const string UpdateIsAvailable = "UpdateIsAvailable";
+        public const string ChangeNotificationFlyoutState = "ChangeNotificationFlyoutState";
+        public const string UserApplicationSettingsLoading = "UserApplicationSettingsLoading";
+        public const string UserApplicationSettingsSaving = "UserApplicationSettingsSaving";
+        public const string ConfigurationLoading = "ConfigurationLoading";
+        public const string ConfigurationReadAndLoaded = "ConfigurationReadAndLoaded";
+        public const string ConfigurationSaving = "ConfigurationSaving";
+        public const string ConfigurationIsWrittenToDevice = "ConfigurationIsWrittenToDevice";
+        public const string ConfigurationLoadingFromFile = "ConfigurationLoadingFromFile";
+        public const string ConfigurationLoadedFromFile = "ConfigurationLoadedFromFile";
+        public const string ConfigurationSavingToFile = "ConfigurationSavingToFile";
+        public const string ResetDeviceRequest = "ResetDeviceRequest";
+        public const string DevicePolled = "DevicePolled";
+        public const string GsmSignalLevelUpdated = "GsmSignalLevelUpdated";
+        public const string DeviceIsPreparedForWork = "DeviceIsPreparedForWork";
+        public const string ImeiUpdated = "ImeiUpdated";
+        public const string DeviceIdentificationUpdated = "DeviceIdentificationUpdated";
+        public const string AuthorizationStatusChanged = "AuthorizationStatusChanged";
+        public const string ShellOutputReadyToPrint = "ShellOutputReadyToPrint";
+        public const string UpdatingFirmwareToSelected = "UpdatingFirmwareToSelected";
+        public const string UpdateFirmwareToActualByUsb = "UpdateFirmwareToActualByUsb";
+        public const string LLS_Omnicom_Rs232_ConfigurationChanged = "LLS_Omnicom_Rs232_ConfigurationChanged";
+        public const string Rs232SensorTypeChanged = "Rs232SensorTypeChanged";
+        public const string Rs232IdentiacalSensorsWarning = "Rs232IdentiacalSensorsWarning";
+        public const string CanBusSwitchOn = "CanBusSwitchOn";
+        public const string CanBusScanResultSelectedItemChanged = "CanBusScanResultSelectedItemChanged";
+        public const string ConfigurationHadReadFromDevice = "ConfigurationHadReadFromDevice";
+        public const string UpdatePulseModeMeasureUnits = "UpdatePulseModeMeasureUnits";
+        public const string PrintDebugModeState = "PrintDebugModeState";
+        public const string DebugModeStateSwitched = "DebugModeStateSwitched";
+        public const string DisableDebugModeBecauseUnauthorized = "DisableDebugModeBecauseUnauthorized";
+        public const string EnabledDebugMessages = "EnabledDebugMessages";
+        public const string DisableAllDebugMessages = "DisableAllDebugMessages";
+        public const string DiagnosticModeStateChanged = "DiagnosticModeStateChanged";
+        public const string DeviceIsNotRespondingToPolling = "DeviceIsNotRespondingToPolling";
+        public const string VoltageRangeChanged = "VoltageRangeChanged";
+        public const string TachoEnabledStateChanged = "TachoEnabledStateChanged";
+        public const string TachoDataTransmissionSettingIsIncorrect = "TachoDataTransmissionSettingIsIncorrect";
+        public const string OmnicomFuelSensorSwitchOn = "OmnicomFuelSensorSwitchOn";
+        public const string GsmSignalPollSettingChanged = "GsmSignalPollSettingChanged";
+        public const string ResetProgressDialogRequest = "ResetProgressDialogRequest";
+        public const string RemoteDeviceAutoPollEnabledSettingChanged = "RemoteDeviceAutoPollEnabledSettingChanged";
+        public const string RemoteDeviceAutoPollIntervalSettingsChanged = "RemoteDeviceAutoPollIntervalSettingsChanged";
+        public const string ShowPostConnectionWarning = "ShowPostConnectionWarning";
+        public const string ReadConfigurationAfterSuccessfullAuthorization = "ReadConfigurationAfterSuccessfullAuthorization";
+        public const string AnimationSettingChanged = "AnimationSettingChanged";
+        public const string UsbDeviceWaitingStateChanged = "UsbDeviceWaitingStateChanged";
+        public const string StartUpdatingToActualFirmware = "StartUpdatingToActualFirmware";
+        public const string StopUpdatingToFirmware = "StopUpdatingToFirmware";
+        public const string DisableActualFirmwareUI = "DisableActualFirmwareUI";
+        public const string HotkeyDebugModeSwitched = "HotkeyDebugModeSwitched";
+        public const string DeviceIsDisconnectedFromApplication = "DeviceIsDisconnectedFromApplication";
+        public const string SelectedAdapterTypeChanged = "SelectedAdapterTypeChanged";
+        public const string SelectedBluetoothHeadsetDeviceChanged = "SelectedBluetoothHeadsetDeviceChanged";
+        public const string HeadsetConnectionStateChanged = "HeadsetConnectionStateChanged";
+        public const string HeadsetConnectionWasStarted = "HeadsetConnectionWasStarted";
+        public const string NavigateToAlarmNumbersConfiguration = "NavigateToAlarmNumbersConfiguration";
+        public const string BleSensorConfigurationUpdated = "BleSensorConfigurationUpdated";
+        public const string BleAdmSensorInformationUpdated = "BleAdmSensorInformationUpdated";
+        public const string BleFuelSensorInformationUpdated = "BleFuelSensorInformationUpdated";
+        public const string BlackBoxFormatStateChanged = "BlackBoxFormatStateChanged";
+        public const string GsmStateUpdated = "GsmStateUpdated";
+        public const string NavigateToServerConfiguration = "NavigateToServerConfiguration";
+        public const string OwSensorsConfigurationUpdated = "OwSensorsConfigurationUpdated";
+        public const string OwSensorsInformationUpdated = "OwSensorsInformationUpdated";
+        public const string Adm20InfoUpdated = "Adm20InfoUpdated";
+        public const string ModbusReadUpdated = "ModbusReadUpdated";
+        public const string ModbusInfoUpdated = "ModbusInfoUpdated";
+        public const string AdmP50ActualFirmwareIsDownloadedAndReadyToFlash = "AdmP50ActualFirmwareIsDownloadedAndReadyToFlash";
+    }
+}

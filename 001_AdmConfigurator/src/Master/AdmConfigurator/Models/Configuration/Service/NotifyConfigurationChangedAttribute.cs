@@ -1,0 +1,9 @@
+using System;
+
+namespace AdmConfigurator.Models.Configuration.Service
+{
+    /// <summary>
+    /// Указывает что сеттер свойства метода должен нотифицировать об изменении конфигурации
+    /// </summary>
+    internal class NotifyConfigurationChangedAttribute : Attribute { }
+}

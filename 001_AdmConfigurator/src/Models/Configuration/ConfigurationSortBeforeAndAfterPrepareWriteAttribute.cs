@@ -1,0 +1,12 @@
+using System;
+
+namespace AdmConfigurator.Models.Configuration
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    internal class ConfigurationSortBeforeAndAfterPrepareWriteAttribute : Attribute
+    {
+        public ConfigurationSortBeforeAndAfterPrepareWriteAttribute()
+        {
+        }
+    }
+}

@@ -1,0 +1,70 @@
+namespace GalvaTra.Models.Device.Features.BlackBoxFlashMemories
+{
+    internal class Zb25_32Mbit : IBlackBoxFlashMemory
+    {
+        public Zb25_32Mbit() { /* Do Nothing */ }
+        public string Name
+        {
+            get
+            {
+                return "Zb25_32";
+            }
+        }
+
+        public int PageSize
+        {
+            get
+            {
+                return 256;
+            }
+        }
+
+        public int PagesCount
+        {
+            get
+            {
+                return 16384;
+            }
+        }
+        
+        public int ServicePagesCount
+        {
+            get
+            {
+                return 1;
+            }
+        }
+        
+        public int EraseChipTimeSec
+        {
+            get
+            {
+                return 30;
+            }
+        }
+        
+        public int BlackBoxGroupHeaderSize
+        {
+            get
+            {
+                return 3;
+            }
+        }
+        
+        public int BlackBoxStorageHeaderSize
+        {
+            get
+            {
+                return 29;
+            }
+        }
+        
+        public int BlackBoxRecordsInGroup
+        {
+            get
+            {
+                return 1000;
+            }
+        }
+    }
+}

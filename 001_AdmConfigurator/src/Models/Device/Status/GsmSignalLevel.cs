@@ -1,0 +1,12 @@
+namespace AdmConfigurator.ViewModels.Status
+{
+	enum GsmSignalLevel
+	{
+		None,
+		VeryLow,
+		Low,
+		Medium,
+		High,
+		VeryHigh
+	}
+}

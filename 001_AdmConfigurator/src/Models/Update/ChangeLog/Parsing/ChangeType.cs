@@ -1,0 +1,10 @@
+namespace AdmConfigurator.Models.Update.ChangeLog.Parsing
+{
+    enum ChangeType
+    {
+        Add,
+        Improve,
+        Fix,
+        None,
+    }
+}

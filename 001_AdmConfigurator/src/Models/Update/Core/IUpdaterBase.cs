@@ -1,0 +1,9 @@
+namespace AdmConfigurator.Models.Update.Core
+{
+    using ChangeLog;
+
+    interface IUpdaterBase
+    {
+        IChangeLogProvider ChangeLogProvider { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace AdmConfigurator.Models.Update.Manual
+{
+    interface IManualUpdater
+    {
+        string GetManualPath(DeviceManualType deviceManualType);
+        void StartUpdateChecking();
+        void Close();
+    }
+}

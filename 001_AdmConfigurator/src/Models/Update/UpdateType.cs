@@ -1,0 +1,8 @@
+namespace AdmConfigurator.Models.Update
+{
+    enum UpdateType
+    {
+        Configurator,
+        Firmware
+    }
+}

@@ -1,0 +1,7 @@
+namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
+{
+    interface IBleSensorViewModelFactory
+    {
+        IBleSensorViewModel CreateBleSensorViewModel();
+    }
+}

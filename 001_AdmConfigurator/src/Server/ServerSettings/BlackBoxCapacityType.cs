@@ -1,0 +1,9 @@
+namespace AdmConfigurator.ViewModels.Server.ServerSettings
+{
+    public enum BlackBoxCapacityType
+    {
+        Small,
+        Normal,
+        Large
+    }
+}

@@ -1,0 +1,8 @@
+namespace AdmConfigurator.Models.Update.Firmware
+{
+    enum FirmwareUpdateMethod
+    {
+        Actual,
+        Selected
+    }
+}

@@ -1,0 +1,11 @@
+namespace AdmConfigurator.ViewModels.Sensors.CanBus
+{
+    enum CanBusScanState
+    {
+        BeforeFirstScan,
+        ScanRunning,
+        ReceivingResult,
+        ResultReceived,
+        ReceivingResultError,
+    }
+}

@@ -1,0 +1,9 @@
+namespace AdmConfigurator.ViewModels.Timers
+{
+	interface IUserInterfaceTimer
+	{
+		void Init();
+		void Start();
+		void Stop();
+	}
+}

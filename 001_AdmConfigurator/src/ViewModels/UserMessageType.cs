@@ -1,0 +1,9 @@
+namespace AdmConfigurator.ViewModels
+{
+    enum UserMessageType
+    {
+        NoProblem,
+        Warning,
+        Error,
+    }
+}
