@@ -621,7 +621,7 @@ namespace AdmConfigurator.ViewModels
 						{
                             // Задержка для исключения ошибки верификации настроек, записанных в ТГЛ408 и ТГЛ410 (когда мы пишем настройки секции Device,
                             // то настройки в рестартаполе записываются моментально, а настройки в рантайме - только через секунду после записи).
-							await TaskEx.Delay(500);
+							await Task.Delay(500);
 
 							_configurationLogger.Info("Проверка: запуск...");
 							verifyFailedSettings = await _configurationService.VerifyWrittenConfiguration(progressReporter);
@@ -752,13 +752,13 @@ namespace AdmConfigurator.ViewModels
 
 		private void RunRequestDeviceDisconnectTask()
 		{
-			TaskEx.Run(
+			Task.Run(
 				async () =>
 				{
 					try
 					{
 						// Время для перезагрузки Bluetooth-модуля устройства для перезагрузки или сброса конфигурации
-						await TaskEx.Delay(BluetoothDeviceRequestDisconnectTimeoutMillliseconds);
+						await Task.Delay(BluetoothDeviceRequestDisconnectTimeoutMillliseconds);
 
 						_deviceService.RequestDeviceDisconnect(connectDisposedBluetooth: false);
 					}

@@ -170,7 +170,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
                     }
                     
                     tryCount++;
-                    await TaskEx.Delay(tryTimeoutMilliseconds);
+                    await Task.Delay(tryTimeoutMilliseconds);
                 } 
                 while (!pairingSuccess && tryCount < tryMaxCount);
 
@@ -241,7 +241,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
                         break;
 
                     tryCount++;
-                    await TaskEx.Delay(tryTimeoutMilliseconds);
+                    await Task.Delay(tryTimeoutMilliseconds);
                 }
             }
             while (_isConnectionActive && !connectionSuccess && tryCount < tryMaxCount);

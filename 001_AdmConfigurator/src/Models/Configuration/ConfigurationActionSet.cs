@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using GalvaTra.Models.Device.Commands.Core;
-using GalvaTra.Models.Device.Features;
+using AdmConfigurator.Models.Device.Commands.Core;
+using AdmConfigurator.Models.Device.Features;
 
-namespace GalvaTra.Models.Configuration
+namespace AdmConfigurator.Models.Configuration
 {
     /// <summary>
     /// This class wraps a concrete method, encapsulated in a delegate, with some kind of logic, and provides an unified interface to access that method.
@@ -146,7 +146,7 @@ namespace GalvaTra.Models.Configuration
 
         public virtual Task<bool> Verify(ICommandProcessor commandProcessor, IConfigurationSettingsGroup otherConfigurationSettingsGroup)
         {
-            return TaskEx.Run(() => true);
+            return Task.Run(() => true);
         } 
         
         public virtual bool CheckDataEquality(IConfigurationSettingsGroup otherConfigurationSettingsGroup)

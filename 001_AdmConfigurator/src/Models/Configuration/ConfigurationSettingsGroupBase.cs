@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GalvaTra.Models.Device.Features;
+using AdmConfigurator.Models.Device.Features;
 
-namespace GalvaTra.Models.Configuration
+namespace AdmConfigurator.Models.Configuration
 {
     /// <summary>
     /// Description: Base class for all the settings group classes. SettingsGroup classes are used to logically group settings, and what they do is to

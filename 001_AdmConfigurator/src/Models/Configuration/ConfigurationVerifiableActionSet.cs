@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using GalvaTra.Models.Device.Commands.Core;
-using GalvaTra.Models.Device.Features;
+using AdmConfigurator.Models.Device.Commands.Core;
+using AdmConfigurator.Models.Device.Features;
 
-namespace GalvaTra.Models.Configuration
+namespace AdmConfigurator.Models.Configuration
 {
     /// <summary>
     /// ConfigurationActionSet that offers the possibility to Verify against another ConfigurationActionSet with same concrete type and method for checking data equality. 

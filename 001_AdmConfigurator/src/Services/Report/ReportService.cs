@@ -4,7 +4,7 @@ using AdmConfigurator.Models.Logging;
 using AdmConfigurator.Models.Mail;
 using AdmConfigurator.MVVM.Dialogs;
 using AdmConfigurator.ViewModels.CrashReport;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Settings = AdmConfigurator.Properties.Settings;
 
 namespace AdmConfigurator.Models.Report

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace GalvaTra.Models
+namespace AdmConfigurator.Models
 {
     /// <summary>
     /// Расширения, обеспечивающие работу LINQ-выражений

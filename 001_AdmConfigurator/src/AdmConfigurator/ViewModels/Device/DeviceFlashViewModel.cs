@@ -87,7 +87,7 @@ namespace AdmConfigurator.ViewModels.Device
 		// и необходимо чтобы драйвер ОС отцепился бы от него как можно быстрее.
 		 private void RunRequestDeviceDisconnectTask()
 		{
-			TaskEx.Run(async () =>
+			Task.Run(async () =>
 			{
 				try
 				{
@@ -116,7 +116,7 @@ namespace AdmConfigurator.ViewModels.Device
 				{
 					//подготовка к перепрошивке - перезаход в бутлоадер и задержка на стабилизацию ток в линии 5В.
 					await ShowGoToBootProgressDialog();
-					await TaskEx.Delay(AdmP50PrepareToFirmwareFlashTimeMs);
+					await Task.Delay(AdmP50PrepareToFirmwareFlashTimeMs);
 
 					var goToBootCommand = new AdmP50GoToBootCommand();
 					await processor.SendCommandAsync<bool>(goToBootCommand);

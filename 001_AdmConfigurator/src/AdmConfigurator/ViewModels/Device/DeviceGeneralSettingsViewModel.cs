@@ -205,7 +205,7 @@ namespace AdmConfigurator.ViewModels.Device
                         // Выполняется в следующем цикле диспатчера, чтобы избежать бесконечного вызова сеттера IsDeviceModeBalloonToolTipOpen.
                         Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(async () =>
                         {
-                            await TaskEx.Delay(200);
+                            await Task.Delay(200);
                             NeedShowDeviceModeToolTip = false;
                         }));
                     }

@@ -4,7 +4,7 @@ using AdmConfigurator.Models.Update.Core;
 using AdmConfigurator.Models.Update.Core.AddressProvider;
 using AdmConfigurator.Models.Update.Core.DownloadLogMessages;
 using AdmConfigurator.Models.Update.Core.HostClient;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Microsoft.VisualBasic;
 using Peldevio.Localization;
 using NLog;

@@ -1,14 +1,14 @@
-using GalvaTra.Models.Configuration;
-using GalvaTra.Models.Device;
-using GalvaTra.Models.Configuration.Service;
-using GalvaTra.Models.Configuration.ServerSettings;
-using GalvaTra.Models.Device.Commands;
-using GalvaTra.Models.Device.Features;
-using GalvaTra.ViewModels.Server.ServerSettings;
+using AdmConfigurator.Models.Configuration;
+using AdmConfigurator.Models.Device;
+using AdmConfigurator.Models.Configuration.Service;
+using AdmConfigurator.Models.Configuration.ServerSettings;
+using AdmConfigurator.Models.Device.Commands;
+using AdmConfigurator.Models.Device.Features;
+using AdmConfigurator.ViewModels.Server.ServerSettings;
 using GalaSoft.MvvmLight.Messaging;
 using System.Globalization;
 
-namespace GalvaTra.ViewModels.Server
+namespace AdmConfigurator.ViewModels.Server
 {
     internal class ServerConfigurationViewModel : ViewModelBase
     {

@@ -2,10 +2,10 @@ using System;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using GalvaTra.Models.Device;
+using AdmConfigurator.Models.Device;
 using GalaSoft.MvvmLight.Messaging;
 
-namespace GalvaTra.ViewModels.Timers
+namespace AdmConfigurator.ViewModels.Timers
 {
     internal class ImeiTimer : IUserInterfaceTimer
     {

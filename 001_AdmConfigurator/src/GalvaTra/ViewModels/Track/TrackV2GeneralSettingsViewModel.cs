@@ -1,17 +1,17 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
-using GalvaTra.Models;
+using AdmConfigurator.Models;
 using System.Linq;
-using GalvaTra.Models.Application;
-using GalvaTra.Models.Configuration;
-using GalvaTra.Models.Configuration.Service;
-using GalvaTra.Models.Configuration.TrackSettings;
-using GalvaTra.Models.Device.Features;
-using GalvaTra.MVVM;
+using AdmConfigurator.Models.Application;
+using AdmConfigurator.Models.Configuration;
+using AdmConfigurator.Models.Configuration.Service;
+using AdmConfigurator.Models.Configuration.TrackSettings;
+using AdmConfigurator.Models.Device.Features;
+using AdmConfigurator.MVVM;
 using GalaSoft.MvvmLight.Messaging;
 
-namespace GalvaTra.ViewModels.Track
+namespace AdmConfigurator.ViewModels.Track
 {
     internal class TrackV2GeneralSettingsViewModel : TrackGeneralSettingsViewModelBase
     {

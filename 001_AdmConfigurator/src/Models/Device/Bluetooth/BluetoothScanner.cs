@@ -54,7 +54,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
 
         private void RunDeviceDiscoveryTask()
         {
-            ThreadingTasks.TaskEx.Run(() =>
+            ThreadingTasks.Task.Run(() =>
             {
                 try
                 {
@@ -95,9 +95,9 @@ namespace AdmConfigurator.Models.Device.Bluetooth
 
                     if (_isScanning)
                     {
-                        ThreadingTasks.TaskEx.Run(async () =>
+                        ThreadingTasks.Task.Run(async () =>
                         {
-                            await ThreadingTasks.TaskEx.Delay(ScanRestartTimeout);
+                            await ThreadingTasks.Task.Delay(ScanRestartTimeout);
                             if (_isScanning)
                             {
                                 RunDeviceDiscoveryTask();

@@ -75,7 +75,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
         private void OnScanIsCompleted(object sender, EventArgs eventArgs)
         {
             _bluetoothScanner.StopScan();
-            ThreadingTasks.TaskEx.Run(new Func<ThreadingTasks.Task>(this.ExecuteCleaning));
+            ThreadingTasks.Task.Run(new Func<ThreadingTasks.Task>(this.ExecuteCleaning));
         }
 
         private async ThreadingTasks.Task ExecuteCleaning()
@@ -88,7 +88,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
 
         private async ThreadingTasks.Task RemoveUnusedDeviceAsync(BluetoothAddress unusedDeviceAddress)
         {
-            await ThreadingTasks.TaskEx.Run(async () =>
+            await ThreadingTasks.Task.Run(async () =>
             {
                 this._bluetoothLogger.Trace("Starting remove unused device. Address: {0}...", unusedDeviceAddress);
                 var signalReceived = await _pairingOperationIsFinishedSignal.WaitOneAsync(PairOperationFinishingWaitTimeoutMilliseconds);

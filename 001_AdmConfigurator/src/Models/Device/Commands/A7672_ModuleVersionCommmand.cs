@@ -1,9 +1,9 @@
 using System;
 using System.Text.RegularExpressions;
-using GalvaTra.Models.Device.Commands.Core.Text;
-using GalvaTra.Models.Device.Commands.Exceptions;
+using AdmConfigurator.Models.Device.Commands.Core.Text;
+using AdmConfigurator.Models.Device.Commands.Exceptions;
 
-namespace GalvaTra.Models.Device.Commands
+namespace AdmConfigurator.Models.Device.Commands
 {
     /// <summary>
     /// Команда SCVERSION A7672, открывающая пользователю информацию по версиям прошивки модуля связи A7672 и его SDK

@@ -1,6 +1,6 @@
 using System;
 
-namespace GalvaTra.Models.Device.DebugMode
+namespace AdmConfigurator.Models.Device.DebugMode
 {
     /// <summary>
     /// Событие, генерируемое в момент успешной записи значения битовой маски

@@ -1,12 +1,12 @@
 using System;
 using System.Threading.Tasks;
-using GalvaTra.Models.Device.Commands;
-using GalvaTra.Models.Device.Commands.Core;
-using GalvaTra.Models.Device.Commands.Core.Text;
-using GalvaTra.Models.Device.Parser;
+using AdmConfigurator.Models.Device.Commands;
+using AdmConfigurator.Models.Device.Commands.Core;
+using AdmConfigurator.Models.Device.Commands.Core.Text;
+using AdmConfigurator.Models.Device.Parser;
 using NLog;
 
-namespace GalvaTra.Models.Device.DebugMode
+namespace AdmConfigurator.Models.Device.DebugMode
 {
     /// <summary>
     /// Контроллер отладочного режима устройства. Предоставляет команды записи уровней лога,
@@ -96,7 +96,7 @@ namespace GalvaTra.Models.Device.DebugMode
         {
             await SendDebugChannelsWriteCommand(NoChannelsEnabled);
             // Обязательное ожидание. См. комментарий к ResetDebugChannelsAnswerWaitTimeout.
-            await TaskEx.Delay(ResetDebugChannelsAnswerWaitTimeout);
+            await Task.Delay(ResetDebugChannelsAnswerWaitTimeout);
         }
 
         /// <summary>

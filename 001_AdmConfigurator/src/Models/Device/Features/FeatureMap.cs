@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using GalvaTra.Models.Device.Commands;
-using GalvaTra.Models.Configuration;
-using GalvaTra.Models.Device.Features.BlackBoxFlashMemories;
+using AdmConfigurator.Models.Device.Commands;
+using AdmConfigurator.Models.Configuration;
+using AdmConfigurator.Models.Device.Features.BlackBoxFlashMemories;
 using NLog;
 
-namespace GalvaTra.Models.Device.Features
+namespace AdmConfigurator.Models.Device.Features
 {
     /// <summary>
     /// Карта возможностей устройства. Хранит информацию о поддерживаемых устройством возможностях.
@@ -52,7 +52,7 @@ namespace GalvaTra.Models.Device.Features
         /// <summary>
         /// Максимально поддерживаемое количество BLE датчиков MITEVEX
         /// </summary>
-        private const int MaxBleMitevexSensorCount = 5;
+        private const int MaxBleAdmSensorCount = 5;
 
         /// <summary>
         /// Максимально поддерживаемое количество BLE датчиков уровня топлива
@@ -226,50 +226,50 @@ namespace GalvaTra.Models.Device.Features
         /// </summary>
         private void ConfigurePortsAndSensors(DeviceType deviceType)
         {
-            Mitevex20ReaderMaxCount = 5;
+            Adm20ReaderMaxCount = 5;
             Rs232PortsCount = 0;
             OutputsCount = 0;
 
             // Базовые параметры портов и датчиков, зависящих от конкретного типа устройства
             switch (deviceType)
             {
-                case DeviceType.Mitevex50:
-                case DeviceType.MitevexP50:
+                case DeviceType.Adm50:
+                case DeviceType.AdmP50:
                     AnalogInputsCount = 0;
-                    BleMitevexSensorCount = MaxBleMitevexSensorCount;
+                    BleAdmSensorCount = MaxBleAdmSensorCount;
                     BleFuelSensorCount = MaxBleFuelSensorCount;
                     break;
-                case DeviceType.Mitevex007:
-                case DeviceType.Mitevex007BLE:
+                case DeviceType.Adm007:
+                case DeviceType.Adm007BLE:
                     AnalogInputsCount = 1;
                     break;
-                case DeviceType.Mitevex333:
-                case DeviceType.Mitevex333BLE:
-                case DeviceType.Mitevex333V2:
+                case DeviceType.Adm333:
+                case DeviceType.Adm333BLE:
+                case DeviceType.Adm333V2:
                     AnalogInputsCount = 2;
                     OutputsCount = 1;
                     break;
-                case DeviceType.Mitevex100:
-                case DeviceType.Mitevex300:
+                case DeviceType.Adm100:
+                case DeviceType.Adm300:
                     AnalogInputsCount = 2;
                     OutputsCount = 1;
                     break;
-                case DeviceType.Mitevex600:
+                case DeviceType.Adm600:
                     AnalogInputsCount = 6;
                     Rs232PortsCount = 1;
                     OutputsCount = 4;
                     break;
-                case DeviceType.Mitevex700:
+                case DeviceType.Adm700:
                     AnalogInputsCount = 6;
                     Rs232PortsCount = 2;
                     OutputsCount = 4;
                     break;
-                case DeviceType.Mitevex500:
+                case DeviceType.Adm500:
                     AnalogInputsCount = 2;
                     PulseInputsCount = 2;
                     OutputsCount = 2;
                     OmnicomFuelSensorsCount = 3;
-                    BleMitevexSensorCount = MaxBleMitevexSensorCount;
+                    BleAdmSensorCount = MaxBleAdmSensorCount;
                     BleFuelSensorCount = MaxBleFuelSensorCount;                    
                     break;
                 default:
@@ -277,11 +277,11 @@ namespace GalvaTra.Models.Device.Features
             }
 
             // Импульсные входы и датчики уровня топлива Omnicomm есть не у всех типов устройств
-            if (!(deviceType == DeviceType.Mitevex50 || deviceType == DeviceType.MitevexP50 ||
-                  deviceType == DeviceType.Mitevex007 || deviceType == DeviceType.Mitevex007BLE ||
-                  deviceType == DeviceType.Mitevex333BLE))
+            if (!(deviceType == DeviceType.Adm50 || deviceType == DeviceType.AdmP50 ||
+                  deviceType == DeviceType.Adm007 || deviceType == DeviceType.Adm007BLE ||
+                  deviceType == DeviceType.Adm333BLE))
             {
-                if (deviceType == DeviceType.Mitevex333 || deviceType == DeviceType.Mitevex333V2)
+                if (deviceType == DeviceType.Adm333 || deviceType == DeviceType.Adm333V2)
                 {
                     PulseInputsCount = 0;
                     OmnicomFuelSensorsCount = 3;
@@ -301,16 +301,16 @@ namespace GalvaTra.Models.Device.Features
             FuelUnitedSensorCount = HasFeature(FeatureType.FuelUnitedSensor) ? 3 : 0;
 
             // У некоторых устройств присутствуют перезаписи возможностей конкретных номеров
-            BleMitevexSensorCount = (deviceType == DeviceType.Mitevex007BLE ||
-                                 deviceType == DeviceType.Mitevex333BLE ||
-                                 deviceType == DeviceType.Mitevex333V2 ||
-                                 deviceType == DeviceType.Mitevex500 ||
-                                 deviceType == DeviceType.MitevexP50) ? MaxBleMitevexSensorCount : 0;
-            BleFuelSensorCount = (deviceType == DeviceType.Mitevex007BLE ||
-                                  deviceType == DeviceType.Mitevex333BLE ||
-                                  deviceType == DeviceType.Mitevex333V2 ||
-                                  deviceType == DeviceType.Mitevex500 ||
-                                  deviceType == DeviceType.MitevexP50) ? MaxBleFuelSensorCount : 0;
+            BleAdmSensorCount = (deviceType == DeviceType.Adm007BLE ||
+                                 deviceType == DeviceType.Adm333BLE ||
+                                 deviceType == DeviceType.Adm333V2 ||
+                                 deviceType == DeviceType.Adm500 ||
+                                 deviceType == DeviceType.AdmP50) ? MaxBleAdmSensorCount : 0;
+            BleFuelSensorCount = (deviceType == DeviceType.Adm007BLE ||
+                                  deviceType == DeviceType.Adm333BLE ||
+                                  deviceType == DeviceType.Adm333V2 ||
+                                  deviceType == DeviceType.Adm500 ||
+                                  deviceType == DeviceType.AdmP50) ? MaxBleFuelSensorCount : 0;
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace GalvaTra.Models.Device.Features
 
             switch (deviceType)
             {
-                case DeviceType.MitevexP50:
+                case DeviceType.AdmP50:
                     ProtocolUsedAnalogInputsCount = 4;
                     BoardTemperaturePollDataAinIndex = 3;
                     if (HasFeature(FeatureType.BoardTemperaturePollDataV2))
@@ -337,7 +337,7 @@ namespace GalvaTra.Models.Device.Features
                         GsmSignalPollDataAinIndex = 2;
                     }
                     break;
-                case DeviceType.Mitevex50:
+                case DeviceType.Adm50:
                     BoardTemperaturePollDataAinIndex = 0;
                     if (HasFeature(FeatureType.GsmSignalLevelDisplay))
                     {
@@ -353,8 +353,8 @@ namespace GalvaTra.Models.Device.Features
                         ProtocolUsedAnalogInputsCount = 1;
                     }
                     break;
-                case DeviceType.Mitevex007:
-                case DeviceType.Mitevex007BLE:
+                case DeviceType.Adm007:
+                case DeviceType.Adm007BLE:
                     if (HasFeature(FeatureType.GsmSignalLevelDisplay))
                     {
                         ProtocolUsedAnalogInputsCount = 2;
@@ -372,18 +372,18 @@ namespace GalvaTra.Models.Device.Features
                         ProtocolUsedAnalogInputsCount = 4;
                     }
                     break;
-                case DeviceType.Mitevex333:
-                case DeviceType.Mitevex333BLE:
-                case DeviceType.Mitevex333V2:
-                case DeviceType.Mitevex500:
+                case DeviceType.Adm333:
+                case DeviceType.Adm333BLE:
+                case DeviceType.Adm333V2:
+                case DeviceType.Adm500:
                     ProtocolUsedAnalogInputsCount = 4;
                     GsmSignalPollDataAinIndex = 2;
                     BoardTemperaturePollDataAinIndex = 3;
                     break;
-                case DeviceType.Mitevex100:
-                case DeviceType.Mitevex300:
-                case DeviceType.Mitevex600:
-                case DeviceType.Mitevex700:
+                case DeviceType.Adm100:
+                case DeviceType.Adm300:
+                case DeviceType.Adm600:
+                case DeviceType.Adm700:
                     ProtocolUsedAnalogInputsCount = AnalogInputsCount;
                     break;
                 default:
@@ -431,7 +431,7 @@ namespace GalvaTra.Models.Device.Features
         /// <summary>
         /// Максимальное количество считывателей MITEVEX-RC, которые можно назначить для устройства.
         /// </summary>
-        public int Mitevex20ReaderMaxCount { get; private set; }
+        public int Adm20ReaderMaxCount { get; private set; }
 
         /// <summary>
         /// Признак наличия встроенного тахографа MITEVEX101
@@ -484,7 +484,7 @@ namespace GalvaTra.Models.Device.Features
         /// <summary>
         /// Максимальное количество BLE датчиков MITEVEX
         /// </summary>
-        public int BleMitevexSensorCount { get; private set; }
+        public int BleAdmSensorCount { get; private set; }
 
         /// <summary>
         /// Максимальное количество BLE датчиков уровня топлива

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace GalvaTra.Models.Device.Features
+namespace AdmConfigurator.Models.Device.Features
 {
     /// <summary>
     /// Аттрибут, маркирующий возможность устройства началом поддержки конкретных типов устройств с их минимальными версиями прошивок

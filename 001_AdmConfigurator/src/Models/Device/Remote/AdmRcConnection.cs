@@ -1,7 +1,7 @@
 using System;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using AdmConfigurator.Models.Device.Core;
 using AdmConfigurator.Models.Logging;
 using NLog;

@@ -3,7 +3,7 @@ using System.Text;
 using System.Timers;
 using System.Threading.Tasks;
 using NLog;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using AdmConfigurator.Models.Device.Core;
 using AdmConfigurator.Models.Device.Features;
 using AdmConfigurator.Models.Device.Core.Adapter;

@@ -26,7 +26,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Peldevio.Localization.Properties;
 using NLog;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace AdmConfigurator.ViewModels
 {
@@ -913,7 +913,7 @@ namespace AdmConfigurator.ViewModels
                 // пауза нужна, чтобы синхронизация была. на сервере короткий таймаут между подключением и первой командой
                 if (_deviceService.IsRemoteConfiguration)
                 {
-                    await TaskEx.Delay(DelayBetweenRemoteConnectionStartAndFirstCommandMs);
+                    await Task.Delay(DelayBetweenRemoteConnectionStartAndFirstCommandMs);
                 }
 
                 // сбросим отладочные каналы, если требуется
@@ -1062,7 +1062,7 @@ namespace AdmConfigurator.ViewModels
                         }
 
                         // вывод информации о загрузке конфигурации выполняется отдельным потоком, можно подождать завершения, чтобы окно закрылось
-                        await TaskEx.Delay(PostConfigurationReadDelayMilliseconds);
+                        await Task.Delay(PostConfigurationReadDelayMilliseconds);
                         if (!IsConnected)
                         {
                             _connectionLogger.Debug("OnDeviceConnected. Interrupt #6");
@@ -1120,7 +1120,7 @@ namespace AdmConfigurator.ViewModels
 
                 // Эта задержка нужна для более полного прочтения сообщения, выводимого в случае успешного чтения
                 // конфигурации устройства и закрытия окна с сообщением
-                await TaskEx.Delay(DeviceReadyMessageShowingDelayMilliseconds);
+                await Task.Delay(DeviceReadyMessageShowingDelayMilliseconds);
 
                 if (IsConnected)
                 {
@@ -1639,7 +1639,7 @@ namespace AdmConfigurator.ViewModels
             if (_areRemoteConParamsValid)
             {
                 IsRemoteConfigurationInProcess = true;
-                TaskEx.Run(async () => await _deviceService.ConnectRemoteDeviceAsync(_remoteConfigurationServerAddress,
+                Task.Run(async () => await _deviceService.ConnectRemoteDeviceAsync(_remoteConfigurationServerAddress,
                                                                                      _remoteConfigurationServerPort,
                                                                                      RemoteDeviceImei,
                                                                                      RemoteDevicePassword));

@@ -1,6 +1,6 @@
-using GalvaTra.Models.Device.Core.Adapter;
+using AdmConfigurator.Models.Device.Core.Adapter;
 
-namespace GalvaTra.Models.Application
+namespace AdmConfigurator.Models.Application
 {
     /// <summary>
     /// Класс, хранящий настройки приложения пользователя.

@@ -1,11 +1,11 @@
-using GalvaTra.Models.Configuration;
-using GalvaTra.Models.Configuration.BeaconSettings;
-using GalvaTra.Models.Configuration.SystemSettings;
-using GalvaTra.Models.Configuration.Service;
-using GalvaTra.Models.Device.Features;
+using AdmConfigurator.Models.Configuration;
+using AdmConfigurator.Models.Configuration.BeaconSettings;
+using AdmConfigurator.Models.Configuration.SystemSettings;
+using AdmConfigurator.Models.Configuration.Service;
+using AdmConfigurator.Models.Device.Features;
 using GalaSoft.MvvmLight.Messaging;
 
-namespace GalvaTra.ViewModels.Device
+namespace AdmConfigurator.ViewModels.Device
 {
     /// <summary>
     /// Модель представления настроек режима сна устройства.

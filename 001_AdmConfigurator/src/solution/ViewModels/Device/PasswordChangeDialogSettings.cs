@@ -1,7 +1,7 @@
 using System;
 using Peldevio.Localization.Properties;
 
-namespace GalvaTra.ViewModels.Device
+namespace AdmConfigurator.ViewModels.Device
 {
     /// <summary>
     /// Структура, содержащая настройки для диалогов изменения пароля

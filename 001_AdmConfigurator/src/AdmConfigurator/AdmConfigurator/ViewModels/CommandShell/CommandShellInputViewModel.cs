@@ -836,7 +836,7 @@ namespace AdmConfigurator.ViewModels.CommandShell
 
             Messenger.Default.Send(String.Format("Execution delay: {0} ms...", delayTimeMilliseconds), "ShellOutputReadyToPrint");
 
-            await TaskEx.Delay(delayTimeMilliseconds);
+            await Task.Delay(delayTimeMilliseconds);
         }
 
         /// <summary>

@@ -443,7 +443,7 @@ namespace AdmConfigurator.Models.Application.Service
                 try
                 {
                     _cpuUsageCounter?.NextValue();
-                    await TaskEx.Delay(Sec);
+                    await Task.Delay(Sec);
                     PerfomanceCountersTimerTick(null, null);
                 }
                 catch (Exception exception)

@@ -168,7 +168,7 @@ namespace AdmConfigurator.Models.Update.Firmware
         {
             if (firmwareFilePath == null) throw new ArgumentNullException("firmwareFilePath");
 
-            return TaskEx.Run(async () =>
+            return Task.Run(async () =>
             {
                 try
                 {
@@ -214,7 +214,7 @@ namespace AdmConfigurator.Models.Update.Firmware
                                     connection.Write(firmwareFileChunk, 0, bytesExtracted);
                                     firmwareBytesRemained -= bytesExtracted;
 
-                                    await TaskEx.Delay(connectionWriteWaitTimeout);
+                                    await Task.Delay(connectionWriteWaitTimeout);
 
                                     _applicationLogger.Debug("Firmware bytes remained: {0}/{1}", firmwareBytesRemained, firmwareFileSize);
                                 }
@@ -249,7 +249,7 @@ namespace AdmConfigurator.Models.Update.Firmware
         {
             if (firmwareFilePath == null) throw new ArgumentNullException("firmwareFilePath");
 
-            return TaskEx.Run(async () =>
+            return Task.Run(async () =>
             {
                 try
                 {
@@ -375,7 +375,7 @@ namespace AdmConfigurator.Models.Update.Firmware
 
         public void StartSwitchingUsbDeviceToFlashMode()
         {
-            TaskEx.Run(async () =>
+            Task.Run(async () =>
             {
                 var updateCommand = new UpdateUsbCommand();
                 await _commandProcessor.SendCommandAsync(updateCommand);
@@ -500,7 +500,7 @@ namespace AdmConfigurator.Models.Update.Firmware
                         _errorLogger.Warn(e, "Предупреждение: в процессе монтирования устройства как флеш-накопителя произошла ошибка.");
                     }
 
-                    await TaskEx.Delay(waitingFlashModeDeviceSleepPeriodMilliseconds);
+                    await Task.Delay(waitingFlashModeDeviceSleepPeriodMilliseconds);
                 }
 
                 _applicationLogger.Info("Превышено время ожидания монтирования устройства как FLASH-накопителя");

@@ -1153,7 +1153,7 @@ namespace AdmConfigurator.ViewModels.Server.ServerSettings
 
             if (needDelay)
             {
-                await TaskEx.Delay(UserWaitDelayMs);
+                await Task.Delay(UserWaitDelayMs);
             }
 
             IsBlackBoxFormatting = false;

@@ -446,7 +446,7 @@ namespace AdmConfigurator.ViewModels.Update
                 if (commandProcessor != null)
                 {
                     await ShowGoToBootProgressDialog();
-                    await TaskEx.Delay(AdmP50PrepareToFirmwareFlashTimeMs);
+                    await Task.Delay(AdmP50PrepareToFirmwareFlashTimeMs);
                     var admP50GoToBootCommand = new AdmP50GoToBootCommand();
                     await commandProcessor.SendCommandAsync<Boolean>(admP50GoToBootCommand);
                 }
@@ -490,7 +490,7 @@ namespace AdmConfigurator.ViewModels.Update
                 if (await _firmwareUpdater.PrepareBluetoothDeviceForUpdateAsync(firmwareFileLength))
                 {
                     _deviceService.StopCommandProcessing();
-                    await TaskEx.Delay(_featureMap.IsScVersionOfAllInOneTracker ? PrepareBluetoothAndUsbNewFileCopyScDevicesDelay : PrepareBluetoothAndUsbNewFileCopyDelay);
+                    await Task.Delay(_featureMap.IsScVersionOfAllInOneTracker ? PrepareBluetoothAndUsbNewFileCopyScDevicesDelay : PrepareBluetoothAndUsbNewFileCopyDelay);
 
                     StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
 
@@ -501,7 +501,7 @@ namespace AdmConfigurator.ViewModels.Update
 
                         StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Success);
 
-                        await TaskEx.Delay(BluetoothDeviceInternalBufferReadDelayMs);
+                        await Task.Delay(BluetoothDeviceInternalBufferReadDelayMs);
 
                         StatusViewModel.Hide();
                         FirmwareUpdateComplete = true;
@@ -542,7 +542,7 @@ namespace AdmConfigurator.ViewModels.Update
                 if (await _firmwareUpdater.PrepareUsbDeviceForUpdateAsync(firmwareFileLength))
                 {
                     _deviceService.StopCommandProcessing();
-                    await TaskEx.Delay(PrepareBluetoothAndUsbNewFileCopyDelay);
+                    await Task.Delay(PrepareBluetoothAndUsbNewFileCopyDelay);
 
                     StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
 
@@ -553,7 +553,7 @@ namespace AdmConfigurator.ViewModels.Update
 
                         StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Success);
 
-                        await TaskEx.Delay(BluetoothDeviceInternalBufferReadDelayMs);
+                        await Task.Delay(BluetoothDeviceInternalBufferReadDelayMs);
 
                         if (_lastIdentificationData != null)
                         {
@@ -561,7 +561,7 @@ namespace AdmConfigurator.ViewModels.Update
                             {
                                 IsProcessingFirmwareUpdate = true;
                                 TitleMessage = Resources.Update_AdmP50_UpdateCompleted_Title;
-                                await TaskEx.Delay(AdmP50GoOutFromBootUpdateDelayMs);
+                                await Task.Delay(AdmP50GoOutFromBootUpdateDelayMs);
                                 FileSelectViewModel.Hide();
                                 IsWaitingForDeviceRestart = true;
                                 _flashModeDeviceDetectionTimer.Stop();
@@ -619,7 +619,7 @@ namespace AdmConfigurator.ViewModels.Update
             if (!string.IsNullOrWhiteSpace(deviceMountPoint) &&
                 !await CopyFileToDeviceAsync(firmwarePath, deviceMountPoint))
             {
-                await TaskEx.Delay(UserWaitDelay);
+                await Task.Delay(UserWaitDelay);
                 StatusViewModel.Hide();
                 FirmwareUpdateComplete = true;
 

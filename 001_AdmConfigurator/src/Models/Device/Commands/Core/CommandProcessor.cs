@@ -335,7 +335,7 @@ namespace AdmConfigurator.Models.Device.Commands.Core
                     }
                     _currentCommand = command;
                     AnswerableCommandWasSentEvent.Reset();
-                    if (_sendCommandProtocolType == CommandProtocolType.Adm6CommandProtocol)
+                    if (_sendCommandProtocolType == CommandProtocolType.ADM6)
                     {
                         if ((_currentCommand.GetInternalCommand() is AdmRcKeepAliveCommand))
                         {

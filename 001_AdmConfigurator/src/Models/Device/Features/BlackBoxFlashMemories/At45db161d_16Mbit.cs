@@ -1,4 +1,4 @@
-namespace GalvaTra.Models.Device.Features.BlackBoxFlashMemories
+namespace AdmConfigurator.Models.Device.Features.BlackBoxFlashMemories
 {
     internal class At45db161d_16Mbit : IBlackBoxFlashMemory
     {

@@ -1,4 +1,4 @@
-namespace GalvaTra.Models.Device.Features.BlackBoxFlashMemories
+namespace AdmConfigurator.Models.Device.Features.BlackBoxFlashMemories
 {
     internal class Zb25_128Mbit : IBlackBoxFlashMemory
     {

@@ -7,7 +7,7 @@ using AdmConfigurator.Models.Device.Commands.BeaconMode;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Features;
 using AdmConfigurator.ViewModels.Device;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using ProtoBuf;
 
 namespace AdmConfigurator.Models.Configuration.BeaconSettings

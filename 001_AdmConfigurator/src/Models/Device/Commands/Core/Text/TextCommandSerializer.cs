@@ -33,7 +33,7 @@ namespace AdmConfigurator.Models.Device.Commands.Core.Text
         /// <returns>Сериализованные в последовательность байт данные</returns>
         protected override byte[] SerializeInternal(string sourceData)
         {
-            string suffix = SendCommandProtocolType == CommandProtocolType.Adm6CommandProtocol
+            string suffix = SendCommandProtocolType == CommandProtocolType.ADM6
                 ? ADM6CommandSuffix : ADMConfiguratorSuffix;
             return Encoding.ASCII.GetBytes(sourceData + suffix);
         }

@@ -57,7 +57,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
 
         public Task<ConnectionAttemptStatus> OpenAsync(int tryCount)
         {
-            return TaskEx.Run(() =>
+            return Task.Run(() =>
             {
                 try
                 {

@@ -413,7 +413,7 @@ namespace AdmConfigurator.ViewModels.Status
                 Dispatcher
                     .CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(async () =>
                     {
-                        await TaskEx.Delay(BalloonToolTipShowDelayMs);
+                        await Task.Delay(BalloonToolTipShowDelayMs);
                         IsPollRemoteButtonTooltipOpened = true;
                         _needShowToolTipsUserSetting = false;
                     }));

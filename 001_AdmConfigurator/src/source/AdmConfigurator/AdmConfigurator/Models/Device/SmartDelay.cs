@@ -46,7 +46,7 @@ namespace AdmConfigurator.Models.Device
             int wait = _delayTime - offset;
             // если требуется ожидание, выставляем задержку
             if (wait > 0)
-                await TaskEx.Delay(wait);
+                await Task.Delay(wait);
             // фиксируем текущее время
             _lastTime = Environment.TickCount;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows;
 
 using GalaSoft.MvvmLight.Messaging;
@@ -92,7 +93,7 @@ namespace AdmConfigurator.ViewModels.IO.Outputs
 			progressDialogController.SetIndeterminate();
 
 			_state = await _deviceService.SetOutputStateAsync(index, newState);
-			await TaskEx.Delay(100);
+			await Task.Delay(100);
 			await progressDialogController.CloseSafeAsync();
 
 			if (_state == newState)

@@ -775,7 +775,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
          if (!IsAutoCatchActive)
          {
             ScanTimeElapsedSec = 0;
-            await TaskEx.Delay( UserActionWaitDelayMs );
+            await Task.Delay( UserActionWaitDelayMs );
             Boolean findNearest = FindNearest;
             Boolean isAutoConfStarted = await _blePeripheryController.StartAutoConfAsync( findNearest );
             _applicationLogger.Trace( $"BLE: start autoconf res: {isAutoConfStarted}" );

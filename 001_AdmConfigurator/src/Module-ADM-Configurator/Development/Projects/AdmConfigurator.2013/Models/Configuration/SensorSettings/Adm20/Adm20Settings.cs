@@ -4,7 +4,7 @@ using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Device.Commands.Adm20;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Features;
-using Microsoft.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace AdmConfigurator.Models.Configuration.SensorSettings.Adm20
 {

@@ -1,14 +1,14 @@
-using GalvaTra.Models.Device.Commands.Core;
-using GalvaTra.Models.Device.Commands.Core.Binary;
+using AdmConfigurator.Models.Device.Commands.Core;
+using AdmConfigurator.Models.Device.Commands.Core.Binary;
 
-namespace GalvaTra.Models.Device.Commands
+namespace AdmConfigurator.Models.Device.Commands
 {
     /// <summary>
     /// Keep Alive команда модуле MITEVEX-RC
     /// </summary>
-    internal class MitevexRcKeepAliveCommand : BinaryCommand
+    internal class AdmRcKeepAliveCommand : BinaryCommand
     {
-        public MitevexRcKeepAliveCommand()
+        public AdmRcKeepAliveCommand()
         {
             CommandData = new byte[] { 0xAA };
         }
