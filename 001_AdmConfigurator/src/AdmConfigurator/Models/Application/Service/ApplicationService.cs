@@ -380,8 +380,7 @@ namespace AdmConfigurator.Models.Application.Service
 			str += string.Format("Приложение AdmConfigurator {0} запущено\r\n", FullApplicationVersion);
 			str += string.Format("Версия Windows: {0}\r\n", Environment.OSVersion);
             str += string.Format("Разрядность ОС: {0}-bit\r\n", Environment.Is64BitOperatingSystem ? 64 : 32);
-            var computerInfo = new Microsoft.VisualBasic.Devices.ComputerInfo();
-            str += string.Format("Общий объем памяти: {0} Mb\r\n", computerInfo.TotalPhysicalMemory / Mb);
+            str += string.Format("Общий объем памяти: {0} Mb\r\n", GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / Mb);
 			str += string.Format("Разрешение экрана: {0}x{1}\r\n", SystemParameters.VirtualScreenWidth, SystemParameters.VirtualScreenHeight);
 			str += string.Format("Оценка производительности рендеринга:{0}", _renderingTier);
 
