@@ -1,5 +1,3 @@
-using AdmConfigurator.ExternCommandProcessing;
-
 namespace AdmConfigurator.Models.Configuration
 {
     internal interface IDeviceIdentification

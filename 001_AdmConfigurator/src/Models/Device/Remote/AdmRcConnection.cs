@@ -45,7 +45,7 @@ namespace AdmConfigurator.Models.Device.Remote
             }
             catch (Exception ex)
             {
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Info(ex, $"Opening TCP connection to '{_address}:{_port}' failed");
                 }
@@ -82,7 +82,7 @@ namespace AdmConfigurator.Models.Device.Remote
             }
             catch (Exception ex)
             {
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Error(ex, "I/O: Read error");
                 }
@@ -101,7 +101,7 @@ namespace AdmConfigurator.Models.Device.Remote
             }
             catch (Exception ex)
             {
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Error(ex, "I/O: Write error");
                 }

@@ -88,7 +88,7 @@ namespace AdmConfigurator.Models.Device.Remote
                 var remoteServerConnectionStatus = await Connection.OpenAsync(DeviceConnectionWaitTimeoutMs);
                 if (remoteServerConnectionStatus != ConnectionAttemptStatus.Success)
                 {
-                    using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                    using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                     {
                         _remoteLogger.Info($"Connection to server for ID '{_idLogString}' failed");
                     }
@@ -106,7 +106,7 @@ namespace AdmConfigurator.Models.Device.Remote
                 var bytesRead = Connection.Read(_receiveBuffer, 0, AdmRcConnectionResponsePacketSize);
                 if (bytesRead != AdmRcConnectionResponsePacketSize)
                 {
-                    using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                    using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                     {
                         _remoteLogger.Info($"Server identification for failed. Bytes count is not correct: " +
                                 $"{bytesRead}/{AdmRcConnectionResponsePacketSize}");
@@ -162,7 +162,7 @@ namespace AdmConfigurator.Models.Device.Remote
                     RaiseConnectionAttemptStatusChanged(ConnectionAttemptStatus.RemoteDeviceWaitTimeoutExpired);
                 }
 
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Info(logStr);
                 }
@@ -171,7 +171,7 @@ namespace AdmConfigurator.Models.Device.Remote
             }
             catch (Exception ex)
             {
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Error(ex, $"Connection open for ID: {_idLogString}. Unknown error");
                 }
@@ -190,7 +190,7 @@ namespace AdmConfigurator.Models.Device.Remote
                 }
                 catch (Exception ex)
                 {
-                    using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                    using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                     {
                         _remoteLogger.Error(ex, $"Connection KA timer dispose error. ID: {_idLogString}");
                     }
@@ -206,7 +206,7 @@ namespace AdmConfigurator.Models.Device.Remote
                 {
                     Connection.DataError -= OnDataError;
                     Connection.Close();
-                    using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                    using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                     {
                         _remoteLogger.Info($"Connection successfully closed. ID: {_idLogString}");
                     }
@@ -214,7 +214,7 @@ namespace AdmConfigurator.Models.Device.Remote
             }
             catch (Exception ex)
             {
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Error(ex, $"Connection close error. ID: {_idLogString}");
                 }
@@ -240,7 +240,7 @@ namespace AdmConfigurator.Models.Device.Remote
             }
 
             var logStr = $"ADM-RC. -> PT: {AdmRcPacketType.Connection}";
-            using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+            using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
             {
                 _remoteLogger.Info(logStr);
             }
@@ -266,7 +266,7 @@ namespace AdmConfigurator.Models.Device.Remote
 
             var responsePacketType = (AdmRcPacketType)_receiveBuffer[3];
             var logStr = $"ADM-RC. <- PT: {responsePacketType}";
-            using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+            using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
             {
                 _remoteLogger.Info(logStr);
             }
@@ -279,7 +279,7 @@ namespace AdmConfigurator.Models.Device.Remote
                 deviceStatus = deviceStatusValue;
 
             logStr = $"ADM-RC. <- DS: {deviceStatus}";
-            using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+            using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
             {
                 _remoteLogger.Info(logStr);
             }
@@ -347,7 +347,7 @@ namespace AdmConfigurator.Models.Device.Remote
             {
                 Connection.Write(new[] { KeepAliveByte }, 0, 1);
 
-                using (new ScopedMappedLogicalContext(LogPropertyId.ConnectionType, LogPropertyIdValue.ConnectionTypeRemote))
+                using (new ScopedMappedLogicalContext(LogContextMember.ConnectionType, ConnectionLogPrefix.Remote))
                 {
                     _remoteLogger.Info($"ADM-RC. -> {KeepAliveByte:X02}");
                 }

@@ -11,7 +11,7 @@ using AdmConfigurator.Models.Device.Commands;
 using AdmConfigurator.Models.Device.Commands.ADM20V2;
 using AdmConfigurator.Models.Device.Commands.CanBus;
 using AdmConfigurator.Models.Device.Commands.Core;
-using AdmConfigurator.Models.Device.Commands.GsmSignalLevelCommand;
+using static AdmConfigurator.Models.Device.Commands.GsmSignalLevelCommand;
 using AdmConfigurator.Models.Device.Commands.Modbus;
 using AdmConfigurator.Models.Device.Commands.Poll;
 using AdmConfigurator.Models.Device.Core;

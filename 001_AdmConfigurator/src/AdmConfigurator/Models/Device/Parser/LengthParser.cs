@@ -35,14 +35,14 @@ namespace AdmConfigurator.Models.Device.Parser
 		public LengthParser()
 		{
 			_parserState = ParserState.Idle;
-			_payloadSize = UndefinedValue;
-			_signaturePosition = UndefinedValue;
-			_payloadPosition = UndefinedValue;
+			_payloadSize = NotSetValue;
+			_signaturePosition = NotSetValue;
+			_payloadPosition = NotSetValue;
 		}
 
 		public override void ReadAndParseData()
 		{
-			var readNewData = _signaturePosition == UndefinedValue; // нужны ли новые данные или имеющихся уже недостаточно и нужно дальше их дочитать
+			var readNewData = _signaturePosition == NotSetValue; // нужны ли новые данные или имеющихся уже недостаточно и нужно дальше их дочитать
 
 			ReadDataToBuffer(readNewData);
 			while (TailSize > 0 && !NotEnoughDataToStartParsing)
@@ -101,15 +101,15 @@ namespace AdmConfigurator.Models.Device.Parser
 		protected override void ResetStateCustom()
 		{
 			_parserState = ParserState.Idle;
-			_payloadPosition = UndefinedValue;
-			_payloadSize = UndefinedValue;
-			_signaturePosition = UndefinedValue;
+			_payloadPosition = NotSetValue;
+			_payloadSize = NotSetValue;
+			_signaturePosition = NotSetValue;
 		}
 
 		private bool FindSignature()
 		{
 			CurrentPosition = FindByte(SignatureByte, DataBuffer, CurrentPosition, DataSize);
-			if (CurrentPosition == UndefinedValue)
+			if (CurrentPosition == NotSetValue)
 			{
 				return false;
 			}

@@ -39,7 +39,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth.BLE
 
                 command = new BleAutoCatchCommand(
                     _featureMap.HasFeature(FeatureType.ExtendedDeviceIdInAutocatch)
-                        ? BleAutoCatchDeviceType.AllExceptBeacon
+                        ? BleAutoCatchDeviceType.ExtendedAll
                         : BleAutoCatchDeviceType.All,
                     rssiFilterValue);
             }

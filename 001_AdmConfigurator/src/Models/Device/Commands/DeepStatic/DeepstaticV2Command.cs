@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Commands.Core.Text;
 using AdmConfigurator.Models.Device.Commands.Exceptions;
-using Peldevio.Localization.Model;
 
 namespace AdmConfigurator.Models.Device.Commands.DeepStatic
 {

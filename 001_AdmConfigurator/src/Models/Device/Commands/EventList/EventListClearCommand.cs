@@ -1,7 +1,6 @@
 using System;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Commands.Core.Text;
-using Peldevio.Localization.Model;
 
 namespace AdmConfigurator.Models.Device.Commands.EventList
 {

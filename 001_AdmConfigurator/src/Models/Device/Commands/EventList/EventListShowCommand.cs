@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Commands.Core.Text;
-using Peldevio.Localization.Model;
 
 namespace AdmConfigurator.Models.Device.Commands.EventList
 {

@@ -41,6 +41,7 @@ namespace AdmConfigurator.Models.Device.Commands.Core
 
     internal enum CommandAnswerWaitTimeout
     {
+        Undefined = 0,
         Normal = 2000,
         Long = 5000,
         CanBus = 10000,
@@ -49,6 +50,8 @@ namespace AdmConfigurator.Models.Device.Commands.Core
 
     internal enum CommandPostExecutionTimeout
     {
+        Undefined = 0,
+        Quick = 5,
         Adm50_WritableTimeout = 10
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 
-using AdmConfigurator.Enums;
 using AdmConfigurator.Models.Device.Commands.Core.Text;
 using AdmConfigurator.Models.Device.Commands.Exceptions;
 

@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 
-using AdmConfigurator.Enums;
 using AdmConfigurator.Models.Device.Commands.Exceptions;
 
 namespace AdmConfigurator.Models.Device.Commands
