@@ -190,7 +190,7 @@ namespace AdmConfigurator.Models.Update.Configurator
 
             Process.Start(configuratorUpdatePath, initialArguments);
 
-            Application.Current.Shutdown();
+            System.Windows.Application.Current.Shutdown();
         }
 
 
