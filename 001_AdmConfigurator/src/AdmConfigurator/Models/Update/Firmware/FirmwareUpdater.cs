@@ -13,13 +13,11 @@ using AdmConfigurator.Models.Device.Commands.Core.Text;
 using AdmConfigurator.Models.Device.Commands.Update;
 using AdmConfigurator.Models.Device.Core;
 using AdmConfigurator.Models.Device.Features;
-using AdmConfigurator.Models.Device.Query;
 using AdmConfigurator.Models.Update.Core;
 using AdmConfigurator.Models.Update.Core.AddressProvider;
 using AdmConfigurator.Models.Update.Core.DownloadLogMessages;
 using AdmConfigurator.Models.Update.Core.HostClient;
 using AdmConfigurator.Models.Update.Core.UpdateProcess;
-using AdmConfigurator.Query;
 using Peldevio.Localization;
 using NLog;
 
