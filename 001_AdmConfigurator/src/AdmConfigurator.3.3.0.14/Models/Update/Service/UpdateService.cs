@@ -35,7 +35,6 @@ namespace AdmConfigurator.Models.Update.Service
         private string _applicationCultureString;
         private readonly Logger _errorLogger = LogManager.GetLogger("ErrorLogger");
 
-        private const string UpdateServerAddress = "update.vendor.example";
         private const string CompanyWebSiteAddress = "vendor.example";
 
         ///
@@ -49,7 +48,7 @@ namespace AdmConfigurator.Models.Update.Service
 
             // Создание провайдера адресов обновления.
             var updateAddressProvider =
-                new AddressProvider(UpdateServerAddress, CompanyWebSiteAddress, deviceService.GetFeatureMap());
+                new AddressProvider(Properties.Settings.Default.UpdateServerAddress, CompanyWebSiteAddress, deviceService.GetFeatureMap());
 
             // Создание обновлятора прошивки.
             _firmwareUpdater = new FirmwareUpdater(deviceService, applicationService, updateAddressProvider,
