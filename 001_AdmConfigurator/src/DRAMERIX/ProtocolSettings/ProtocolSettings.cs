@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AdmConfiguratorUtils.Models.Threading;
-using AdmConfigurator.Misc.Extensions;
 using AdmConfigurator.Models.Device.Commands;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Features;
-using AdmConfigurator.Models.Device.Constants;
 using ProtoBuf;
 using System;
 

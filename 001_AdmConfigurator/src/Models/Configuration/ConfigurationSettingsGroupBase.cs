@@ -237,8 +237,8 @@ namespace AdmConfigurator.Models.Configuration
         /// <returns>
         /// A ConfigurationActionSet that can be verified against another ConfigurationActionSet because it implements a VerifyToAction delegate.
         /// </returns>
-        protected IConfigurationActionSet CreateVerifiableActionSet<TOwner>(WriteActionDelegate writeAction, ReadActionDelegate readAction,
-            WriteToExternConfigDelegate writeToExternConfigAction, CheckDataEqualityDelegate<TOwner> checkDataEquality) where TOwner : class
+        protected IConfigurationActionSet CreateVerifiableActionSet<TOwner>(WriteActionDelegate writeAction = null, ReadActionDelegate readAction = null,
+            WriteToExternConfigDelegate writeToExternConfigAction = null, CheckDataEqualityDelegate<TOwner> checkDataEquality = null) where TOwner : class
         {
             return new ConfigurationVerifiableActionSet<TOwner>(writeAction, readAction, writeToExternConfigAction, checkDataEquality, SettingsGroupName);
         }

@@ -1,4 +1,3 @@
-using AdmConfigurator.ExternCommandProcessing;
 
 namespace AdmConfigurator.Models.Configuration
 {

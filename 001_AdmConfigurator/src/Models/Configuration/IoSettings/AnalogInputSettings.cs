@@ -7,7 +7,7 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 	using System.Collections.Generic;
 	using System.Threading.Tasks;
 
-	class AnalogInputSettings : ConfigurationSettingsGroupBase, IAnalogInputSettings
+	class AnalogInputSettings : ConfigurationSettingsGroupBase, IAnalogInputSettings, IIndexedConfigurationSettingsGroup
 	{
 		private const int MinAveragingFilterTimeMilliseconds = 200;
 		private const int DefaultFilterTimeMilliseconds = 1000;
@@ -80,18 +80,18 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 				this.ReadAnalogInputInformationAsync);
 			_averagingFilterTimeActionSet = this.CreateVerifiableActionSet<IAnalogInputSettings>(
 				this.WriteAveragingFilterTimeAsync,
-				pConfList: this.PrepareSetInputAveragingFilterTimeCommandAsync,
-				pEqDG: this.CheckAveragingFilterTimeEquality);
+				writeToExternConfigAction: this.PrepareSetInputAveragingFilterTimeCommandAsync,
+				checkDataEquality: this.CheckAveragingFilterTimeEquality);
 
 			_falseVoltageRangeActionSet = this.CreateVerifiableActionSet<IAnalogInputSettings>(
 				this.WriteFalseVoltageRangeAsync,
-				pConfList: this.PrepareSetInputDescreteFalseCommandAsync,
-				pEqDG: this.CheckFalseVoltageRangeEquality);
+				writeToExternConfigAction: this.PrepareSetInputDescreteFalseCommandAsync,
+				checkDataEquality: this.CheckFalseVoltageRangeEquality);
 
 			_trueVoltageRangeActionSet = this.CreateVerifiableActionSet<IAnalogInputSettings>(
 				this.WriteTrueVoltageRangeAsync,
-				pConfList: this.PrepareSetInputDescreteTrueCommandAsync,
-				pEqDG: this.CheckTrueVoltageRangeEquality);
+				writeToExternConfigAction: this.PrepareSetInputDescreteTrueCommandAsync,
+				checkDataEquality: this.CheckTrueVoltageRangeEquality);
 		}
 
 		public override void PrepareRead(List<IConfigurationActionSet> actionSetList, IFeatureMap featureMap)

@@ -1,4 +1,3 @@
-using AdmConfigurator.ExternCommandProcessing;
 using AdmConfigurator.Models.Device.Features;
 
 namespace AdmConfigurator.Models.Configuration

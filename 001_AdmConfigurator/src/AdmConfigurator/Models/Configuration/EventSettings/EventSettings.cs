@@ -224,7 +224,7 @@ namespace AdmConfigurator.Models.Configuration.EventSettings
         async Task WriteLowBatteryAlarmAsync(ICommandProcessor commandProcessor)
         {
             var command = new BatteryAlarmCommand(IsSmsSendingEnabled, VoltageThreshold);
-            await commandProcessor.SendAndReceiveAnswerAsync<bool>(command);
+            await commandProcessor.SendAndReceiveAnswerAsync<Tuple<bool, UInt16>>(command);
         }
 
         async Task ReadLowBatteryAlarmAsync(ICommandProcessor commandProcessor)

@@ -1,4 +1,3 @@
-using AdmConfigurator.ExternCommandProcessing;
 using AdmConfigurator.Models.Configuration.SensorSettings.Adm20;
 using ProtoBuf;
 

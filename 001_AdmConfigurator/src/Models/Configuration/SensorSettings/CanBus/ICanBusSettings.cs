@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AdmConfigurator.ExternCommandProcessing;
 using AdmConfigurator.Models.Device.Commands.CanBus;
 using ProtoBuf;
 

@@ -6,7 +6,7 @@ using ProtoBuf;
 
 namespace AdmConfigurator.Models.Configuration.ServerSettings
 {
-    class ServerSettings : ConfigurationSettingsGroupBase, IServerSettings
+    class ServerSettings : ConfigurationSettingsGroupBase, IServerSettings, IIndexedConfigurationSettingsGroup
     {
         public int ServerIndex { get; set; }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Commands;
 using System.Threading.Tasks;
-using AdmConfigurator.Models.Device.Commands.Interactive;
 using Peldevio.Localization.Properties;
 using AdmConfigurator.Models.Device.Features;
 using AdmConfigurator.Models.Device.Commands.OneWire;
@@ -34,7 +33,7 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.OneWire
                                 writeAction: WriteIbuttonStateAsync,
                                  readAction: ReadIbuttonStateAsync,
                                  writeToExternConfigAction: PrepareIbuttonCommandAsync,
-                                 checkEqualityAction: CheckIbuttonSettingsEquality);
+                                 checkDataEquality: CheckIbuttonSettingsEquality);
            _owIbuttonSettingsActionSet.SettingsGroupName = Resources.Configuration_Write_SettingsGroup_iButton_CommonSettingsName;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Commands;
-using AdmConfigurator.Models.Device.Commands.Interactive;
 using Peldevio.Localization.Properties;
 using System.Threading.Tasks;
 using AdmConfigurator.Models.Device.Commands.OneWire;

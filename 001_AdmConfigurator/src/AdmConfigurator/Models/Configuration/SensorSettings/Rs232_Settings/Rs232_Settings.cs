@@ -6,7 +6,7 @@ using AdmConfigurator.Models.Device.Features;
 
 namespace AdmConfigurator.Models.Configuration.SensorSettings.Rs232_Settings
 {
-    internal class Rs232_Settings : ConfigurationSettingsGroupBase, IRs232_Settings
+    internal class Rs232_Settings : ConfigurationSettingsGroupBase, IRs232_Settings, IIndexedConfigurationSettingsGroup
     {
         #region Sensor type
         private IConfigurationActionSet _rs232SensorTypeActionSet;

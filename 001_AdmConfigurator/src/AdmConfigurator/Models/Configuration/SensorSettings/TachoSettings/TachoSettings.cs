@@ -1,7 +1,5 @@
-using AdmConfigurator.Core.ExtensionMethods;
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Features;
-using AdmConfigurator.Models.Device.SoftwareVersions;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AdmConfigurator.Models.Device.Commands.Tacho;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AdmConfigurator.Models.Configuration.BeaconSettings.AutoTrackerModeV1;
-using AdmConfigurator.Models.Configuration.BeaconSettings.AutoTrackerModeV2;
 using AdmConfigurator.Models.Device.Commands;
 using AdmConfigurator.Models.Device.Commands.BeaconMode;
 using AdmConfigurator.Models.Device.Commands.Core;

@@ -34,8 +34,8 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.Adm20
 
 			SettingsGroupName = ConfigurationSettingGroupNames.Adm20ReaderListSettingsGroupName;
 			_adm20OutputVerifyActionSet = CreateVerifiableActionSet<IAdm20Configuration>(
-				readActionHandler: ReadAdm20ReaderOutputListAsync,
-				checkDataEqualityHandler: CheckAdm20ReaderOutputListEquality);
+				readAction: ReadAdm20ReaderOutputListAsync,
+				checkDataEquality: CheckAdm20ReaderOutputListEquality);
 			_outputEqualityComparer = new Adm20ReaderOutputEqualityComparer();
 		}
 

@@ -10,7 +10,7 @@ using AdmConfigurator.Models.Device.Commands.SetGprs;
 namespace AdmConfigurator.Models.Configuration.CommunicationSettings.SimSettings
 {
     [ProtoContract]
-    class SimSettings : ConfigurationSettingsGroupBase, ISimSettings
+    class SimSettings : ConfigurationSettingsGroupBase, ISimSettings, IIndexedConfigurationSettingsGroup
     {
         private IConfigurationActionSet _apnActionSet;
 

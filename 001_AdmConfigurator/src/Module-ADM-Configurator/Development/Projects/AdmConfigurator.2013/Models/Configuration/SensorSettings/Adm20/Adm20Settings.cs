@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace AdmConfigurator.Models.Configuration.SensorSettings.Adm20
 {
-    internal class Adm20Settings : ConfigurationSettingsGroupBase, IAdm20Settings
+    internal class Adm20Settings : ConfigurationSettingsGroupBase, IAdm20Settings, IIndexedConfigurationSettingsGroup
     {
         private ActivityState _outputModeToWrite;
         private int _index;
