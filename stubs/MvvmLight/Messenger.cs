@@ -9,12 +9,13 @@ namespace GalaSoft.MvvmLight.Messaging
         void Register<TMessage>(object recipient, object token, Action<TMessage> action);
         void Register<TMessage>(object recipient, object token, bool receiveDerivedMessagesToo, Action<TMessage> action);
         void Send<TMessage>(TMessage message, object token);
+        void Unregister(object recipient);
     }
 
     /// <summary>
     /// Token-based message bus. Send&lt;T&gt;(message, token) calls, in registration order, every action registered
     /// with an equal token (object.Equals) for type T, or for a base type/interface of T if it was registered with
-    /// receiveDerivedMessagesToo. Registrations are held strongly and stay until the process ends (there is no Unregister).
+    /// receiveDerivedMessagesToo. Registrations are held strongly until Unregister(recipient) removes them.
     /// Thread-safe; actions run on the sending thread, outside the lock.
     /// </summary>
     public class Messenger : IMessenger
@@ -36,6 +37,13 @@ namespace GalaSoft.MvvmLight.Messaging
             var registration = new Registration(recipient, token, typeof(TMessage), receiveDerivedMessagesToo, m => action((TMessage)m));
             lock (_lock)
                 _registrations.Add(registration);
+        }
+
+        /// <summary>Removes every registration of the recipient.</summary>
+        public void Unregister(object recipient)
+        {
+            lock (_lock)
+                _registrations.RemoveAll(r => ReferenceEquals(r.Recipient, recipient));
         }
 
         public void Send<TMessage>(TMessage message, object token)

@@ -616,7 +616,7 @@ namespace AdmConfigurator.ViewModels
 		/// <param name="hotkeyDebugMode">Текущий режим отладки.</param>
 		private void OnHotkeyDebugSwitched(HotkeyDebugMode hotkeyDebugMode)
 		{
-			if (hotkeyDebugMode != HotkeyDebugMode.None)
+			if (hotkeyDebugMode != HotkeyDebugMode.Disabled)
 			{
 				IsCommandTabSelected = true;
 			}

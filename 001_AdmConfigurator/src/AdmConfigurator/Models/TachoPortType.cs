@@ -5,6 +5,11 @@ namespace AdmConfigurator.Models
         Rs232_0 = 0,
         Rs232_1,
         Rs485,
-        Can
+        Can,
+
+        /// <summary>
+        /// Порт тахографа не задан
+        /// </summary>
+        Unknown = 0xFF
     }
 }

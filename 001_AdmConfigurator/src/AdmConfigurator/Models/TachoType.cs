@@ -7,6 +7,11 @@ namespace AdmConfigurator.Models
     {
         [Description("Enum_TachoType_Vdo")] Vdo = 0,
         [Description("Enum_TachoType_Shtrih")] Shtrih,
-        [Description("Enum_TachoType_Atol")] Atol
+        [Description("Enum_TachoType_Atol")] Atol,
+
+        /// <summary>
+        /// Тахограф не задан
+        /// </summary>
+        Unknown = 0xFF
     }
 }

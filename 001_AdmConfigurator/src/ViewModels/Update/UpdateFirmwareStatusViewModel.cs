@@ -118,7 +118,7 @@ namespace AdmConfigurator.ViewModels.Update
       ErrorOccured = false;
 
       foreach(var statusType in _statusTypes)
-        SetUpdateStatus(statusType, FirmwareUpdateStatus.Waiting);
+        SetUpdateStatus(statusType, FirmwareUpdateStatus.Planned);
     }
 
     public void SetUpdateMethod(FirmwareUpdateMethod updateMethod)
@@ -128,7 +128,7 @@ namespace AdmConfigurator.ViewModels.Update
 
     public void SetUpdateStatus(FirmwareUpdateStatusType updateStatusType, FirmwareUpdateStatus updateStatus)
     {
-      if(updateStatus == FirmwareUpdateStatus.Error)
+      if(updateStatus == FirmwareUpdateStatus.Fail)
         ErrorOccured = true;
 
       switch(updateStatusType)

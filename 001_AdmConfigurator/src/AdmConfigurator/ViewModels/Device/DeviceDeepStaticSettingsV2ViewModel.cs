@@ -79,7 +79,7 @@ namespace AdmConfigurator.ViewModels.Device
 
                 _deepStaticV2Mode = value;
                 // Keep IsDeepStaticEnabled in sync with mode for UI binding
-                IsDeepStaticEnabled = _deepStaticV2Mode != DeepStaticV2Mode.Disabled;
+                IsDeepStaticEnabled = _deepStaticV2Mode != DeepStaticV2Mode.None;
                 RaisePropertyChanged(nameof(DeepStaticV2Mode));
             }
         }

@@ -1,6 +1,7 @@
 using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Configuration.EventSettings;
 using AdmConfigurator.Models.Configuration.Service;
+using AdmConfigurator.MVVM;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace AdmConfigurator.ViewModels.Events
@@ -43,8 +44,8 @@ namespace AdmConfigurator.ViewModels.Events
 		public EventLowBatterySettingsViewModel(IConfigurationService configurationService)
 			: base(configurationService)
 		{
-			Messenger.Default.Register<IConfiguration>(this, Messages.ConfigurationLoading.ToString(), true, OnConfigurationLoading);
-			Messenger.Default.Register<IConfiguration>(this, Messages.ConfigurationSaving.ToString(), true, OnConfigurationSaving);
+			Messenger.Default.Register<IConfiguration>(this, MessageTriggers.ConfigurationLoading, true, OnConfigurationLoading);
+			Messenger.Default.Register<IConfiguration>(this, MessageTriggers.ConfigurationSaving, true, OnConfigurationSaving);
 		}
 
 

@@ -2,6 +2,7 @@ using AdmConfigurator.Models;
 using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Device.Features;
+using AdmConfigurator.MVVM;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace AdmConfigurator.ViewModels.Events
@@ -55,8 +56,8 @@ namespace AdmConfigurator.ViewModels.Events
 			_featureMap = featureMap;
 
 			SosButtonEnableState = true;
-			Messenger.Default.Register<IConfiguration>(this, Messages.ConfigurationLoading.ToString(), true, OnConfigurationLoading);
-			Messenger.Default.Register<IConfiguration>(this, Messages.ConfigurationSaving.ToString(), true, OnConfigurationSaving);
+			Messenger.Default.Register<IConfiguration>(this, MessageTriggers.ConfigurationLoading, true, OnConfigurationLoading);
+			Messenger.Default.Register<IConfiguration>(this, MessageTriggers.ConfigurationSaving, true, OnConfigurationSaving);
 		}
 
 

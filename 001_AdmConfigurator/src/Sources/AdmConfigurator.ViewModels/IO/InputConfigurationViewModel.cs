@@ -3,6 +3,7 @@ using System.Windows.Threading;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Device.Commands;
 using AdmConfigurator.Models.Device.Features;
+using AdmConfigurator.MVVM;
 using AdmConfigurator.ViewModels.IO.AnalogInputs;
 using AdmConfigurator.ViewModels.Sensors;
 
@@ -90,7 +91,7 @@ namespace AdmConfigurator.ViewModels.IO
 			AnalogInputConfigurationViewModel = new AnalogInputConfigurationViewModel(configurationService, featureMap);
 
 			SelectedIoPortType = IoPortType.AnalogInput;
-			GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<DeviceIdentificationData>(this, Messages.DeviceIdentificationUpdated.ToString(), true, OnDeviceIdentificationUpdated);
+			GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<DeviceIdentificationData>(this, MessageTriggers.DeviceIdentificationUpdated, true, OnDeviceIdentificationUpdated);
 		}
 
 

@@ -88,7 +88,7 @@ namespace AdmConfigurator.ViewModels.PostConnectionWarning
 			IsPasswordBoxFocused = true;
 
 			deviceService.DeviceDisconnected += OnDeviceDisconnected;
-			Messenger.Default.Register<PostConnectionWarningType>(this, MessengerTokens.ShowPostConnectionWarning.ToString(), OnShowPostConnectionWarning);
+			Messenger.Default.Register<PostConnectionWarningType>(this, MessageTriggers.ShowPostConnectionWarning, OnShowPostConnectionWarning);
 		}
 
 
@@ -128,7 +128,7 @@ namespace AdmConfigurator.ViewModels.PostConnectionWarning
 					return;
 			}
 
-			Messenger.Default.Send(PostConnectionWarningType.None, MessengerTokens.ShowPostConnectionWarning.ToString());
+			Messenger.Default.Send(PostConnectionWarningType.None, MessageTriggers.ShowPostConnectionWarning);
 			FocusPasswordBox();
 		}
 
@@ -151,7 +151,7 @@ namespace AdmConfigurator.ViewModels.PostConnectionWarning
 			if (isAuthorized)
 			{
 				if (_configurationService.CurrentConfiguration == null)
-					Messenger.Default.Send<object>(null, MessengerTokens.ReadConfigurationAfterSuccessfullAuthorization.ToString());
+					Messenger.Default.Send<object>(null, MessageTriggers.ReadConfigurationAfterSuccessfullAuthorization);
 			}
 			else
 			{
@@ -177,7 +177,7 @@ namespace AdmConfigurator.ViewModels.PostConnectionWarning
 			if (!isAuthorized)
 				return;
 
-			Messenger.Default.Send(PostConnectionWarningType.None, MessengerTokens.ShowPostConnectionWarning.ToString());
+			Messenger.Default.Send(PostConnectionWarningType.None, MessageTriggers.ShowPostConnectionWarning);
 			_authorizationService.NotifyAuthorizationStatusChanged(true, true);   // Важно такая последовательность - чтоб не было конфликта свойств
 		}
 

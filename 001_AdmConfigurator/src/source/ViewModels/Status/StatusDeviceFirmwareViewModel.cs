@@ -106,8 +106,8 @@ namespace AdmConfigurator.ViewModels.Status
 		{
 			var actualFirmwareVersion = firmwareUpdateAvailableArgs.ActualFirmwareVersion;
 			FirmwareVersionActualityStatus = actualFirmwareVersion > FirmwareVersion
-				? FirmwareVersionActualityStatus.FirmwareIsNotActual
-				: FirmwareVersionActualityStatus.FirmwareIsActual;
+				? FirmwareVersionActualityStatus.NotActual
+				: FirmwareVersionActualityStatus.Actual;
 		}
 
 		private void OnDeviceIdentificationUpdated(DeviceIdentificationData deviceIdentificationData)

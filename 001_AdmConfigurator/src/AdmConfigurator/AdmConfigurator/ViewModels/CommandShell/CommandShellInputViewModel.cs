@@ -661,7 +661,7 @@ namespace AdmConfigurator.ViewModels.CommandShell
                 return;
             }
 
-            if (hotkeyDebugMode == HotkeyDebugMode.Off)
+            if (hotkeyDebugMode == HotkeyDebugMode.Disabled)
             {
                 QuitDebugMode();
                 return;

@@ -307,7 +307,7 @@ namespace AdmConfigurator.ViewModels.Update
                         StatusViewModel.Hide();
                         StatusViewModel.ResetState();
                         StatusViewModel.SetUpdateMethod(FirmwareUpdateMethod.Selected);
-                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
+                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Done);
                         ErrorViewModel.ClearError();
                         FileSelectViewModel.Show();
                         IsProcessingFirmwareUpdate = true;
@@ -335,7 +335,7 @@ namespace AdmConfigurator.ViewModels.Update
             _flashModeDeviceDetectionTimer.Stop();
             var firmwarePath = e.Data;
 
-            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.SelectFile, FirmwareUpdateStatus.Success);
+            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.SelectFile, FirmwareUpdateStatus.Done);
 
             if (SelectedAdapterType == AdapterType.Bluetooth)
             {
@@ -379,7 +379,7 @@ namespace AdmConfigurator.ViewModels.Update
             }
             StatusViewModel.ResetState();
             StatusViewModel.SetUpdateMethod(FirmwareUpdateMethod.Selected);
-            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.SelectFile, FirmwareUpdateStatus.InProgress);
+            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.SelectFile, FirmwareUpdateStatus.Processing);
         }
 
 
@@ -399,7 +399,7 @@ namespace AdmConfigurator.ViewModels.Update
             if (_deviceService.DeviceIdentification.DeviceType == DeviceType.AdmP50)
             {
                 isUpdateAdmP50ToActualFirmare = false;
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.InProgress);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Processing);
                 IsProcessingFirmwareUpdate = true;
             }
             else
@@ -486,20 +486,20 @@ namespace AdmConfigurator.ViewModels.Update
 
                 _uiUpdateTimer.Stop();
 
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.InProgress);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Processing);
                 if (await _firmwareUpdater.PrepareBluetoothDeviceForUpdateAsync(firmwareFileLength))
                 {
                     _deviceService.StopCommandProcessing();
                     await Task.Delay(_featureMap.IsScVersionOfAllInOneTracker ? PrepareBluetoothAndUsbNewFileCopyScDevicesDelay : PrepareBluetoothAndUsbNewFileCopyDelay);
 
-                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
+                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Done);
 
-                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.InProgress);
+                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Processing);
                     if (await _firmwareUpdater.CopyFirmwareToBluetoothDeviceAsync(firmwareFilePath, firmwareFileLength))
                     {
                         _deviceService.EnableDiscoveryStartOnConnectionLost();
 
-                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Success);
+                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Done);
 
                         await Task.Delay(BluetoothDeviceInternalBufferReadDelayMs);
 
@@ -512,13 +512,13 @@ namespace AdmConfigurator.ViewModels.Update
                     }
                     else
                     {
-                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Error);
+                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Fail);
                         ErrorViewModel.SetError(UpdateFirmwareErrorMessages.CopyFirmwareFileErrorMessage);
                     }
                 }
                 else
                 {
-                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Error);
+                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Fail);
                     ErrorViewModel.SetError(UpdateFirmwareErrorMessages.BluetoothDevicePrepareTimeoutExpiredMessage);
                 }
             }
@@ -538,20 +538,20 @@ namespace AdmConfigurator.ViewModels.Update
 
                 _uiUpdateTimer.Stop();
 
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.InProgress);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Processing);
                 if (await _firmwareUpdater.PrepareUsbDeviceForUpdateAsync(firmwareFileLength))
                 {
                     _deviceService.StopCommandProcessing();
                     await Task.Delay(PrepareBluetoothAndUsbNewFileCopyDelay);
 
-                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
+                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Done);
 
-                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.InProgress);
+                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Processing);
                     if (await _firmwareUpdater.CopyFirmwareToUsbComDeviceAsync(firmwareFilePath, firmwareFileLength))
                     {
                         _deviceService.EnableDiscoveryStartOnConnectionLost();
 
-                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Success);
+                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Done);
 
                         await Task.Delay(BluetoothDeviceInternalBufferReadDelayMs);
 
@@ -579,13 +579,13 @@ namespace AdmConfigurator.ViewModels.Update
                     }
                     else
                     {
-                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Error);
+                        StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Fail);
                         ErrorViewModel.SetError(UpdateFirmwareErrorMessages.CopyFirmwareFileErrorMessage);
                     }
                 }
                 else
                 {
-                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Error);
+                    StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Fail);
                     ErrorViewModel.SetError(UpdateFirmwareErrorMessages.BluetoothDevicePrepareTimeoutExpiredMessage);
                 }
             }
@@ -597,17 +597,17 @@ namespace AdmConfigurator.ViewModels.Update
 
         private async Task<String> DownloadActualFirmwareAsync()
         {
-            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.Download, FirmwareUpdateStatus.InProgress);
+            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.Download, FirmwareUpdateStatus.Processing);
 
             var firmwareFilePath = await _firmwareUpdater.DownloadActualFirmwareAsync();
             if (firmwareFilePath == null)
             {
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.Download, FirmwareUpdateStatus.Error);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.Download, FirmwareUpdateStatus.Fail);
                 ErrorViewModel.SetError(UpdateFirmwareErrorMessages.DownloadFirmwareFileFailedMessage);
             }
             else
             {
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.Download, FirmwareUpdateStatus.Success);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.Download, FirmwareUpdateStatus.Done);
             }
 
             return firmwareFilePath;
@@ -631,17 +631,17 @@ namespace AdmConfigurator.ViewModels.Update
 
         private async Task<String> WaitForDeviceIsMountAsFlash()
         {
-            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.InProgress);
+            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Processing);
 
             var deviceMountPoint = await _firmwareUpdater.WaitForUsbDeviceMountAsFlashDriveAsync();
             if (deviceMountPoint == null)
             {
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Error);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Fail);
                 ErrorViewModel.SetError(UpdateFirmwareErrorMessages.UsbDeviceMountTimeoutExpiredMessage);
             }
             else
             {
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Done);
             }
             return deviceMountPoint;
         }
@@ -649,15 +649,15 @@ namespace AdmConfigurator.ViewModels.Update
         private async Task<bool> CopyFileToDeviceAsync(string firmwarePath, string deviceMountPoint)
         {
             bool copyResult;
-            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.InProgress);
+            StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Processing);
             if (await _firmwareUpdater.CopyFirmwareToUsbDeviceAsync(firmwarePath, deviceMountPoint))
             {
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Success);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Done);
                 copyResult = false;
             }
             else
             {
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Error);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.CopyFile, FirmwareUpdateStatus.Fail);
                 ErrorViewModel.SetError(UpdateFirmwareErrorMessages.CopyFirmwareFileErrorMessage);
 
                 copyResult = true;
@@ -718,7 +718,7 @@ namespace AdmConfigurator.ViewModels.Update
                 StatusViewModel.Hide();
                 StatusViewModel.ResetState();
                 StatusViewModel.SetUpdateMethod(FirmwareUpdateMethod.Selected);
-                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Success);
+                StatusViewModel.SetUpdateStatus(FirmwareUpdateStatusType.PrepareDevice, FirmwareUpdateStatus.Done);
                 ErrorViewModel.ClearError();
 
                 FileSelectViewModel.Show();

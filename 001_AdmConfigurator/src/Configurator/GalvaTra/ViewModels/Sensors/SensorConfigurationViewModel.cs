@@ -567,7 +567,7 @@ namespace AdmConfigurator.ViewModels.Sensors
             var sensorSettings = configuration.SensorSettings;
             if (sensorSettings != null)
             {
-                sensorSettings.CanLogMode = canLogSensorModelIsSelected ? CanLogMode.Duplicated : CanLogMode.NotSaving;
+                sensorSettings.CanLogMode = canLogSensorModelIsSelected ? CanLogMode.COM : CanLogMode.None;
             }
 
         }

@@ -602,7 +602,7 @@ namespace AdmConfigurator.ViewModels.Sensors.CanBus
                     return true;
                 }
             }
-            return sensorSettings.CanLogMode != AdmDevice_CanLogMode.Off || sensorSettings.Rs232_PortSettingsList.Any(
+            return sensorSettings.CanLogMode != CanLogMode.None || sensorSettings.Rs232_PortSettingsList.Any(
                     settings =>
                         settings.SensorType == AdmDevice_Rs232_SensorType.CANLog_COM ||
                         settings.SensorType == AdmDevice_Rs232_SensorType.CANLog_COMPLUS ||

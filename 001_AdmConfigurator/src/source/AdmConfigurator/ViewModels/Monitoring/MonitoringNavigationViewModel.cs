@@ -107,7 +107,7 @@ namespace AdmConfigurator.ViewModels.Monitoring
             Speed = pollData.Speed;
             var sf = pollData.StatusFlags;
             CoordinateSource = sf.HasFlag(StatusFlags.GsmBaseStationsCoordinates) ? 
-                CoordinateSource.BaseStationCoordinates : CoordinateSource.NavigationCoordinates;
+                CoordinateSource.GsmBaseStations : CoordinateSource.GpsGlonassSatellites;
             AreCoordinatesFixed = sf.HasFlag(StatusFlags.StayFixedCoordinates);
         }
     }

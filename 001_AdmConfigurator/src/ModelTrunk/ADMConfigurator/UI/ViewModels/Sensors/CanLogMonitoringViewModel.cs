@@ -979,7 +979,7 @@ namespace AdmConfigurator.ViewModels.Sensors
                 if (sensorSettings == null)
                     return;
 
-                if (sensorSettings.CanLogMode == CanLogMode.Off)
+                if (sensorSettings.CanLogMode == CanLogMode.None)
                 {
                     IsCanLogEnabled = false;
                 }
@@ -1018,7 +1018,7 @@ namespace AdmConfigurator.ViewModels.Sensors
             if (sensorSettings == null)
                 return;
 
-            sensorSettings.CanLogMode = IsCanLogEnabled ? CanLogMode.COM : CanLogMode.Off;
+            sensorSettings.CanLogMode = IsCanLogEnabled ? CanLogMode.COM : CanLogMode.None;
         }
 
         private ISensorSettings GetSensorSettings(IConfiguration configuration)

@@ -362,12 +362,12 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
          IsBleFuelSensorListEmpty = true;
 
 
-         Messenger.Default.Register<IConfiguration>( this, MessageType.ConfigurationLoading, true, OnConfigurationLoading );
-         Messenger.Default.Register<IConfiguration>( this, MessageType.ConfigurationSaving, true, OnConfigurationSaving );
-         Messenger.Default.Register<object>( this, MessageType.DeviceIsPreparedForWork, o => OnDeviceIsPreparedForWork() );
-         Messenger.Default.Register<List<BleAdmSensorInfo>>( this, MessageType.BleAdmSensorInformationUpdated, OnBleAdmSensorInformationUpdated );
-         Messenger.Default.Register<List<BleFuelSensorInfoBase>>( this, MessageType.BleFuelSensorInformationUpdated, OnBleFuelSensorInformationUpdated );
-         Messenger.Default.Register<Boolean>( this, MessageType.AnimationSettingChanged, OnAnimationSettingsChanged );
+         Messenger.Default.Register<IConfiguration>( this, MVVM.MessageTriggers.ConfigurationLoading, true, OnConfigurationLoading );
+         Messenger.Default.Register<IConfiguration>( this, MVVM.MessageTriggers.ConfigurationSaving, true, OnConfigurationSaving );
+         Messenger.Default.Register<object>( this, MVVM.MessageTriggers.DeviceIsPreparedForWork, o => OnDeviceIsPreparedForWork() );
+         Messenger.Default.Register<List<BleAdmSensorInfo>>( this, MVVM.MessageTriggers.BleAdmSensorInformationUpdated, OnBleAdmSensorInformationUpdated );
+         Messenger.Default.Register<List<BleFuelSensorInfoBase>>( this, MVVM.MessageTriggers.BleFuelSensorInformationUpdated, OnBleFuelSensorInformationUpdated );
+         Messenger.Default.Register<Boolean>( this, MVVM.MessageTriggers.AnimationSettingChanged, OnAnimationSettingsChanged );
       }
 
       #endregion
@@ -615,7 +615,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
                   // Обновляем конфигурацию и отправляем ее на UI
                   UpdateConfigurationBleSensors( e.SensorType, ConfigurationService.CurrentConfiguration, e.Index, e.Address );
                   UpdateConfigurationBleSensors( e.SensorType, ConfigurationService.DeviceConfiguration, e.Index, e.Address );
-                  Messenger.Default.Send( ConfigurationService.DeviceConfiguration, MessageType.BleSensorConfigurationUpdated );
+                  Messenger.Default.Send( ConfigurationService.DeviceConfiguration, MVVM.MessageTriggers.BleSensorConfigurationUpdated );
 
                   // Добавляем ADM-датчик в список найденных датчиков
                   var sensorVm = new BleAdmSensorViewModel( _applicationService, e.Address, e.Index )
@@ -643,7 +643,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
                   // Обновляем конфигурацию и отправляем ее на UI
                   UpdateConfigurationBleSensors( BleAutoCatchDeviceType.FuelEscort, ConfigurationService.CurrentConfiguration, e.Index, e.Address );
                   UpdateConfigurationBleSensors( BleAutoCatchDeviceType.FuelEscort, ConfigurationService.DeviceConfiguration, e.Index, e.Address );
-                  Messenger.Default.Send( ConfigurationService.DeviceConfiguration, MessageType.BleSensorConfigurationUpdated );
+                  Messenger.Default.Send( ConfigurationService.DeviceConfiguration, MVVM.MessageTriggers.BleSensorConfigurationUpdated );
 
                   // Добавляем датчик топлива в список найденных 
                   String name = Resources.Sensor_BLE_Fuel_SensorDefaultName;
@@ -842,7 +842,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
          List<BleAdmSensorInfo> bleAdmInfoList = await _blePeripheryController.GetBleSensorInfoAsync();
          if (bleAdmInfoList != null && bleAdmInfoList.Count > 0)
          {
-            Messenger.Default.Send( bleAdmInfoList, MessageType.BleAdmSensorInformationUpdated );
+            Messenger.Default.Send( bleAdmInfoList, MVVM.MessageTriggers.BleAdmSensorInformationUpdated );
          }
 
          if (_featureMap.HasFeature( FeatureType.FuelUnitedSensor ))
@@ -850,7 +850,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
             List<BleFuelSensorInfoBase> bleFuelInformationList = await _blePeripheryController.GetFuelUnitedInformation();
             if (bleFuelInformationList != null && bleFuelInformationList.Count > 0)
             {
-               Messenger.Default.Send( bleFuelInformationList, MessageType.BleFuelSensorInformationUpdated );
+               Messenger.Default.Send( bleFuelInformationList, MVVM.MessageTriggers.BleFuelSensorInformationUpdated );
             }
          }
          else
@@ -858,7 +858,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor
             List<BleFuelSensorInfoBase> bleFuelInformationList = await _blePeripheryController.GetBleFuelInformation();
             if (bleFuelInformationList != null && bleFuelInformationList.Count > 0)
             {
-               Messenger.Default.Send( bleFuelInformationList, MessageType.BleFuelSensorInformationUpdated );
+               Messenger.Default.Send( bleFuelInformationList, MVVM.MessageTriggers.BleFuelSensorInformationUpdated );
             }
          }
       }

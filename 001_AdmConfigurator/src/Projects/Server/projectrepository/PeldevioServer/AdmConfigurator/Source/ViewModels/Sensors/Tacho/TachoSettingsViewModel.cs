@@ -69,7 +69,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Tacho
 
             _tachoSettingsPortType = GetTachoSettingsPortType(TachoSettingsType);
 
-            SupportsCardNumberAndOdometer = TachoSettingsType != TachoType.None;
+            SupportsCardNumberAndOdometer = TachoSettingsType != TachoType.Vdo;
 
             _deviceService = deviceService;
             _featureMap = featureMap;
@@ -354,7 +354,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Tacho
 
             switch(_tachoSettingsType)
             {
-                case TachoType.None:
+                case TachoType.Vdo:
 
                     tachoSettings.TachoPortType = _tachoSettingsPortType;
                     break;
@@ -477,7 +477,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Tacho
 
                     switch(tachoSettingsType)
                     {
-                        case TachoType.None:
+                        case TachoType.Vdo:
 
                             IsTachoEnabled = correctTachoPorts;
 
@@ -510,7 +510,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Tacho
         {
             switch(tachoSettingsType)
             {
-                case TachoType.None:
+                case TachoType.Vdo:
 
                     return 0;
 
