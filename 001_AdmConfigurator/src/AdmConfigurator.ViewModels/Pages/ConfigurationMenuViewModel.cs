@@ -760,7 +760,7 @@ namespace AdmConfigurator.ViewModels
 						// Время для перезагрузки Bluetooth-модуля устройства для перезагрузки или сброса конфигурации
 						await Task.Delay(BluetoothDeviceRequestDisconnectTimeoutMillliseconds);
 
-						_deviceService.RequestDeviceDisconnect(connectDisposedBluetooth: false);
+						_deviceService.RequestDeviceDisconnect(false);
 					}
 					catch (Exception exception)
 					{

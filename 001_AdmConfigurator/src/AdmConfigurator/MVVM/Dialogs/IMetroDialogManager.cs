@@ -7,8 +7,8 @@ namespace AdmConfigurator.MVVM.Dialogs
 {
     internal interface IMetroDialogManager
     {
-        Task<MessageDialogResult> ShowMessageDialogAsync(string title, string message, MessageBoxButton messageBoxButton);
-        Task<ProgressDialogController> ShowProgressDialogAsync(string title, string message, bool isCancellable);
+        Task<MessageDialogResult> ShowMessageDialogAsync(string title, string message, MessageBoxButton messageBoxButton = MessageBoxButton.OK);
+        Task<ProgressDialogController> ShowProgressDialogAsync(string title, string message, bool isCancellable = false);
         Task<LoginDialogData> ShowAuthorizationDialog();
         Task<LoginDialogData> ShowPasswordInputDialog(string header);
         OpenFileDialog ShowOpenFileDialog(string filter, string initialiDirectory);

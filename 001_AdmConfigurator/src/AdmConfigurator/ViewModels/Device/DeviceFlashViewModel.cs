@@ -5,6 +5,7 @@ using System.Windows.Input;
 using AdmConfigurator.Models;
 using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Device.Commands.Core;
+using ICommand = System.Windows.Input.ICommand;
 using AdmConfigurator.Models.Device.Commands.Update;
 using AdmConfigurator.Models.Device.Features;
 using AdmConfigurator.MVVM;

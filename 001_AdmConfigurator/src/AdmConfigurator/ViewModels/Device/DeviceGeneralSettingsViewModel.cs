@@ -24,7 +24,6 @@ using AdmConfigurator.Models.Application;
 using AdmConfigurator.Models.Application.Service;
 using AdmConfigurator.Models.Authorization;
 using AdmConfigurator.Models.Authorization.Service;
-using AdmConfigurator.Models.Authorization.Connector;
 using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Device;

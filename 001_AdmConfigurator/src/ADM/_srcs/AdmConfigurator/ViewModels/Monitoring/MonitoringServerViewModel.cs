@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Peldevio.Localization.Properties;
 using Peldevio.UI.Converters;
 
-using AdmConfigurator.Infrastructures.Language;
 using AdmConfigurator.Models;
 using AdmConfigurator.Models.Configuration.ServerSettings.HostSettings;
 using AdmConfigurator.Models.Device;

@@ -382,7 +382,7 @@ namespace AdmConfigurator.ViewModels.Sensors.LLS
                 deviceFuelSensorType = rs232SettingsList.Any(rs232Settings => rs232Settings != null &&
                                                              rs232Settings.SensorType ==
                                                              AdmDevice_Rs232_SensorType.LLS_Autotracker)
-                                           ? FuelSensorType.LLS_Autotracker
+                                           ? FuelSensorType.Autotracker
                                            : FuelSensorType.Omnicom;
             }
             else

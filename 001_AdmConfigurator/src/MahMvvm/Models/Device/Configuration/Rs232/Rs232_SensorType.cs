@@ -9,6 +9,11 @@ namespace AdmConfigurator.Models
         [Description("Enum_Rs232_SensorType_LlsAutotracker")] LlsAutotracker = 1,
         [Description("Enum_Rs232_SensorType_CanLog")] CanLog = 2,
         [Description("Enum_Rs232_SensorType_Camera")] Camera = 3,
-        [Description("Enum_Rs232_SensorType_Tachograph_VDO")] Tachograph_VDO = 4
+        [Description("Enum_Rs232_SensorType_Tachograph_VDO")] Tachograph_VDO = 4,
+
+        /// <summary>
+        /// Датчик не выбран
+        /// </summary>
+        None = -1
     }
 }

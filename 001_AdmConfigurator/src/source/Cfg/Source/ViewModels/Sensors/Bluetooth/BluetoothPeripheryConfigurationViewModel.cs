@@ -6,9 +6,7 @@ using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Configuration.BleIndoorNavigation;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Device;
-using AdmConfigurator.Models.Device.Service;
 using AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xBleSensor;
-using AdmConfigurator.ViewModels.Sensors.Bluetooth.Adm3xHeadset;
 using GalaSoft.MvvmLight.Messaging;
 using AdmConfigurator.Models.Device.Features;
 
