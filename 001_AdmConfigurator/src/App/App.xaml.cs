@@ -1,4 +1,13 @@
+using System.Threading;
 using System.Windows;
+using AdmConfigurator.Controls.Validation;
+using AdmConfigurator.Models.Application.Service;
+using AdmConfigurator.Models.Crypt;
+using AdmConfigurator.Models.Logging;
+using AdmConfigurator.Models.Mail;
+using AdmConfigurator.Views;
+using Peldevio.Localization;
+using Settings = AdmConfigurator.Properties.Settings;
 
 namespace AdmConfigurator
 {
@@ -7,9 +16,70 @@ namespace AdmConfigurator
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// Мьютекс, не дающий запустить второй экземпляр приложения.
+        /// </summary>
+        private Mutex _applicationMutex;
+
+        /// <summary>
+        /// Сервис приложения.
+        /// </summary>
+        private IApplicationService _applicationService;
+
+        /// <summary>
+        /// Запуск приложения: создание сервисов, главного окна и его вью-модели.
+        /// </summary>
+        /// <param name="e">Параметры запуска.</param>
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+
+            _applicationService = new ApplicationService();
+
+            bool isFirstInstance;
+            _applicationMutex = new Mutex(true, _applicationService.GetApplicationMutexName(), out isFirstInstance);
+            if (!isFirstInstance)
+            {
+                _applicationMutex = null;
+                Shutdown();
+                return;
+            }
+
+            _applicationService.Initialize();
+            _applicationService.StartPerfomanceCounters();
+
+            ILocalizationService localizationService = new LocalizationService();
+            localizationService.SwitchLanguage(_applicationService.UserApplicationSettings.SelectedCultureString);
+
+            ILogService logService = new LogService(_applicationService.TempDataDirectory);
+            logService.StartClearingOldLogs();
+
+            IMailService mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress,
+                Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
+
+            IValidationService validationService = new ValidationService();
+
+            var mainWindow = new MainWindow();
+            MainWindow = mainWindow;
+
+            mainWindow.Show();
+        }
+
+        /// <summary>
+        /// Завершение приложения: сохранение настроек и остановка сервисов.
+        /// </summary>
+        /// <param name="e">Параметры завершения.</param>
+        protected override void OnExit(ExitEventArgs e)
+        {
+            if (_applicationMutex != null)
+            {
+                _applicationService.SaveUserSettings();
+                _applicationService.StopPerfomanceCounters();
+
+                _applicationMutex.ReleaseMutex();
+            }
+
+            base.OnExit(e);
         }
     }
 }
