@@ -132,6 +132,11 @@ namespace AdmConfigurator.Models.Device.Core
                 return;
             }
 
+            if (_discoveryAdapter != adapter)
+            {
+                StopDiscovery();
+            }
+
             _discoveryAdapter = adapter;
             adapter.ClearActiveDevices();
             adapter.StartDiscovery();
