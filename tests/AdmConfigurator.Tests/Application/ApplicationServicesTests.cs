@@ -13,6 +13,7 @@ using AdmConfigurator.Models.Logging;
 using AdmConfigurator.Models.Mail;
 using netDumbster.smtp;
 using NLog;
+using Peldevio.Localization;
 using Xunit;
 
 namespace AdmConfigurator.Tests.Application
@@ -109,6 +110,18 @@ namespace AdmConfigurator.Tests.Application
             {
                 LogManager.Configuration.Variables["logDirectory"] = layout;
             }
+        }
+
+        [Theory]
+        [InlineData("ru-RU")]
+        [InlineData("en-US")]
+        [InlineData("es-ES")]
+        public void LicenceAgreementIsShippedForEveryLanguage(string culture)
+        {
+            // The path ApplicationService.LicenseAgreement reads, beside the program.
+            var path = Path.Combine(AppContext.BaseDirectory, "License", $"EULA-{LocalizationHelper.GetCultureCountryString(culture)}.txt");
+
+            Assert.Contains("ADM Configurator", File.ReadAllText(path));
         }
 
         [Fact]
