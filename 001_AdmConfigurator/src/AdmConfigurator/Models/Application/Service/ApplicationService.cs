@@ -40,7 +40,7 @@ namespace AdmConfigurator.Models.Application.Service
 		/// </summary>
 		private const string ApplicationGuidString = "3B9D1C48-7968-41E8-B70E-FD7D7A257E3F";
 
-        private static readonly Size DefaultWindowSize = new Size(900, 700);
+        private static Size DefaultWindowSize => new Size(900, 700);
 		#endregion
 
         #region Enums
