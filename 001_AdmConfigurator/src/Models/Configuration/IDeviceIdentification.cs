@@ -1,4 +1,3 @@
-
 namespace AdmConfigurator.Models.Configuration
 {
     internal interface IDeviceIdentification
