@@ -17,7 +17,7 @@ using AdmConfigurator.Models.Device.Bluetooth.BLE;
 using AdmConfigurator.Models.Device.Bluetooth.OneWire;
 using AdmConfigurator.Models.Device.Commands.ADM20V2;
 using AdmConfigurator.Models.Device.Commands.BluetoothPeriphery.BleSensorAdm3x;
-using AdmConfigurator.Models.Device.Commands.GsmSignalLevelCommand;
+using static AdmConfigurator.Models.Device.Commands.GsmSignalLevelCommand;
 using AdmConfigurator.Models.Device.Commands.Modbus;
 using AdmConfigurator.Models.Device.Commands.OneWire;
 using AdmConfigurator.Models.Device.Commands.Poll;

@@ -31,7 +31,6 @@ using AdmConfigurator.Models.Device.Core;
 using AdmConfigurator.Models.Device.Features;
 
 using Peldevio.UI.Controls;
-using AdmConfigurator.Models.BeaconSettings.Common;
 
 namespace AdmConfigurator.ViewModels.Device
 {

@@ -17,9 +17,7 @@ using Peldevio.Localization.Properties;
 
 using AdmConfigurator.Models.Application;
 using AdmConfigurator.Models.Device;
-using AdmConfigurator.Models.Phone;
 using AdmConfigurator.Models.Update.Firmware;
-using AdmConfigurator.MVVM.Converters;
 using AdmConfigurator.MVVM.Dialogs;
 
 #endregion

@@ -1,6 +1,5 @@
 using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Configuration.BeaconSettings;
-using AdmConfigurator.Models.Configuration.SystemSettings;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Device.Features;
 using GalaSoft.MvvmLight.Messaging;

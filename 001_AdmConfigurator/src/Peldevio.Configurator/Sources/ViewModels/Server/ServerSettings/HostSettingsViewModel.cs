@@ -10,7 +10,6 @@ using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Device.Features;
 using AdmConfigurator.Models.HostPresets;
 using AdmConfigurator.Models.HostPresets.Core;
-using AdmConfigurator.Models.HostSettings;
 using AdmConfigurator.MVVM;
 using Peldevio.Localization.Properties;
 using ServerPathSettings = AdmConfigurator.Models.HostPresets.Core.ServerPathSettings;
