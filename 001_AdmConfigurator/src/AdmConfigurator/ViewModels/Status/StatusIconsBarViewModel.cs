@@ -8,6 +8,7 @@ using GalaSoft.MvvmLight.Messaging;
 
 using AdmConfigurator.Models;
 using AdmConfigurator.Models.Configuration;
+using AdmConfigurator.Models.Configuration.ServerSettings;
 using AdmConfigurator.Models.Configuration.ServerSettings.HostSettings;
 using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Device.Commands;

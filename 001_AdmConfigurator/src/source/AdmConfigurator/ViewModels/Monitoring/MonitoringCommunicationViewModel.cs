@@ -5,6 +5,7 @@ using System.Linq;
 using AdmConfigurator.Models;
 using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Device;
+using AdmConfigurator.Models.Device.Commands;
 using AdmConfigurator.Models.Device.Commands.Poll;
 using AdmConfigurator.Models.Device.Features;
 using GalaSoft.MvvmLight.Messaging;

@@ -1,4 +1,5 @@
 using AdmConfigurator.Models;
+using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Device.Commands.Poll;
 using GalaSoft.MvvmLight.Messaging;
 

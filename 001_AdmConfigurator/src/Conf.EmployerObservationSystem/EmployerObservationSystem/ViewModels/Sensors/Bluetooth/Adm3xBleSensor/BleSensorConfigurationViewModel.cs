@@ -18,7 +18,6 @@ using AdmConfigurator.Models.Device.Commands.BluetoothPeriphery.BleSensorAdm3x;
 using AdmConfigurator.Models.Device.Commands.Core;
 using ICommand = System.Windows.Input.ICommand;
 using AdmConfigurator.Models.Device.Features;
-using AdmConfigurator.Models.Device.Exceptions;
 using AdmConfigurator.Models.Application.Service;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.MVVM.Dialogs;
