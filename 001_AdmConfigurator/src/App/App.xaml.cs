@@ -1,10 +1,13 @@
 using System.Threading;
 using System.Windows;
+using AdmConfigurator.Controls.Validation;
 using AdmConfigurator.Models.Application.Service;
 using AdmConfigurator.Models.Crypt;
 using AdmConfigurator.Models.Logging;
 using AdmConfigurator.Models.Mail;
-using AdmConfigurator.Properties;
+using AdmConfigurator.Views;
+using Peldevio.Localization;
+using Settings = AdmConfigurator.Properties.Settings;
 
 namespace AdmConfigurator
 {
@@ -14,22 +17,30 @@ namespace AdmConfigurator
     public partial class App : Application
     {
         /// <summary>
-        /// Mutex held while the program runs: a second copy of the program does not start
+        /// Мьютекс, не дающий запустить второй экземпляр приложения.
         /// </summary>
         private Mutex _applicationMutex;
 
+        /// <summary>
+        /// Сервис приложения.
+        /// </summary>
         private IApplicationService _applicationService;
-        private ILogService _logService;
-        private IMailService _mailService;
 
+        /// <summary>
+        /// Запуск приложения: создание сервисов, главного окна и его вью-модели.
+        /// </summary>
+        /// <param name="e">Параметры запуска.</param>
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
 
             _applicationService = new ApplicationService();
-            _applicationMutex = new Mutex(true, _applicationService.GetApplicationMutexName(), out var isFirstInstance);
+
+            bool isFirstInstance;
+            _applicationMutex = new Mutex(true, _applicationService.GetApplicationMutexName(), out isFirstInstance);
             if (!isFirstInstance)
             {
+                _applicationMutex = null;
                 Shutdown();
                 return;
             }
@@ -37,20 +48,37 @@ namespace AdmConfigurator
             _applicationService.Initialize();
             _applicationService.StartPerfomanceCounters();
 
-            _logService = new LogService(_applicationService.TempDataDirectory);
-            _logService.StartClearingOldLogs();
+            ILocalizationService localizationService = new LocalizationService();
+            localizationService.SwitchLanguage(_applicationService.UserApplicationSettings.SelectedCultureString);
 
-            _mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress, Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
+            ILogService logService = new LogService(_applicationService.TempDataDirectory);
+            logService.StartClearingOldLogs();
+
+            IMailService mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress,
+                Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
+
+            IValidationService validationService = new ValidationService();
+
+            var mainWindow = new MainWindow();
+            MainWindow = mainWindow;
+
+            mainWindow.Show();
         }
 
+        /// <summary>
+        /// Завершение приложения: сохранение настроек и остановка сервисов.
+        /// </summary>
+        /// <param name="e">Параметры завершения.</param>
         protected override void OnExit(ExitEventArgs e)
         {
-            if (_applicationService?.UserApplicationSettings != null)
+            if (_applicationMutex != null)
             {
                 _applicationService.SaveUserSettings();
                 _applicationService.StopPerfomanceCounters();
+
+                _applicationMutex.ReleaseMutex();
             }
-            _applicationMutex?.Dispose();
+
             base.OnExit(e);
         }
     }
