@@ -1,11 +1,24 @@
+using System;
 using System.Threading;
 using System.Windows;
+using System.Windows.Interop;
+using System.Windows.Threading;
+using AdmConfigurator.Controls.DeviceVisibility;
 using AdmConfigurator.Controls.Validation;
 using AdmConfigurator.Models.Application.Service;
+using AdmConfigurator.Models.Authorization.Service;
+using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Crypt;
+using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Logging;
 using AdmConfigurator.Models.Mail;
+using AdmConfigurator.Models.Report;
+using AdmConfigurator.Models.Update.Service;
+using AdmConfigurator.MVVM.Dialogs;
+using AdmConfigurator.ViewModels;
+using AdmConfigurator.ViewModels.Timers;
 using AdmConfigurator.Views;
+using NLog;
 using Peldevio.Localization;
 using Settings = AdmConfigurator.Properties.Settings;
 
@@ -17,6 +30,11 @@ namespace AdmConfigurator
     public partial class App : Application
     {
         /// <summary>
+        /// Журнал ошибок.
+        /// </summary>
+        private readonly ILogger _errorLogger = LogManager.GetLogger("ErrorLogger");
+
+        /// <summary>
         /// Мьютекс, не дающий запустить второй экземпляр приложения.
         /// </summary>
         private Mutex _applicationMutex;
@@ -25,6 +43,26 @@ namespace AdmConfigurator
         /// Сервис приложения.
         /// </summary>
         private IApplicationService _applicationService;
+
+        /// <summary>
+        /// Сервис устройства.
+        /// </summary>
+        private IDeviceService _deviceService;
+
+        /// <summary>
+        /// Сервис авторизации.
+        /// </summary>
+        private IAuthorizationService _authorizationService;
+
+        /// <summary>
+        /// Сервис обновлений.
+        /// </summary>
+        private IUpdateService _updateService;
+
+        /// <summary>
+        /// Сервис отчётов об ошибках.
+        /// </summary>
+        private ReportService _reportService;
 
         /// <summary>
         /// Запуск приложения: создание сервисов, главного окна и его вью-модели.
@@ -54,13 +92,47 @@ namespace AdmConfigurator
             ILogService logService = new LogService(_applicationService.TempDataDirectory);
             logService.StartClearingOldLogs();
 
+            _deviceService = new DeviceService();
+
+            var conditionalVisibilityService = new ConditionalVisibilityService();
+            _authorizationService = new AuthorizationService(_deviceService, conditionalVisibilityService);
+
+            IConfigurationService configurationService = new ConfigurationService(_deviceService);
+
+            _updateService = new UpdateService(_deviceService, _applicationService, localizationService);
+            _updateService.GetConfiguratorUpdater().StartUpdateChecking();
+            _updateService.GetManualUpdater().StartUpdateChecking();
+
             IMailService mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress,
                 Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
 
+            IDialogService dialogService = new DialogService(_applicationService, _updateService, mailService,
+                _deviceService, _updateService.GetManualUpdater());
+
+            _reportService = new ReportService(dialogService, logService, mailService);
+            DispatcherUnhandledException += OnDispatcherUnhandledException;
+            AppDomain.CurrentDomain.UnhandledException += OnDomainUnhandledException;
+
+            var uiUpdateTimer = new UIUpdateTimer(_deviceService);
+            var imeiTimer = new ImeiTimer(_deviceService);
             IValidationService validationService = new ValidationService();
 
             var mainWindow = new MainWindow();
             MainWindow = mainWindow;
+
+            IMetroDialogManager metroDialogManager = dialogService.CreateMetroDialogManager(mainWindow);
+
+            // USB-адаптер слушает сообщения окна о подключении устройств: окно должно уже существовать.
+            mainWindow.SourceInitialized += (sender, args) =>
+                _deviceService.Initialize(HwndSource.FromHwnd(new WindowInteropHelper(mainWindow).Handle));
+
+            var mainWindowViewModel = new MainWindowViewModel(_applicationService, dialogService, metroDialogManager,
+                _deviceService, configurationService, _authorizationService, _updateService, uiUpdateTimer,
+                validationService, logService, imeiTimer, conditionalVisibilityService);
+            mainWindow.DataContext = mainWindowViewModel;
+            mainWindow.Closing += (sender, args) => mainWindowViewModel.OnClosingCommand.Execute(null);
+
+            _applicationService.NotifyUserSettingsLoaded();
 
             mainWindow.Show();
         }
@@ -74,12 +146,38 @@ namespace AdmConfigurator
             if (_applicationMutex != null)
             {
                 _applicationService.SaveUserSettings();
+                _updateService.Close();
+                _authorizationService.Close();
+                _deviceService.Close();
                 _applicationService.StopPerfomanceCounters();
 
                 _applicationMutex.ReleaseMutex();
             }
 
             base.OnExit(e);
+        }
+
+        /// <summary>
+        /// Необработанное исключение в потоке интерфейса: журнал и предложение отправить отчёт.
+        /// </summary>
+        private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
+        {
+            _errorLogger.Error(e.Exception, "Необработанное исключение");
+            _reportService.SendCrashReport(e.Exception);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Необработанное исключение в другом потоке: журнал и предложение отправить отчёт.
+        /// </summary>
+        private void OnDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            var exception = e.ExceptionObject as Exception;
+            _errorLogger.Error(exception, "Необработанное исключение");
+            if (exception != null)
+            {
+                Dispatcher.Invoke(() => _reportService.SendCrashReport(exception));
+            }
         }
     }
 }
