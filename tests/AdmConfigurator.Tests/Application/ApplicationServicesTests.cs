@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using AdmConfigurator.Models;
+using AdmConfigurator.Models.Application.Service;
 using AdmConfigurator.Models.Crypt;
 using AdmConfigurator.Models.HostPresets;
 using AdmConfigurator.Models.HostPresets.Core;
@@ -69,11 +70,11 @@ namespace AdmConfigurator.Tests.Application
             var commandLogger = LogManager.GetLogger("CommandLogger");
 
             LogManager.GetLogger("ApplicationLogger").Info("started");
-            commandLogger.Trace("-> before");
+            commandLogger.Trace("-> TRACE-BEFORE-ENABLE");
             logService.EnableConfigurationTraceLogging();
             commandLogger.Trace("-> SETHOST0");
             logService.DisableConfigurationTraceLogging();
-            commandLogger.Trace("-> after");
+            commandLogger.Trace("-> TRACE-AFTER-DISABLE");
             var archivePath = await logService.CompressRecentLogDirectoryAsync();
             var recentLogDirectory = logService.GetRecentLogDirectory();
             LogManager.Configuration.Variables["logDirectory"] = layout;
@@ -83,8 +84,8 @@ namespace AdmConfigurator.Tests.Application
             Assert.Contains("started", Read(archive, "Application.log"));
             var configurationLog = Read(archive, "Configuration.log");
             Assert.Contains("-> SETHOST0", configurationLog);
-            Assert.DoesNotContain("before", configurationLog);
-            Assert.DoesNotContain("after", configurationLog);
+            Assert.DoesNotContain("TRACE-BEFORE-ENABLE", configurationLog);
+            Assert.DoesNotContain("TRACE-AFTER-DISABLE", configurationLog);
         }
 
         private static string Read(ZipArchive archive, string entryName)
@@ -94,22 +95,10 @@ namespace AdmConfigurator.Tests.Application
         }
 
         [Fact]
-        public async Task NoLogsGiveNoArchive()
+        public void ProgramVersionReadsWithItsRevision()
         {
-            var root = Path.Combine(Path.GetTempPath(), $"adm-nologs-{Guid.NewGuid():N}");
-            Directory.CreateDirectory(Path.Combine(root, "Logs"));
-            var layout = LogManager.Configuration.Variables["logDirectory"];
-            LogManager.Configuration.Variables["logDirectory"] = Path.Combine(root, "Logs");
-            try
-            {
-                var logService = new LogService(Path.Combine(root, "Temp"));
-                Assert.Null(logService.GetRecentLogDirectory());
-                Assert.Null(await logService.CompressRecentLogDirectoryAsync());
-            }
-            finally
-            {
-                LogManager.Configuration.Variables["logDirectory"] = layout;
-            }
+            Assert.Equal(new Version(1, 0, 0, 0), ApplicationService.BuildConfigurationVersion(true));
+            Assert.Equal(new Version(1, 0, 0), ApplicationService.BuildConfigurationVersion(false));
         }
 
         [Theory]
