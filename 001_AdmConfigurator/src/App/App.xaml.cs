@@ -3,8 +3,12 @@ using System.Windows;
 using AdmConfigurator.Controls.Validation;
 using AdmConfigurator.Models.Application.Service;
 using AdmConfigurator.Models.Crypt;
+using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Logging;
 using AdmConfigurator.Models.Mail;
+using AdmConfigurator.Models.Report;
+using AdmConfigurator.Models.Update.Service;
+using AdmConfigurator.MVVM.Dialogs;
 using AdmConfigurator.Views;
 using Peldevio.Localization;
 using Settings = AdmConfigurator.Properties.Settings;
@@ -25,6 +29,21 @@ namespace AdmConfigurator
         /// Сервис приложения.
         /// </summary>
         private IApplicationService _applicationService;
+
+        /// <summary>
+        /// Сервис устройства.
+        /// </summary>
+        private IDeviceService _deviceService;
+
+        /// <summary>
+        /// Сервис обновлений.
+        /// </summary>
+        private IUpdateService _updateService;
+
+        /// <summary>
+        /// Сервис отчётов об ошибках: отправляет отчёт о необработанном исключении.
+        /// </summary>
+        private IReportService _reportService;
 
         /// <summary>
         /// Запуск приложения: создание сервисов, главного окна и его вью-модели.
@@ -57,6 +76,18 @@ namespace AdmConfigurator
             IMailService mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress,
                 Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
 
+            _deviceService = new DeviceService();
+            _updateService = new UpdateService(_deviceService, _applicationService, localizationService);
+            IDialogService dialogService = new DialogService(_applicationService, _updateService, mailService,
+                _deviceService, _updateService.GetManualUpdater());
+
+            _reportService = new ReportService(dialogService, logService, mailService);
+            DispatcherUnhandledException += (sender, args) =>
+            {
+                NLog.LogManager.GetLogger("ErrorLogger").Fatal(args.Exception, "Необработанное исключение");
+                _reportService.SendCrashReport(args.Exception);
+            };
+
             IValidationService validationService = new ValidationService();
 
             var mainWindow = new MainWindow();
@@ -75,6 +106,8 @@ namespace AdmConfigurator
             {
                 _applicationService.SaveUserSettings();
                 _applicationService.StopPerfomanceCounters();
+                _updateService?.Close();
+                _deviceService?.Close();
 
                 _applicationMutex.ReleaseMutex();
             }
