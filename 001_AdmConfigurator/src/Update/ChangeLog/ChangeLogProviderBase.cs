@@ -31,9 +31,10 @@ namespace AdmConfigurator.Models.Update.ChangeLog
         protected abstract string ChangeLogHostFileName { get; }
 
         /// <summary>
-        /// Путь к загруженному ченжлогу (имя файла начинается со строки языка приложения)
+        /// Путь к загруженному ченжлогу (имя файла начинается со строки языка приложения); null, пока каталог не задан
         /// </summary>
-        public string ChangeLogDownloadFilePath => Path.Combine(_downloadDirectoryPath, GetCultureFileName(ChangeLogDiskFileName));
+        public string ChangeLogDownloadFilePath =>
+            _downloadDirectoryPath == null ? null : Path.Combine(_downloadDirectoryPath, GetCultureFileName(ChangeLogDiskFileName));
 
 
         protected ChangeLogProviderBase(IAddressProvider updateAddressProvider, ILocalizationService localizationService)
