@@ -60,9 +60,9 @@ namespace AdmConfigurator
         private IUpdateService _updateService;
 
         /// <summary>
-        /// Сервис отчётов об ошибках.
+        /// Сервис отчётов об ошибках: отправляет отчёт о необработанном исключении.
         /// </summary>
-        private ReportService _reportService;
+        private IReportService _reportService;
 
         /// <summary>
         /// Запуск приложения: создание сервисов, главного окна и его вью-модели.
@@ -162,9 +162,8 @@ namespace AdmConfigurator
         /// </summary>
         private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            _errorLogger.Error(e.Exception, "Необработанное исключение");
+            _errorLogger.Fatal(e.Exception, "Необработанное исключение");
             _reportService.SendCrashReport(e.Exception);
-            e.Handled = true;
         }
 
         /// <summary>
@@ -173,7 +172,7 @@ namespace AdmConfigurator
         private void OnDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             var exception = e.ExceptionObject as Exception;
-            _errorLogger.Error(exception, "Необработанное исключение");
+            _errorLogger.Fatal(exception, "Необработанное исключение");
             if (exception != null)
             {
                 Dispatcher.Invoke(() => _reportService.SendCrashReport(exception));
