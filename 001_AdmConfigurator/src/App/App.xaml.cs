@@ -2,6 +2,7 @@ using System.Threading;
 using System.Windows;
 using AdmConfigurator.Controls.Validation;
 using AdmConfigurator.Models.Application.Service;
+using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Crypt;
 using AdmConfigurator.Models.Device;
 using AdmConfigurator.Models.Logging;
@@ -77,6 +78,7 @@ namespace AdmConfigurator
                 Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
 
             _deviceService = new DeviceService();
+            IConfigurationService configurationService = new ConfigurationService(_deviceService);
             _updateService = new UpdateService(_deviceService, _applicationService, localizationService);
             IDialogService dialogService = new DialogService(_applicationService, _updateService, mailService,
                 _deviceService, _updateService.GetManualUpdater());
