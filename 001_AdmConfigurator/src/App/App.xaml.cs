@@ -1,7 +1,12 @@
+using System;
 using System.Threading;
 using System.Windows;
+using System.Windows.Interop;
+using System.Windows.Threading;
+using AdmConfigurator.Controls.DeviceVisibility;
 using AdmConfigurator.Controls.Validation;
 using AdmConfigurator.Models.Application.Service;
+using AdmConfigurator.Models.Authorization.Service;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Crypt;
 using AdmConfigurator.Models.Device;
@@ -10,7 +15,10 @@ using AdmConfigurator.Models.Mail;
 using AdmConfigurator.Models.Report;
 using AdmConfigurator.Models.Update.Service;
 using AdmConfigurator.MVVM.Dialogs;
+using AdmConfigurator.ViewModels;
+using AdmConfigurator.ViewModels.Timers;
 using AdmConfigurator.Views;
+using NLog;
 using Peldevio.Localization;
 using Settings = AdmConfigurator.Properties.Settings;
 
@@ -21,6 +29,11 @@ namespace AdmConfigurator
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// Журнал ошибок.
+        /// </summary>
+        private readonly ILogger _errorLogger = LogManager.GetLogger("ErrorLogger");
+
         /// <summary>
         /// Мьютекс, не дающий запустить второй экземпляр приложения.
         /// </summary>
@@ -35,6 +48,11 @@ namespace AdmConfigurator
         /// Сервис устройства.
         /// </summary>
         private IDeviceService _deviceService;
+
+        /// <summary>
+        /// Сервис авторизации.
+        /// </summary>
+        private IAuthorizationService _authorizationService;
 
         /// <summary>
         /// Сервис обновлений.
@@ -74,26 +92,47 @@ namespace AdmConfigurator
             ILogService logService = new LogService(_applicationService.TempDataDirectory);
             logService.StartClearingOldLogs();
 
+            _deviceService = new DeviceService();
+
+            var conditionalVisibilityService = new ConditionalVisibilityService();
+            _authorizationService = new AuthorizationService(_deviceService, conditionalVisibilityService);
+
+            IConfigurationService configurationService = new ConfigurationService(_deviceService);
+
+            _updateService = new UpdateService(_deviceService, _applicationService, localizationService);
+            _updateService.GetConfiguratorUpdater().StartUpdateChecking();
+            _updateService.GetManualUpdater().StartUpdateChecking();
+
             IMailService mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress,
                 Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
 
-            _deviceService = new DeviceService();
-            IConfigurationService configurationService = new ConfigurationService(_deviceService);
-            _updateService = new UpdateService(_deviceService, _applicationService, localizationService);
             IDialogService dialogService = new DialogService(_applicationService, _updateService, mailService,
                 _deviceService, _updateService.GetManualUpdater());
 
             _reportService = new ReportService(dialogService, logService, mailService);
-            DispatcherUnhandledException += (sender, args) =>
-            {
-                NLog.LogManager.GetLogger("ErrorLogger").Fatal(args.Exception, "Необработанное исключение");
-                _reportService.SendCrashReport(args.Exception);
-            };
+            DispatcherUnhandledException += OnDispatcherUnhandledException;
+            AppDomain.CurrentDomain.UnhandledException += OnDomainUnhandledException;
 
+            var uiUpdateTimer = new UIUpdateTimer(_deviceService);
+            var imeiTimer = new ImeiTimer(_deviceService);
             IValidationService validationService = new ValidationService();
 
             var mainWindow = new MainWindow();
             MainWindow = mainWindow;
+
+            IMetroDialogManager metroDialogManager = dialogService.CreateMetroDialogManager(mainWindow);
+
+            // USB-адаптер слушает сообщения окна о подключении устройств: окно должно уже существовать.
+            mainWindow.SourceInitialized += (sender, args) =>
+                _deviceService.Initialize(HwndSource.FromHwnd(new WindowInteropHelper(mainWindow).Handle));
+
+            var mainWindowViewModel = new MainWindowViewModel(_applicationService, dialogService, metroDialogManager,
+                _deviceService, configurationService, _authorizationService, _updateService, uiUpdateTimer,
+                validationService, logService, imeiTimer, conditionalVisibilityService);
+            mainWindow.DataContext = mainWindowViewModel;
+            mainWindow.Closing += (sender, args) => mainWindowViewModel.OnClosingCommand.Execute(null);
+
+            _applicationService.NotifyUserSettingsLoaded();
 
             mainWindow.Show();
         }
@@ -107,14 +146,37 @@ namespace AdmConfigurator
             if (_applicationMutex != null)
             {
                 _applicationService.SaveUserSettings();
+                _updateService.Close();
+                _authorizationService.Close();
+                _deviceService.Close();
                 _applicationService.StopPerfomanceCounters();
-                _updateService?.Close();
-                _deviceService?.Close();
 
                 _applicationMutex.ReleaseMutex();
             }
 
             base.OnExit(e);
+        }
+
+        /// <summary>
+        /// Необработанное исключение в потоке интерфейса: журнал и предложение отправить отчёт.
+        /// </summary>
+        private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
+        {
+            _errorLogger.Fatal(e.Exception, "Необработанное исключение");
+            _reportService.SendCrashReport(e.Exception);
+        }
+
+        /// <summary>
+        /// Необработанное исключение в другом потоке: журнал и предложение отправить отчёт.
+        /// </summary>
+        private void OnDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            var exception = e.ExceptionObject as Exception;
+            _errorLogger.Fatal(exception, "Необработанное исключение");
+            if (exception != null)
+            {
+                Dispatcher.Invoke(() => _reportService.SendCrashReport(exception));
+            }
         }
     }
 }
