@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.ComponentModel.DataAnnotations;
-using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using AdmConfigurator.Models.Configuration.Service;
@@ -11,7 +8,7 @@ using GalaSoft.MvvmLight.Messaging;
 namespace AdmConfigurator.ViewModels
 {
     /// <summary>
-    /// Базовый класс ViewModel: уведомление об изменении свойств, проверка значений (IDataErrorInfo)
+    /// Базовый класс ViewModel: уведомление об изменении свойств, ошибки значений (IDataErrorInfo)
     /// и отслеживание изменений конфигурации пользователем.
     /// </summary>
     internal abstract class ViewModelBase : INotifyPropertyChanged, IDataErrorInfo
@@ -37,35 +34,19 @@ namespace AdmConfigurator.ViewModels
         }
 
         /// <summary>
-        /// Сообщение об ошибке значения свойства (по атрибутам проверки свойства); пустая строка, если ошибок нет.
+        /// Сообщение об ошибке значения свойства (IDataErrorInfo); у базовой модели представления ошибок нет, наследники переопределяют.
         /// </summary>
         public virtual string this[string columnName]
         {
-            get
-            {
-                var property = GetType().GetProperty(columnName);
-                if (property == null || !property.CanRead || property.GetIndexParameters().Length != 0)
-                {
-                    return string.Empty;
-                }
-                var results = new List<ValidationResult>();
-                var context = new ValidationContext(this) { MemberName = columnName };
-                Validator.TryValidateProperty(property.GetValue(this), context, results);
-                return results.Count == 0 ? string.Empty : results[0].ErrorMessage;
-            }
+            get { return string.Empty; }
         }
 
         /// <summary>
-        /// Ошибки всех свойств объекта (по атрибутам проверки); пустая строка, если ошибок нет.
+        /// Ошибка объекта в целом (IDataErrorInfo); у базовой модели представления её нет.
         /// </summary>
         public virtual string Error
         {
-            get
-            {
-                var results = new List<ValidationResult>();
-                Validator.TryValidateObject(this, new ValidationContext(this), results, true);
-                return string.Join(Environment.NewLine, results.Select(result => result.ErrorMessage));
-            }
+            get { return string.Empty; }
         }
 
         /// <summary>
