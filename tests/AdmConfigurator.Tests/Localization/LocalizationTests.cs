@@ -7,6 +7,7 @@ using Xunit;
 
 namespace AdmConfigurator.Tests.Localization
 {
+    [Collection("Resources.Culture")]
     public class LocalizationTests
     {
         [Fact]

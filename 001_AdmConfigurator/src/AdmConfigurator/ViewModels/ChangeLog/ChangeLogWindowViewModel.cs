@@ -413,7 +413,7 @@ namespace AdmConfigurator.ViewModels.ChangeLog
                 if (link != null && Uri.TryCreate(link, UriKind.Absolute, out linkUri)
                     && (linkUri.Scheme == Uri.UriSchemeHttp || linkUri.Scheme == Uri.UriSchemeHttps))
                 {
-                    Process.Start(link);
+                    Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
                 }
                 else
                 {

@@ -188,7 +188,7 @@ namespace AdmConfigurator.Models.Update.Configurator
         {
             var initialArguments = $"/SILENT /LANG={_localizationService.GetCurrenCultureCountryString()}";
 
-            Process.Start(configuratorUpdatePath, initialArguments);
+            Process.Start(new ProcessStartInfo(configuratorUpdatePath, initialArguments) { UseShellExecute = true });
 
             System.Windows.Application.Current.Shutdown();
         }

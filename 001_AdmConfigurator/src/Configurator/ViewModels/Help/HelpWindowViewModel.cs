@@ -110,7 +110,7 @@ namespace AdmConfigurator.ViewModels.Help
                     _errorLogger.Error("Путь к файлу с иснтрукцией отсутствует или пуст");
                     isPathError = true;
                 }
-                else if (System.Diagnostics.Process.Start(manualPath) == null)
+                else if (System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(manualPath) { UseShellExecute = true }) == null)
                 {
                     isPathError = true;
                     _errorLogger.Error("Не удалось запустить процесс открытия файла с инструкцией: {0}", manualPath);

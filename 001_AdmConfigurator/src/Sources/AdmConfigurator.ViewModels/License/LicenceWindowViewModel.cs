@@ -70,7 +70,7 @@ namespace AdmConfigurator.ViewModels.License
 
 			try
 			{
-				Process.Start(url);
+				Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
 			}
 			catch (Exception e)
 			{

@@ -96,7 +96,7 @@ namespace AdmConfigurator.ViewModels.Status
 		{
 			try
 			{
-				Process.Start(string.Format("http://{0}", Resources.Company_WebSite_Address));
+				Process.Start(new ProcessStartInfo(string.Format("http://{0}", Resources.Company_WebSite_Address)) { UseShellExecute = true });
 			}
 			catch (System.Exception e)
 			{

@@ -204,7 +204,7 @@ namespace AdmConfigurator.ViewModels.Status
             var longitude = NavigationMonitoringViewModel.Longitude.ToString(CultureInfo.InvariantCulture).Replace(',', '.');
 			var coordiantesStr = latitude + "," + longitude;
 
-			Process.Start(googleMapsUrl.Insert(googleMapsUrl.IndexOf("?q=", StringComparison.Ordinal) + 3, coordiantesStr));
+			Process.Start(new ProcessStartInfo(googleMapsUrl.Insert(googleMapsUrl.IndexOf("?q=", StringComparison.Ordinal) + 3, coordiantesStr)) { UseShellExecute = true });
 		}
 
 		private bool ParseGsmSignalLevelFromAnalogInputs(InputState[] pollDataAnalogInputStates, out byte gsmSignalLevelPercent)

@@ -900,7 +900,7 @@ namespace AdmConfigurator.ViewModels.CommandShell
             var logPath = _logService.GetRecentLogDirectory();
 
             if (logPath != null) 
-                Process.Start(logPath);
+                Process.Start(new ProcessStartInfo(logPath) { UseShellExecute = true });
         }
 
         /// <summary>

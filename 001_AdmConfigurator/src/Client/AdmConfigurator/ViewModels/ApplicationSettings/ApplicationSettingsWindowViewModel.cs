@@ -408,7 +408,7 @@ namespace AdmConfigurator.ViewModels.ApplicationSettings
         private void RestartApplication()
         {
             // Запускаем приложение повторно
-            Process.Start(System.Windows.Application.ResourceAssembly.Location);
+            Process.Start(Environment.ProcessPath);
             // Закрываем уже запущенное приложение
             System.Windows.Application.Current.Shutdown();
         }
