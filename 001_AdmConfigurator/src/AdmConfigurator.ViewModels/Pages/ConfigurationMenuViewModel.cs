@@ -371,6 +371,7 @@ namespace AdmConfigurator.ViewModels
 					_configurationFileDirectory = Path.GetDirectoryName(configurationFilePath);
 					ConfigurationFilePath = configurationFilePath;
 
+					Messenger.Default.Send<object>(null, "ConfigurationSavingToFile");
 					_configurationService.SaveUIConfigurationToCurrent();
 					await _configurationService.SaveConfigurationAsync(configurationFilePath);
 				}
