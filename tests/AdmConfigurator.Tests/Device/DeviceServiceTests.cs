@@ -140,7 +140,7 @@ namespace AdmConfigurator.Tests.Device
             storage = await _service.DeleteAllCanTags();
             Assert.Equal(storage.MaxTagCount, storage.RemainedTagCount);
 
-            await _service.SetCanBusScanTimeAsync(3000);
+            await _service.SetCanBusScanTimeAsync(3);
             await _service.StartCanBusScanAsync();
             List<uint> scannedIds = await _service.StopCanBusScanAsync();
             Assert.Equal(9, scannedIds.Count);

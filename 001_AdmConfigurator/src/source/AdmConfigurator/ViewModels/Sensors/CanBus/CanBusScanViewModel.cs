@@ -396,7 +396,7 @@ namespace AdmConfigurator.ViewModels.Sensors.CanBus
 			SelectedCanTag = null;
 			CanBusScanResults.Clear();
 
-			await _deviceService.SetCanBusScanTimeAsync(ScanTimeMilliseconds);
+			await _deviceService.SetCanBusScanTimeAsync(ScanTimeMilliseconds / 1000);
 			await _deviceService.StartCanBusScanAsync();
 
 			_scanTimeElapsedTimer.Start();
