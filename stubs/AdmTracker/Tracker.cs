@@ -18,6 +18,9 @@ namespace AdmTracker
         private const byte SyncAnswerStart = 0x03;
         private const byte FrameEnd = 0x00;
         private const byte CanScanAnswerStart = 0x02;
+        private const byte AsyncAnswerStart = 0x05;
+        private const byte AsyncStringData = 0x03;
+        private const string HeadsetAddress = "0011AABBCCDD";
         private const int CanTagCount = 64;
         private const int CanTagBytes = 16;
         private const string Unrecognized = "Unrecognized command";
@@ -75,7 +78,8 @@ namespace AdmTracker
 
         /// <summary>
         /// Answers one command (its text without terminator). Returns the bytes to send: one 03…00 frame, except
-        /// CANREADALL (one frame per tag slot) and COM3 0 (the 02-headed CAN scan result).
+        /// CANREADALL (one frame per tag slot), COM3 0 (the 02-headed CAN scan result), and the searches of the
+        /// tracker's periphery (BTSCANSTART, HSCONNECT, BLEAUTOCATCH, OWCONFIG 1), whose findings follow as asynchronous frames.
         /// <paramref name="rawBytesToFollow"/> is the size of a raw firmware image announced by the command.
         /// </summary>
         public byte[] Execute(string commandLine, out int rawBytesToFollow)
@@ -125,6 +129,24 @@ namespace AdmTracker
                 case "EVENTLISTADD":
                 case "EVENTLISTCLEAR":
                 case "EVENTLISTSHOW": return Frame(EventList(name, args));
+                case "BTSCANSTART":
+                    return Frame("BTSCANSTART scan is started")
+                        .Concat(AsyncFrame("BTSCANSTART [1] Headset. Address: " + HeadsetAddress))
+                        .Concat(AsyncFrame("BTSCANSTART scan is over")).ToArray();
+                case "HSCONNECT":
+                    return Frame(args == "0" ? "Disconnecting device " + HeadsetAddress : "Connecting device " + args)
+                        .Concat(AsyncFrame(string.Format("HSCONNECT {0}, {1}: {2} OK", HeadsetAddress,
+                            args == "0" ? 0 : 1, args == "0" ? "Disconnect" : "Connect"))).ToArray();
+                case "BLEAUTOCATCH":
+                    return args.StartsWith("0", StringComparison.Ordinal)
+                        ? Frame("BLEAUTOCATCH stopped")
+                        : Frame("BLEAUTOCATCH is started")
+                            .Concat(AsyncFrame("BLEAUTOCATCH [0; 1] name: 'ADM31'; address: 'AABBCCDDEEFF'; rssi: -55"))
+                            .Concat(AsyncFrame("BLEAUTOCATCH scan is over")).ToArray();
+                case "OWCONFIG":
+                    return args == "1"
+                        ? Frame("OWCONFIG started").Concat(AsyncFrame("OWCONFIG sensors 2")).ToArray()
+                        : Frame("OWCONFIG 2");
             }
 
             if (name.StartsWith("PIN", StringComparison.Ordinal) && _settings.ContainsKey(name))
@@ -615,6 +637,12 @@ namespace AdmTracker
         }
 
         /// <summary>A synchronous answer: 03 &lt;ASCII text&gt; 00.</summary>
+        /// <summary>An asynchronous string packet: 05, 03, the text, 00 (what the tracker reports of a search it runs).</summary>
+        private static byte[] AsyncFrame(string text)
+        {
+            return new[] { AsyncAnswerStart, AsyncStringData }.Concat(Frame(text).Skip(1)).ToArray();
+        }
+
         private static byte[] Frame(string text)
         {
             byte[] payload = Encoding.ASCII.GetBytes(text.Replace('\0', ' '));
