@@ -10,8 +10,6 @@ using Xunit;
 
 namespace AdmConfigurator.Tests.Jobs
 {
-    /// <summary>Switches Resources.Culture, as LocalizationTests does: the two run one after the other.</summary>
-    [Collection("Resources.Culture")]
     public class ApplicationJobsTests
     {
         [Fact]

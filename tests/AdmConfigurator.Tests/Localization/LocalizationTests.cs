@@ -7,7 +7,6 @@ using Xunit;
 
 namespace AdmConfigurator.Tests.Localization
 {
-    [Collection("Resources.Culture")]
     public class LocalizationTests
     {
         [Fact]
