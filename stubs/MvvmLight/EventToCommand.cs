@@ -4,14 +4,11 @@ using System.Windows.Input;
 
 namespace GalaSoft.MvvmLight.Command
 {
-    /// <summary>Runs a command when its trigger fires, with CommandParameter or, if PassEventArgsToCommand, the event's arguments.</summary>
+    /// <summary>Runs a command when its trigger fires, passing the event's arguments if PassEventArgsToCommand, else null.</summary>
     public class EventToCommand : System.Windows.Interactivity.TriggerAction
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register("Command", typeof(ICommand), typeof(EventToCommand));
-
-        public static readonly DependencyProperty CommandParameterProperty =
-            DependencyProperty.Register("CommandParameter", typeof(object), typeof(EventToCommand));
 
         public ICommand Command
         {
@@ -19,17 +16,11 @@ namespace GalaSoft.MvvmLight.Command
             set { SetValue(CommandProperty, value); }
         }
 
-        public object CommandParameter
-        {
-            get { return GetValue(CommandParameterProperty); }
-            set { SetValue(CommandParameterProperty, value); }
-        }
-
         public bool PassEventArgsToCommand { get; set; }
 
         protected override void Invoke(object parameter)
         {
-            object commandParameter = PassEventArgsToCommand ? parameter : CommandParameter;
+            object commandParameter = PassEventArgsToCommand ? parameter : null;
             if (Command != null && Command.CanExecute(commandParameter))
             {
                 Command.Execute(commandParameter);

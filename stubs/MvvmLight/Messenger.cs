@@ -4,21 +4,13 @@ using System.Collections.Generic;
 
 namespace GalaSoft.MvvmLight.Messaging
 {
-    public interface IMessenger
-    {
-        void Register<TMessage>(object recipient, object token, Action<TMessage> action);
-        void Register<TMessage>(object recipient, object token, bool receiveDerivedMessagesToo, Action<TMessage> action);
-        void Send<TMessage>(TMessage message, object token);
-        void Unregister(object recipient);
-    }
-
     /// <summary>
     /// Token-based message bus. Send&lt;T&gt;(message, token) calls, in registration order, every action registered
     /// with an equal token (object.Equals) for type T, or for a base type/interface of T if it was registered with
     /// receiveDerivedMessagesToo. Registrations are held strongly until Unregister(recipient) removes them.
     /// Thread-safe; actions run on the sending thread, outside the lock.
     /// </summary>
-    public class Messenger : IMessenger
+    public class Messenger
     {
         private sealed record Registration(object Recipient, object Token, Type MessageType, bool ReceiveDerived, Action<object> Deliver);
 
