@@ -9,7 +9,7 @@ namespace ICSharpCode.AvalonEdit
 {
     /// <summary>
     /// Text view control. Shows its <see cref="Document"/> through the control template (none is supplied here);
-    /// raises <see cref="OnTextChanged"/> whenever the document text changes or another document is set.
+    /// calls <see cref="OnTextChanged"/> whenever the document text changes or another document is set.
     /// </summary>
     public class TextEditor : Control
     {
@@ -28,22 +28,12 @@ namespace ICSharpCode.AvalonEdit
             set => SetValue(DocumentProperty, value);
         }
 
-        public string Text
-        {
-            get => Document?.Text ?? string.Empty;
-            set
-            {
-                if (Document == null)
-                    Document = new TextDocument();
-                Document.Text = value;
-            }
-        }
-
         public IHighlightingDefinition SyntaxHighlighting { get; set; }
 
-        public event EventHandler TextChanged;
-
-        protected virtual void OnTextChanged(EventArgs e) => TextChanged?.Invoke(this, e);
+        /// <summary>Called whenever the document text changes or another document is set; derived controls override it.</summary>
+        protected virtual void OnTextChanged(EventArgs e)
+        {
+        }
 
         /// <summary>Scrolls the template's "PART_ScrollViewer" (if any) to the end.</summary>
         public void ScrollToEnd() => (GetTemplateChild("PART_ScrollViewer") as ScrollViewer)?.ScrollToEnd();

@@ -4,8 +4,8 @@ using System.Globalization;
 
 namespace InTheHand.Net
 {
-    /// <summary>A 6-byte Bluetooth device address, compared by value.</summary>
-    public sealed class BluetoothAddress : IEquatable<BluetoothAddress>
+    /// <summary>A 6-byte Bluetooth device address.</summary>
+    public sealed class BluetoothAddress
     {
         private readonly ulong _value; // low 48 bits
 
@@ -33,12 +33,6 @@ namespace InTheHand.Net
 
         /// <summary>12 upper-case hex digits, e.g. "001122334455".</summary>
         public override string ToString() => _value.ToString("X12", CultureInfo.InvariantCulture);
-
-        public bool Equals(BluetoothAddress other) => other is not null && other._value == _value;
-        public override bool Equals(object obj) => Equals(obj as BluetoothAddress);
-        public override int GetHashCode() => _value.GetHashCode();
-        public static bool operator ==(BluetoothAddress a, BluetoothAddress b) => a is null ? b is null : a.Equals(b);
-        public static bool operator !=(BluetoothAddress a, BluetoothAddress b) => !(a == b);
     }
 
     /// <summary>A remote device address plus the service (RFCOMM profile) to connect to.</summary>
@@ -47,10 +41,8 @@ namespace InTheHand.Net
         public BluetoothEndPoint(BluetoothAddress address, Guid service)
         {
             Address = address ?? throw new ArgumentNullException(nameof(address));
-            Service = service;
         }
 
         public BluetoothAddress Address { get; }
-        public Guid Service { get; }
     }
 }
