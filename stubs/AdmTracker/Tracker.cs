@@ -636,13 +636,13 @@ namespace AdmTracker
             PutUInt16(buffer, offset + 2, (ushort)(value >> 16));
         }
 
-        /// <summary>A synchronous answer: 03 &lt;ASCII text&gt; 00.</summary>
         /// <summary>An asynchronous string packet: 05, 03, the text, 00 (what the tracker reports of a search it runs).</summary>
         private static byte[] AsyncFrame(string text)
         {
             return new[] { AsyncAnswerStart, AsyncStringData }.Concat(Frame(text).Skip(1)).ToArray();
         }
 
+        /// <summary>A synchronous answer: 03 &lt;ASCII text&gt; 00.</summary>
         private static byte[] Frame(string text)
         {
             byte[] payload = Encoding.ASCII.GetBytes(text.Replace('\0', ' '));

@@ -33,7 +33,7 @@ namespace AdmTracker
         /// <param name="imei">The IMEI the server accepts and the tracker reports (digits).</param>
         /// <param name="password">The tracker's password the server checks (up to 8 characters).</param>
         /// <param name="model">ADM50 or ADM100 (protocol.md §4).</param>
-        public TrackerStandIn(string imei = "123456789012345", string password = "0", string model = "ADM50")
+        public TrackerStandIn(string imei, string password, string model)
         {
             if (string.IsNullOrEmpty(imei) || imei.Length > 16 || !IsDigits(imei))
             {
@@ -60,9 +60,6 @@ namespace AdmTracker
             get { lock (_gate) { return _tracker.Password; } }
         }
 
-        /// <summary>The bound port once started.</summary>
-        public int Port { get; private set; }
-
         /// <summary>Optional trace of connections, commands ("&gt; ...") and answers ("&lt; ...").</summary>
         public Action<string> Log { get; set; }
 
@@ -70,6 +67,7 @@ namespace AdmTracker
         /// <returns>The bound port.</returns>
         public int Start(int port)
         {
+            int boundPort;
             lock (_gate)
             {
                 if (_listener != null)
@@ -80,11 +78,11 @@ namespace AdmTracker
                 _stopping = false;
                 _listener = new TcpListener(IPAddress.Loopback, port);
                 _listener.Start();
-                Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+                boundPort = ((IPEndPoint)_listener.LocalEndpoint).Port;
             }
 
             StartThread(AcceptLoop, "AdmTracker accept");
-            return Port;
+            return boundPort;
         }
 
         /// <summary>Stops listening and closes every connection.</summary>
