@@ -40,7 +40,7 @@ namespace AdmConfigurator.Models.HostPresets.Core
         /// <summary>
         /// Обновить под тип устройства: сервер платформы от типа устройства не зависит
         /// </summary>
-        public virtual void Update(DeviceType deviceType)
+        public void Update(DeviceType deviceType)
         {
         }
 

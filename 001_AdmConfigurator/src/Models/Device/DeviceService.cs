@@ -485,16 +485,8 @@ namespace AdmConfigurator.Models.Device
         /// <param name="isDebugModeEnabled">Включить режим отладки</param>
         public async Task SwitchDebugModeAsync(bool isDebugModeEnabled)
         {
-            if (isDebugModeEnabled)
-            {
-                _commandProcessor.SwitchLegacyDebugMode(true);
-                await _debugController.WriteDebugChannels();
-            }
-            else
-            {
-                _commandProcessor.SwitchLegacyDebugMode(false);
-                await _debugController.ResetDebugChannels();
-            }
+            _commandProcessor.SwitchLegacyDebugMode(isDebugModeEnabled);
+            await (isDebugModeEnabled ? _debugController.WriteDebugChannels() : _debugController.ResetDebugChannels());
         }
 
         public Task WriteDebugChannels()

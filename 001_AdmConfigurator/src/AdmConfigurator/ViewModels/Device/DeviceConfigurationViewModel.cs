@@ -12,91 +12,30 @@ namespace AdmConfigurator.ViewModels.Device
 	/// </summary>
 	internal class DeviceConfigurationViewModel : ViewModelBase
 	{
-		private DeviceGeneralSettingsViewModel _deviceGeneralSettingsViewModel;
-		private DeviceSleepSettingsViewModel _deviceSleepSettingsViewModel;
-		private DeviceDeepStaticSettingsV2ViewModel _deviceDeepStaticSettingsV2ViewModel;
-		private DeviceAuthorizedPhoneSettingsViewModel _deviceAuthorizedPhoneSettingsViewModel;
-		private DeviceFlashViewModel _deviceFlashViewModel;
-
 		/// <summary>
 		/// Общие настройки устройства: имя, режим работы, питание, пароль.
 		/// </summary>
-		public DeviceGeneralSettingsViewModel DeviceGeneralSettingsViewModel
-		{
-			get { return _deviceGeneralSettingsViewModel; }
-			set
-			{
-				if (Equals(value, _deviceGeneralSettingsViewModel))
-					return;
-
-				_deviceGeneralSettingsViewModel = value;
-				RaisePropertyChanged("DeviceGeneralSettingsViewModel");
-			}
-		}
+		public DeviceGeneralSettingsViewModel DeviceGeneralSettingsViewModel { get; private set; }
 
 		/// <summary>
 		/// Настройки режима сна.
 		/// </summary>
-		public DeviceSleepSettingsViewModel DeviceSleepSettingsViewModel
-		{
-			get { return _deviceSleepSettingsViewModel; }
-			set
-			{
-				if (Equals(value, _deviceSleepSettingsViewModel))
-					return;
-
-				_deviceSleepSettingsViewModel = value;
-				RaisePropertyChanged("DeviceSleepSettingsViewModel");
-			}
-		}
+		public DeviceSleepSettingsViewModel DeviceSleepSettingsViewModel { get; private set; }
 
 		/// <summary>
 		/// Настройки глубокого статика.
 		/// </summary>
-		public DeviceDeepStaticSettingsV2ViewModel DeviceDeepStaticSettingsV2ViewModel
-		{
-			get { return _deviceDeepStaticSettingsV2ViewModel; }
-			set
-			{
-				if (Equals(value, _deviceDeepStaticSettingsV2ViewModel))
-					return;
-
-				_deviceDeepStaticSettingsV2ViewModel = value;
-				RaisePropertyChanged("DeviceDeepStaticSettingsV2ViewModel");
-			}
-		}
+		public DeviceDeepStaticSettingsV2ViewModel DeviceDeepStaticSettingsV2ViewModel { get; private set; }
 
 		/// <summary>
 		/// Телефоны доступа к устройству.
 		/// </summary>
-		public DeviceAuthorizedPhoneSettingsViewModel DeviceAuthorizedPhoneSettingsViewModel
-		{
-			get { return _deviceAuthorizedPhoneSettingsViewModel; }
-			set
-			{
-				if (Equals(value, _deviceAuthorizedPhoneSettingsViewModel))
-					return;
-
-				_deviceAuthorizedPhoneSettingsViewModel = value;
-				RaisePropertyChanged("DeviceAuthorizedPhoneSettingsViewModel");
-			}
-		}
+		public DeviceAuthorizedPhoneSettingsViewModel DeviceAuthorizedPhoneSettingsViewModel { get; private set; }
 
 		/// <summary>
 		/// Прошивка устройства из файла.
 		/// </summary>
-		public DeviceFlashViewModel DeviceFlashViewModel
-		{
-			get { return _deviceFlashViewModel; }
-			set
-			{
-				if (Equals(value, _deviceFlashViewModel))
-					return;
-
-				_deviceFlashViewModel = value;
-				RaisePropertyChanged("DeviceFlashViewModel");
-			}
-		}
+		public DeviceFlashViewModel DeviceFlashViewModel { get; private set; }
 
 		public DeviceConfigurationViewModel(IDeviceService deviceService, IConfigurationService configurationService,
 			IAuthorizationService authorizationService, IDialogService dialogService, IMetroDialogManager metroDialogManager,
