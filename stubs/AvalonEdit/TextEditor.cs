@@ -2,13 +2,14 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Highlighting;
 
 namespace ICSharpCode.AvalonEdit
 {
     /// <summary>
-    /// Text view control. Shows its <see cref="Document"/> through the control template (none is supplied here);
+    /// Text view control. Shows its <see cref="Document"/>'s text in a scroll viewer ("PART_ScrollViewer");
     /// calls <see cref="OnTextChanged"/> whenever the document text changes or another document is set.
     /// </summary>
     public class TextEditor : Control
@@ -17,8 +18,17 @@ namespace ICSharpCode.AvalonEdit
             nameof(Document), typeof(TextDocument), typeof(TextEditor),
             new PropertyMetadata(null, (d, e) => ((TextEditor)d).OnDocumentChanged((TextDocument)e.OldValue, (TextDocument)e.NewValue)));
 
+        private static readonly DependencyProperty ShownTextProperty = DependencyProperty.Register(
+            "ShownText", typeof(string), typeof(TextEditor));
+
         public TextEditor()
         {
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding { Path = new PropertyPath(ShownTextProperty), RelativeSource = RelativeSource.TemplatedParent });
+            var scrollViewer = new FrameworkElementFactory(typeof(ScrollViewer), "PART_ScrollViewer");
+            scrollViewer.SetValue(ScrollViewer.HorizontalScrollBarVisibilityProperty, ScrollBarVisibility.Auto);
+            scrollViewer.AppendChild(text);
+            Template = new ControlTemplate(typeof(TextEditor)) { VisualTree = scrollViewer };
             SetCurrentValue(DocumentProperty, new TextDocument());
         }
 
@@ -44,9 +54,13 @@ namespace ICSharpCode.AvalonEdit
                 oldDocument.TextChanged -= OnDocumentTextChanged;
             if (newDocument != null)
                 newDocument.TextChanged += OnDocumentTextChanged;
-            OnTextChanged(EventArgs.Empty);
+            OnDocumentTextChanged(newDocument, EventArgs.Empty);
         }
 
-        private void OnDocumentTextChanged(object sender, EventArgs e) => OnTextChanged(e);
+        private void OnDocumentTextChanged(object sender, EventArgs e)
+        {
+            SetValue(ShownTextProperty, Document?.Text);
+            OnTextChanged(e);
+        }
     }
 }
