@@ -11,7 +11,7 @@ namespace UpdateServerStandIn
 {
     /// <summary>
     /// Serves the files of a folder over HTTP on 127.0.0.1. A request path names either a file of the folder (served as is,
-    /// e.g. a change log) or a subfolder whose files are named by their version number (e.g. <c>confadm2/3050012.exe</c>,
+    /// e.g. a change log) or a subfolder whose files are named by their version number (e.g. <c>confadm2/307021.exe</c>,
     /// <c>Adm100/73.bin</c>, <c>manAdm100/15.pdf</c>): then the file with the highest number is served.
     /// HEAD answers with an <c>ETag</c> holding that number and no body; GET answers with the file. A missing path is 404.
     /// </summary>

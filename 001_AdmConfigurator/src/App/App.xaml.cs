@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Interop;
@@ -71,6 +72,8 @@ namespace AdmConfigurator
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // Кодовая страница Windows-1251 (CSV тарировочных таблиц) есть в .NET только через этот провайдер.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 
             _applicationService = new ApplicationService();
 
@@ -100,8 +103,6 @@ namespace AdmConfigurator
             IConfigurationService configurationService = new ConfigurationService(_deviceService);
 
             _updateService = new UpdateService(_deviceService, _applicationService, localizationService);
-            _updateService.GetConfiguratorUpdater().StartUpdateChecking();
-            _updateService.GetManualUpdater().StartUpdateChecking();
 
             IMailService mailService = new MailService(new CryptService(), Settings.Default.MailServerAddress,
                 Settings.Default.MailServerPort, Settings.Default.MailSenderAddress);
@@ -131,6 +132,10 @@ namespace AdmConfigurator
                 validationService, logService, imeiTimer, conditionalVisibilityService);
             mainWindow.DataContext = mainWindowViewModel;
             mainWindow.Closing += (sender, args) => mainWindowViewModel.OnClosingCommand.Execute(null);
+
+            // Проверки обновлений запускаются после создания вью-моделей, подписанных на их результат.
+            _updateService.GetConfiguratorUpdater().StartUpdateChecking();
+            _updateService.GetManualUpdater().StartUpdateChecking();
 
             _applicationService.NotifyUserSettingsLoaded();
 

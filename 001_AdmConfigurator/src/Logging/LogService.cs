@@ -88,7 +88,7 @@ namespace AdmConfigurator.Models.Logging
 
                     Directory.CreateDirectory(_archiveDirectory);
                     var archivePath = Path.Combine(_archiveDirectory,
-                        string.Format("Logs_{0}_{1:yyyyMMdd_HHmmss}.zip", Path.GetFileName(recentLogDirectory), DateTime.Now));
+                        string.Format("Logs_{0}_{1:yyyyMMdd_HHmmss_fffffff}.zip", Path.GetFileName(recentLogDirectory), DateTime.Now));
 
                     using (var archive = ZipFile.Open(archivePath, ZipArchiveMode.Create))
                     {

@@ -7,7 +7,10 @@ using AdmConfigurator.Models.Device.Commands.CanBus;
 using AdmConfigurator.Models.Device.Commands.Poll;
 using AdmConfigurator.Models.Device.Core;
 using AdmConfigurator.Models.Device.Core.Adapter;
+using AdmConfigurator.ViewModels.Monitoring;
+using AdmConfigurator.ViewModels.Status;
 using AdmTracker;
+using GalaSoft.MvvmLight.Messaging;
 using Xunit;
 
 namespace AdmConfigurator.Tests.Device
@@ -94,12 +97,27 @@ namespace AdmConfigurator.Tests.Device
         }
 
         [Fact]
-        public async Task PollReadsPositionVoltagesAndGsmLevel()
+        public async Task PollReadsPositionVoltagesAndGsmLevelAndReachesTheMonitoringAndStatusBar()
         {
             await ConnectAndIdentifyAsync();
+            // As ADM50 with PROTOCOL 0 the poll answer has no analog-input block: its reserved slots stay empty.
+            var temperature = new MonitoringTemperatureViewModel(_service.GetFeatureMap());
+            var statusFields = new StatusFieldsViewModel(_service.GetFeatureMap());
 
             IPollData poll = await _service.PollDeviceAsync(_service.GetFeatureMap());
             var gsm = await _service.GetGsmSignalLevelAsync();
+            try
+            {
+                Messenger.Default.Send(poll, "DevicePolled");
+            }
+            finally
+            {
+                temperature.CleanUp();
+                statusFields.CleanUp();
+            }
+
+            Assert.Equal(55.75, statusFields.NavigationMonitoringViewModel.Latitude);
+            Assert.True(statusFields.CanShowDeviceOnGoogleMaps);
 
             Assert.Equal(55.75f, poll.Latitude);
             Assert.Equal(37.625f, poll.Longitude);

@@ -213,7 +213,8 @@ namespace AdmConfigurator.ViewModels.Status
 
 			if (pollDataAnalogInputStates == null ||
 				_featureMap.GsmSignalPollDataAinIndex < 0 ||
-				pollDataAnalogInputStates.Length <= _featureMap.GsmSignalPollDataAinIndex)
+				pollDataAnalogInputStates.Length <= _featureMap.GsmSignalPollDataAinIndex ||
+				pollDataAnalogInputStates[_featureMap.GsmSignalPollDataAinIndex] == null)
 			{
 				return false;
 			}

@@ -64,7 +64,8 @@ namespace AdmConfigurator.ViewModels.Monitoring
             }
 
             if (pollData.AnalogInputStates == null ||
-                pollData.AnalogInputStates.Length < _featureMap.ProtocolUsedAnalogInputsCount)
+                pollData.AnalogInputStates.Length < _featureMap.ProtocolUsedAnalogInputsCount ||
+                pollData.AnalogInputStates[_featureMap.BoardTemperaturePollDataAinIndex] == null)
             {
                 return;
             }
