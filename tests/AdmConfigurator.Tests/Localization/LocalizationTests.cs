@@ -1,4 +1,7 @@
+using System.Collections;
 using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using AdmConfigurator.Models.Configuration;
 using Peldevio.Localization;
@@ -41,18 +44,44 @@ namespace AdmConfigurator.Tests.Localization
         }
 
         [Fact]
-        public void SwitchingLanguageChangesTheCurrentCountry()
+        public void EveryStringHasItsRussianAndSpanishTextWithTheSamePlaceholders()
+        {
+            var neutral = Resources.ResourceManager.GetResourceSet(CultureInfo.InvariantCulture, true, false);
+            foreach (var language in new[] { "ru", "es" })
+            {
+                var translated = Resources.ResourceManager.GetResourceSet(new CultureInfo(language), true, false);
+                Assert.NotNull(translated);
+                foreach (DictionaryEntry entry in neutral)
+                {
+                    var text = translated.GetString((string)entry.Key);
+                    Assert.False(string.IsNullOrEmpty(text), language + ": " + entry.Key);
+                    Assert.Equal(Placeholders((string)entry.Value), Placeholders(text));
+                }
+            }
+        }
+
+        private static string[] Placeholders(string text)
+        {
+            return Regex.Matches(text, @"\{\d+[^}]*\}").Select(match => match.Value).Distinct().OrderBy(value => value).ToArray();
+        }
+
+        [Fact]
+        public void SwitchingLanguageChangesTheCurrentCountryAndTheShownStrings()
         {
             var uiCulture = Thread.CurrentThread.CurrentUICulture;
             var culture = Thread.CurrentThread.CurrentCulture;
             try
             {
                 ILocalizationService localization = new LocalizationService();
-                localization.SwitchLanguage("en-US");
-                Assert.Equal("US", localization.GetCurrenCultureCountryString());
+                localization.SwitchLanguage("ru-RU");
+                Assert.Equal("RU", localization.GetCurrenCultureCountryString());
+                Assert.Equal("Да", Resources.MetroDialog_Yes_Button_Text);
                 localization.SwitchLanguage("es-ES");
                 Assert.Equal("ES", localization.GetCurrenCultureCountryString());
-                Assert.Equal("es-ES", Resources.Culture.Name);
+                Assert.Equal("Sí", Resources.MetroDialog_Yes_Button_Text);
+                localization.SwitchLanguage("en-US");
+                Assert.Equal("US", localization.GetCurrenCultureCountryString());
+                Assert.Equal("Yes", Resources.MetroDialog_Yes_Button_Text);
             }
             finally
             {
