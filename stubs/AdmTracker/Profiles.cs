@@ -62,7 +62,8 @@ namespace AdmTracker
             {
                 case "ADM50": return Adm50();
                 case "ADM100": return Adm100();
-                default: throw new ArgumentException("Unknown model '" + model + "': ADM50 or ADM100.", nameof(model));
+                case "ADM007BLE": return Adm007Ble();
+                default: throw new ArgumentException("Unknown model '" + model + "': ADM50, ADM100 or ADM007BLE.", nameof(model));
             }
         }
 
@@ -132,6 +133,31 @@ namespace AdmTracker
                 Latitude = 55.75f, Longitude = 37.625f, Satellites = 0x48, PowerMv = 12500, BatteryMv = 4100,
                 Settings = s
             };
+        }
+
+        /// <summary>
+        /// ADM007 BLE, firmware 32: the ADM100's settings (it reads one SIM and one analog input of them), a speed static
+        /// threshold, alarm numbers, BLE sensors (BLESENSOR0..4, two enrolled) and fuel sensors (FUEL0..2); an empty slot
+        /// holds the empty address of the write form ("0", FUEL "*").
+        /// </summary>
+        private static Profile Adm007Ble()
+        {
+            Profile profile = Adm100();
+            var s = new Dictionary<string, string>(profile.Settings, StringComparer.Ordinal)
+            {
+                ["NAME"] = "ADM007BLE",
+                ["SPEEDSTATIC"] = "5",
+                ["EVENTLIST"] = "",
+                ["BLESENSOR0"] = "A1B2C3D4E5F6",
+                ["BLESENSOR1"] = "A1B2C3D4E5F7",
+            };
+            for (int i = 2; i < 5; i++) s["BLESENSOR" + i] = "0";
+            for (int i = 0; i < 3; i++) s["FUEL" + i] = "*";
+            profile.Model = "ADM007BLE";
+            profile.Who = "0, ADM007BLE,0,ADM007BLE,32,0";
+            profile.Firmware = 32;
+            profile.Settings = s;
+            return profile;
         }
     }
 }

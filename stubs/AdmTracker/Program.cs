@@ -8,7 +8,7 @@ namespace AdmTracker
     internal static class Program
     {
         private const string Usage =
-            "usage: dotnet run --project stubs/AdmTracker -- <port> [--imei N] [--password P] [--model ADM50|ADM100]";
+            "usage: dotnet run --project stubs/AdmTracker -- <port> [--imei N] [--password P] [--model ADM50|ADM100|ADM007BLE]";
 
         public static int Main(string[] args)
         {

@@ -129,6 +129,9 @@ namespace AdmTracker
                 case "EVENTLISTADD":
                 case "EVENTLISTCLEAR":
                 case "EVENTLISTSHOW": return Frame(EventList(name, args));
+                case "BLESENSOR":
+                case "BLEFUEL":
+                case "FUEL": return Frame(SensorSlots(name, args));
                 case "BTSCANSTART":
                     return Frame("BTSCANSTART scan is started")
                         .Concat(AsyncFrame("BTSCANSTART [1] Headset. Address: " + HeadsetAddress))
@@ -602,6 +605,43 @@ namespace AdmTracker
             }
 
             return title + ": " + string.Join(", ", numbers.Select((n, i) => "(" + (i + 1) + ")=" + n));
+        }
+
+        /// <summary>
+        /// BLE and fuel sensor slots, stored under NAME+i: NAME i,address writes slot i (the empty address "0", FUEL "*",
+        /// empties it); a read or write is answered with every slot: "BLESENSOR (0):address,(1):0", "FUEL [0,BLE]:address,[1,485]:5,[2]:*".
+        /// </summary>
+        private string SensorSlots(string name, string args)
+        {
+            var slots = Enumerable.Range(0, 8).Where(i => _settings.ContainsKey(name + i)).ToList();
+            if (slots.Count == 0)
+            {
+                return Unrecognized;
+            }
+
+            if (args.Length > 0)
+            {
+                string[] parts = args.Split(',');
+                string key = name + parts[0].Trim();
+                if (parts.Length != 2 || !_settings.ContainsKey(key))
+                {
+                    return name + " ERROR";
+                }
+
+                _settings[key] = parts[1].Trim();
+            }
+
+            return name + " " + string.Join(",", slots.Select(i => SensorSlot(name, i, _settings[name + i])));
+        }
+
+        private static string SensorSlot(string name, int index, string address)
+        {
+            if (name != "FUEL")
+            {
+                return "(" + index + "):" + address;
+            }
+
+            return "[" + index + (address == "*" ? string.Empty : address.Length == 12 ? ",BLE" : ",485") + "]:" + address;
         }
 
         private static bool TryParseNumbers(string args, int count, out uint[] values)

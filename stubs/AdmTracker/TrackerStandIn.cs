@@ -32,7 +32,7 @@ namespace AdmTracker
 
         /// <param name="imei">The IMEI the server accepts and the tracker reports (digits).</param>
         /// <param name="password">The tracker's password the server checks (up to 8 characters).</param>
-        /// <param name="model">ADM50 or ADM100 (protocol.md §4).</param>
+        /// <param name="model">ADM50, ADM100 (protocol.md §4) or ADM007BLE (BLE and fuel sensors).</param>
         public TrackerStandIn(string imei, string password, string model)
         {
             if (string.IsNullOrEmpty(imei) || imei.Length > 16 || !IsDigits(imei))

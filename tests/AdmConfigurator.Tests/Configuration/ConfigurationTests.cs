@@ -109,6 +109,29 @@ namespace AdmConfigurator.Tests.Config
         }
 
         [Fact]
+        public async Task DeletedAndClearedBleSensorsAreRemovedFromTheTracker()
+        {
+            await ConnectAndReadAsync("ADM007BLE");
+            var sensors = _service.CurrentConfiguration.SensorSettings.BleSensorConfiguration.AdmSensors;
+            Assert.Equal(new[] { "A1B2C3D4E5F6", "A1B2C3D4E5F7" }, sensors.Where(s => s.Address != null).Select(s => s.Address));
+
+            // a deleted sensor keeps its slot with no address, as the view model saves it
+            sensors[0].Address = null;
+            Assert.True(await _service.WriteConfigurationAsync(_progress));
+            Assert.Equal(new[] { "CONFIGWRITESTART", "BLESENSOR 0,0", "CONFIGWRITESTOP" }, TakeReceived());
+            Assert.Empty(await _service.VerifyWrittenConfiguration(_progress));
+            Assert.Equal(new[] { "0", "A1B2C3D4E5F7" }, new[] { _tracker.GetSetting("BLESENSOR0"), _tracker.GetSetting("BLESENSOR1") });
+
+            // the view model's clear leaves every slot with no address
+            _service.LoadLastWrittenConfiguration();
+            TakeReceived();
+            sensors.ForEach(s => s.Address = null);
+            Assert.True(await _service.WriteConfigurationAsync(_progress));
+            Assert.Equal(new[] { "CONFIGWRITESTART", "BLESENSOR 1,0", "CONFIGWRITESTOP" }, TakeReceived());
+            Assert.Equal(new[] { "0", "0" }, new[] { _tracker.GetSetting("BLESENSOR0"), _tracker.GetSetting("BLESENSOR1") });
+        }
+
+        [Fact]
         public async Task ProfilesSavedAsAdmcfgAndTxtOpenWithTheSavedSettings()
         {
             await ConnectAndReadAsync("ADM100");

@@ -1,5 +1,11 @@
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
 using AdmConfigurator.Models.Device;
+using AdmConfigurator.Models.Device.Commands.Core;
+using AdmConfigurator.Models.Device.Commands.Fuel;
+using AdmConfigurator.Models.Device.Features;
 using ProtoBuf;
 
 namespace AdmConfigurator.Models.Configuration.SensorSettings.FuelUnited
@@ -7,9 +13,11 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.FuelUnited
     /// <summary>
     /// Настройки одного датчика топлива (FUEL index,address): RS-485 или BLE
     /// </summary>
-    [ProtoContract(SkipConstructor = true)]
-    internal class FuelUnitedSensorSettings : IFuelUnitedSensorSettings
+    [ProtoContract]
+    internal class FuelUnitedSensorSettings : ConfigurationSettingsGroupBase, IFuelUnitedSensorSettings, IIndexedConfigurationSettingsGroup
     {
+        private IConfigurationActionSet _addressActionSet;
+
         /// <summary>
         /// Индекс датчика
         /// </summary>
@@ -35,6 +43,13 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.FuelUnited
         /// </summary>
         public string BleAddress { get; set; }
 
+        public int ElementIndex => Index;
+
+        public FuelUnitedSensorSettings()
+        {
+            ConstructWriteActions();
+        }
+
         /// <summary>
         /// Создает настройки датчика
         /// </summary>
@@ -44,6 +59,39 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.FuelUnited
         {
             Index = index;
             AddressType = addressType;
+            ConstructWriteActions();
+        }
+
+        private void ConstructWriteActions()
+        {
+            SettingsGroupName = ConfigurationSettingGroupNames.FuelUnitedConfigurationGroupName;
+            _addressActionSet = CreateVerifiableActionSet<IFuelUnitedSensorSettings>(WriteAddressAsync, ReadAddressAsync, checkDataEquality: CheckAddressEquality);
+        }
+
+        public override void PrepareWriteChanges(List<IConfigurationActionSet> actionSetList, IFeatureMap featureMap,
+            IConfigurationSettingsGroup otherConfigurationSettingsGroup)
+        {
+            AddActionSetIfHasChanges(_addressActionSet, actionSetList, otherConfigurationSettingsGroup);
+        }
+
+        /// <summary>
+        /// Записывает адрес датчика в его ячейку; пустой адрес удаляет датчик из ячейки
+        /// </summary>
+        private async Task WriteAddressAsync(ICommandProcessor commandProcessor)
+        {
+            await commandProcessor.SendAndReceiveAnswerAsync(new FuelUnitedAddressCommand(Index, Address));
+        }
+
+        private async Task ReadAddressAsync(ICommandProcessor commandProcessor)
+        {
+            var sensors = await commandProcessor.SendAndReceiveAnswerAsync(new FuelUnitedAddressCommand());
+            var sensor = sensors?.FirstOrDefault(answer => answer.Item1 == Index);
+            SetAddress(sensor?.Item2 ?? AddressType.None, sensor?.Item3);
+        }
+
+        private bool CheckAddressEquality(IFuelUnitedSensorSettings otherSensorSettings)
+        {
+            return Address == otherSensorSettings.Address;
         }
 
         /// <summary>

@@ -1,4 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using AdmConfigurator.Models.Device.Bluetooth.BLE;
+using AdmConfigurator.Models.Device.Commands.BluetoothPeriphery.BleSensorAdm3x;
+using AdmConfigurator.Models.Device.Commands.Core;
+using AdmConfigurator.Models.Device.Features;
 using ProtoBuf;
 
 namespace AdmConfigurator.Models.Configuration.SensorSettings.BLE.ADM31
@@ -6,9 +12,11 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.BLE.ADM31
     /// <summary>
     /// Настройки одного BLE-датчика, прописанного в устройстве
     /// </summary>
-    [ProtoContract(SkipConstructor = true)]
-    internal class BleSensorSettings : IBleSensorSettings
+    [ProtoContract]
+    internal class BleSensorSettings : ConfigurationSettingsGroupBase, IBleSensorSettings, IIndexedConfigurationSettingsGroup
     {
+        private IConfigurationActionSet _addressActionSet;
+
         /// <summary>
         /// Индекс датчика в устройстве
         /// </summary>
@@ -24,6 +32,13 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.BLE.ADM31
         /// </summary>
         public BleSensorType SensorType { get; set; }
 
+        public int ElementIndex => Index;
+
+        public BleSensorSettings()
+        {
+            ConstructWriteActions();
+        }
+
         /// <summary>
         /// Создает настройки датчика без адреса
         /// </summary>
@@ -33,6 +48,42 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.BLE.ADM31
         {
             Index = index;
             SensorType = sensorType;
+            ConstructWriteActions();
+        }
+
+        private void ConstructWriteActions()
+        {
+            SettingsGroupName = ConfigurationSettingGroupNames.BleSensorConfigurationGroupName;
+            _addressActionSet = CreateVerifiableActionSet<IBleSensorSettings>(WriteAddressAsync, ReadAddressAsync, checkDataEquality: CheckAddressEquality);
+        }
+
+        public override void PrepareWriteChanges(List<IConfigurationActionSet> actionSetList, IFeatureMap featureMap,
+            IConfigurationSettingsGroup otherConfigurationSettingsGroup)
+        {
+            AddActionSetIfHasChanges(_addressActionSet, actionSetList, otherConfigurationSettingsGroup);
+        }
+
+        /// <summary>
+        /// Записывает датчик в его ячейку; пустой адрес удаляет датчик из ячейки
+        /// </summary>
+        private async Task WriteAddressAsync(ICommandProcessor commandProcessor)
+        {
+            await commandProcessor.SendAndReceiveAnswerAsync(SensorType == BleSensorType.ADM
+                ? new BleSensorCommand(Index, Address)
+                : (BleSensorConfigurationCommandBase)new BleFuelCommand(Index, Address));
+        }
+
+        private async Task ReadAddressAsync(ICommandProcessor commandProcessor)
+        {
+            var sensors = await commandProcessor.SendAndReceiveAnswerAsync(SensorType == BleSensorType.ADM
+                ? new BleSensorCommand(true)
+                : (BleSensorConfigurationCommandBase)new BleFuelCommand(true));
+            Address = sensors?.FirstOrDefault(sensor => sensor.Item1 == Index)?.Item2;
+        }
+
+        private bool CheckAddressEquality(IBleSensorSettings otherSensorSettings)
+        {
+            return Address == otherSensorSettings.Address;
         }
     }
 }
