@@ -197,6 +197,8 @@ namespace AdmConfigurator.ViewModels.Phones
 
 		private void RemovePhoneNumber()
 		{
+			if (SelectedPhoneNumberIndex < 0 || SelectedPhoneNumberIndex >= PhoneNumbers.Count)
+				return;
 			PhoneNumbers.RemoveAt(SelectedPhoneNumberIndex);
 			_configurationService.NotifyConfigurationParameterChanged();
 
