@@ -23,8 +23,8 @@ namespace AdmConfigurator.Models.Device.Commands.Fuel
         private readonly Regex _mieltaAngleRegex = new Regex(@"A:\s*(?<angle>\d+)");
         private readonly Regex _mieltaFlagsRegex = new Regex(@"Fl:\s*(?<flags>\d+)");
         private readonly Regex _mieltaFuelPercentRegex = new Regex(@"Lp:\s*(?<fuelLevelPercent>\d+)");
-        private readonly Regex _trackFuelCapParamsRegex = new Regex(@"S:(?<capStat>\d+); T:(?<temp>\d+); B:(?<voltage>\d+)%; r:(?<capIsRotated>\d+); u:(?<capIsUnlocked>\d+)");
-        private readonly Regex _EscortDuBaseParamsRegex = new Regex(@"m:(?<duMode>\d+); F:(?<firmware>\d+); a\(rc\):(?<angleOrRotCount>\d+); T:(?<temp>\d+); B:(?<voltage>\d+\.\d+);");
+        private readonly Regex _trackFuelCapParamsRegex = new Regex(@"S:(?<capStat>\d+); T:(?<temp>-?\d+); B:(?<voltage>\d+)%; r:(?<capIsRotated>\d+); u:(?<capIsUnlocked>\d+)");
+        private readonly Regex _EscortDuBaseParamsRegex = new Regex(@"m:(?<duMode>\d+); F:(?<firmware>\d+); a\(rc\):(?<angleOrRotCount>\d+); T:(?<temp>-?\d+); B:(?<voltage>\d+\.\d+);");
         private readonly Regex _EscortDuExtParamsRegex = new Regex(@"te\(rs\):(?<evntTrigOrRotSpeed>\d+); lA:(?<lowerAngle>\d+); uA:(?<upperAngle>\d+);");
         private readonly Regex _eurosensBatteryRegex = new Regex(@"B:\s*(?<bat>\d+)");
 
@@ -32,7 +32,7 @@ namespace AdmConfigurator.Models.Device.Commands.Fuel
         private readonly Regex _technocomAdcLevelRegex = new Regex(@"a:\s*(?<adcLevel>\d+)");
         private readonly Regex _technocomVoltageRegex = new Regex(@"V:\s*(?<voltage>\d+\.\d+)");
         private readonly Regex _technotoneFuelPercentRegex = new Regex(@"L:\s*(?<fuelLevelPercent>\d+)");
-        private readonly Regex _technotoneFuelTemperatureRegex = new Regex(@"\sT:\s*(?<fuelTemperature>\d+)");
+        private readonly Regex _technotoneFuelTemperatureRegex = new Regex(@"\sT:\s*(?<fuelTemperature>-?\d+)");
 
         private readonly Regex _escortThBleInputsRegex = new Regex(@"I:\s*(?<withInputs>\d+)");
         private readonly Regex _escortThBleLightRegex = new Regex(@"L:\s*(?<light>\d+)");
