@@ -174,10 +174,14 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 
         private void PrepareOutputCommandAsync(List<string> ConfigList, IFeatureMap featureMap)
         {
+            if (OutputsStates == null || OutputsStates.Count == 0)
+            {
+                return;
+            }
             bool supportIndex = featureMap.HasFeature(FeatureType.OutputCommandIndexSupport);
             if(supportIndex)
             {
-                for (int index = 0; index < featureMap.OutputsCount; index++)
+                for (int index = 0; index < featureMap.OutputsCount && index < OutputsStates.Count; index++)
                 {
                     OutputCommand outputCommand = new OutputCommand(index, OutputsStates[index], supportIndex);
                     ConfigList.Add(outputCommand.CommandData);
