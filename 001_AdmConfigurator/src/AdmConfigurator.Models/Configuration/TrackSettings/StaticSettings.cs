@@ -53,7 +53,7 @@ namespace AdmConfigurator.Models.Configuration.TrackSettings
       {
         actionSetList.Add(_personalTrackerStaticActionSet);
       }
-      else if (featureMap.HasFeature(FeatureType.AutoTrackerSeries) || featureMap.HasFeature(FeatureType.FunctioningModeHybrid))
+      else if (featureMap.HasFeature(FeatureType.AutoTrackerSeries) || featureMap.HasFeature(FeatureType.PersonalTrackerV2Series) || featureMap.HasFeature(FeatureType.FunctioningModeHybrid))
       {
         //model has input index preset
         if (!featureMap.HasFeature(FeatureType.PersonalTrackerV2Series))
