@@ -253,6 +253,7 @@ namespace AdmConfigurator.ViewModels
 		private readonly IFeatureMap _featureMap;
 		private string _configurationFileDirectory;
 		private bool _isConfigurationVerificationEnabled;
+		private bool _isConfigurationFileLoaded;
 		private readonly IConditionalVisibilityService _conditionalVisibilityService;
 		private readonly ILogService _logService;
 		bool _userIsRemoteDeviceAutoPollEnabled;
@@ -434,12 +435,18 @@ namespace AdmConfigurator.ViewModels
 		private async void WriteConfigToDeviceFromFile()
 		{
 			await OpenConfigurationFileInternal(ConfigurationFilePath);
+			if (!_isConfigurationFileLoaded)
+			{
+				return;
+			}
+
 			await WriteConfigToDeviceInternal();
 		}
 
 		private async Task OpenConfigurationFileInternal(string configurationFilePath = null)
 		{
 			bool isErrorOccurred = false;
+			_isConfigurationFileLoaded = false;
 			try
 			{
 				if (string.IsNullOrWhiteSpace(configurationFilePath))
@@ -467,12 +474,14 @@ namespace AdmConfigurator.ViewModels
 					if (extension == AdmConfigurationExtensions.TxtExtension)
 					{
 						await LoadConfigurationFromFileForTxt(configurationFilePath);
+						_isConfigurationFileLoaded = true;
 					}
 					else
 					{
 						if (extension == AdmConfigurationExtensions.AdmcfgExtension)
 						{
 							await LoadConfigurationFromFileForAdmcfg(configurationFilePath);
+							_isConfigurationFileLoaded = true;
 						}
 					}
 				}
@@ -654,9 +663,8 @@ namespace AdmConfigurator.ViewModels
 
 					await progressDialog.CloseSafeAsync();
 
-					if (isConfigurationWritingSucceeded)
 					{
-						if (isErrorOccurred)
+						if (isErrorOccurred || !isConfigurationWritingSucceeded)
 						{
 							await _metroDialogManager.ShowMessageDialogAsync(ErrorHeader, WriteConfigurationErrorMessage,
 								MessageBoxButton.OK);
