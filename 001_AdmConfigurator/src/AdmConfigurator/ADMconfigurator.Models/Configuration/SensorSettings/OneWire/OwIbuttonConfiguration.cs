@@ -47,7 +47,7 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.OneWire
 
         private async Task WriteIbuttonStateAsync(ICommandProcessor commandProcessor)
         {
-            var command = new iButtonCommand();
+            var command = new iButtonCommand((iButtonState)this.OwIbuttonConfigurationState);
             var answer = await commandProcessor.SendAndReceiveAnswerAsync<Int32>(command);
 
             this.OwIbuttonConfigurationState = answer;
