@@ -443,10 +443,13 @@ namespace AdmConfigurator.Models.Configuration
             {
                 if (!Equals(nameCommand.CommandData, command))
                 {
-                    string[] commandHelpStrings = command.Split(' ');
-                    string id = String.Format("{0} '{1}'", commandHelpStrings[0], commandHelpStrings[1]);
-                    var updatedName = nameCommand.ProcessExternalCommand(id);
-                    otherConfiguration.Name = updatedName;
+                    string[] commandHelpStrings = command.Split(new[] { ' ' }, 2);
+                    if (commandHelpStrings.Length > 1)
+                    {
+                        string id = String.Format("{0} '{1}'", commandHelpStrings[0], commandHelpStrings[1]);
+                        var updatedName = nameCommand.ProcessExternalCommand(id);
+                        otherConfiguration.Name = updatedName;
+                    }
                 }
             }
             else if (command.StartsWith(deviceModeCommandList[0]))
