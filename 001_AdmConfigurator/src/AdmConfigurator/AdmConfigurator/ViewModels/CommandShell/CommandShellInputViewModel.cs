@@ -941,6 +941,9 @@ namespace AdmConfigurator.ViewModels.CommandShell
             var dialog = await _metroDialogManager.ShowProgressDialogAsync(dialogTitle, dialogMessage, false);
             dialog.SetIndeterminate();
 
+            try
+            {
+
             if (isDebugModeEnabled)
             {
                 Messenger.Default.Send(true, "DebugModeStateSwitched");
@@ -1001,6 +1004,11 @@ namespace AdmConfigurator.ViewModels.CommandShell
 
                 var message = String.Concat(deviceModel, ", ", firmwareVersion, " IMEI: ", imeiString);
                 Messenger.Default.Send(message, "ShellOutputReadyToPrint");
+            }
+            }
+            catch (Exception ex)
+            {
+                _errorLogger.Error(ex, "Ошибка при переключении отладочного режима");
             }
 
             await dialog.CloseSafeAsync();
