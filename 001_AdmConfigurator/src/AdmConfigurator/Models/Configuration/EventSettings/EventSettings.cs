@@ -141,13 +141,14 @@ namespace AdmConfigurator.Models.Configuration.EventSettings
                 else
                 {
                     var numbers = command.Split(new[] { ' ', ',' });
+                    var alarmTelephoneNumbers = otherConfiguration.EventSettings.AlarmTelephoneNumbers;
 
-                    if (otherConfiguration.EventSettings.AlarmTelephoneNumbers != null)
+                    if (alarmTelephoneNumbers != null)
                     {
 
-                        for (int i = 0; i < AlarmTelephoneNumbers.Count; i++)
+                        for (int i = 0; i < alarmTelephoneNumbers.Count; i++)
                         {
-                            if (!string.IsNullOrWhiteSpace(AlarmTelephoneNumbers[i]) && Equals(AlarmTelephoneNumbers[i], numbers[1]))
+                            if (!string.IsNullOrWhiteSpace(alarmTelephoneNumbers[i]) && Equals(alarmTelephoneNumbers[i], numbers[1]))
                             {
                                 return;
                             }
@@ -155,10 +156,10 @@ namespace AdmConfigurator.Models.Configuration.EventSettings
                     }
                     else
                     {
-                        AlarmTelephoneNumbers = new List<string>();
+                        alarmTelephoneNumbers = new List<string>();
                     }
-                    AlarmTelephoneNumbers.Add(numbers[1]);
-                    otherConfiguration.EventSettings.AlarmTelephoneNumbers = AlarmTelephoneNumbers;
+                    alarmTelephoneNumbers.Add(numbers[1]);
+                    otherConfiguration.EventSettings.AlarmTelephoneNumbers = alarmTelephoneNumbers;
                 }
             }
 
