@@ -179,18 +179,16 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.TachoSettings
 
         public override void PrepareConfigList(List<IConfigurationActionSet> actionSetList, IFeatureMap featureMap)
         {                       
+            actionSetList.Add(_tachoEnabledActionSet);
+
             if (featureMap.HasFeature(FeatureType.TachoCardNumberTransmit))
             {
-                    actionSetList.Add(_tachoEnabledActionSet);
-                if (featureMap.HasFeature(FeatureType.TachoCardNumberTransmit))
-                {
-                    actionSetList.Add(_cardNumberTransmitActionSet);
-                }
+                actionSetList.Add(_cardNumberTransmitActionSet);
+            }
 
-                if (featureMap.HasFeature(FeatureType.TachoOdometerTransmit))
-                {
-                    actionSetList.Add(_odometerDataTransmitActionSet);
-                }
+            if (featureMap.HasFeature(FeatureType.TachoOdometerTransmit))
+            {
+                actionSetList.Add(_odometerDataTransmitActionSet);
             }
 
             base.PrepareConfigList(actionSetList, featureMap);
