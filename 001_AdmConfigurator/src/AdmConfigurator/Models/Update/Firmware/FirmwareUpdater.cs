@@ -430,6 +430,7 @@ namespace AdmConfigurator.Models.Update.Firmware
                 await CheckFirmwareUpdateIsAvailableAsync(_checkFirmwareUpdateCts.Token);
             }
             catch (NullReferenceException) { }
+            catch (ObjectDisposedException) { }
         }
 
         private async Task CheckFirmwareUpdateIsAvailableAsync(CancellationToken ct)
