@@ -164,7 +164,7 @@ namespace AdmConfigurator.ViewModels.IO.AnalogInputs
 
         private string ValidateVoltageValue(double voltageValue)
         {
-            if (voltageValue >= MinValue && voltageValue <= MaxValue)
+            if (voltageValue >= MinValue && voltageValue <= MaxValue && LowerValue <= UpperValue)
             {
                 return null;
             }
