@@ -280,6 +280,10 @@ namespace AdmConfigurator.ViewModels.Sensors.LLS
         private void DeleteCalibrationTableItem()
         {
             var index = CalibrationTable.IndexOf(SelectedCalibrationUnit);
+            if (index < 0)
+            {
+                return;
+            }
             _calibrationTable.Remove(SelectedCalibrationUnit);
             for (var i = index; i < CalibrationTable.Count; i++)
             {
@@ -308,7 +312,7 @@ namespace AdmConfigurator.ViewModels.Sensors.LLS
                 tableReader.ReadLine();
                 tableReader.ReadLine();
                 var line = tableReader.ReadLine();
-                while (!tableReader.EndOfStream && !string.IsNullOrWhiteSpace(line))
+                while (!string.IsNullOrWhiteSpace(line))
                 {
                     var values = _calibrationTableRowRegex.Match(line);
                     if (!values.Success)
