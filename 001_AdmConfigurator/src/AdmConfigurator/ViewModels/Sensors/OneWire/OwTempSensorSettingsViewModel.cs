@@ -71,7 +71,7 @@ namespace AdmConfigurator.ViewModels.Sensors.OneWire
 
         public OwTempSensorSettingsViewModel(float temperature, uint index)
         {
-            _temperature = temperature;
+            Temperature = temperature;
             _index = index;
         }
 
@@ -99,7 +99,7 @@ namespace AdmConfigurator.ViewModels.Sensors.OneWire
         public OwTempSensorSettingsViewModel(uint index)
         {
             _index = index;
-            _temperature = -300;
+            Temperature = OwTempSensorInfo.OwTempNoData;
         }
     }
 }
