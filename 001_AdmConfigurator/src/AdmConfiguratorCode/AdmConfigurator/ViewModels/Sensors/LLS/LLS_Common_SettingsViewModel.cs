@@ -335,18 +335,31 @@ namespace AdmConfigurator.ViewModels.Sensors.LLS
                     Resources.Sensor_LLS_Common_CalibrationTableSaving_DialogMessage, false);
                 dialog.SetIndeterminate();
 
-                using (var stream = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding("Windows-1251")))
+                Exception saveError = null;
+                try
                 {
-                    foreach (LLS_Common_SensorViewModel sensor in FuelSensors)
+                    using (var stream = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding("Windows-1251")))
                     {
-                        sensor.SaveCalibrationTableToCsv(stream);
+                        foreach (LLS_Common_SensorViewModel sensor in FuelSensors)
+                        {
+                            sensor.SaveCalibrationTableToCsv(stream);
+                        }
                     }
+                }
+                catch (IOException ex)
+                {
+                    saveError = ex;
+                }
+                catch (UnauthorizedAccessException ex)
+                {
+                    saveError = ex;
                 }
 
                 await dialog.CloseSafeAsync();
 
                 await _metroDialogManager.ShowMessageDialogAsync(Resources.Sensor_LLS_Common_CalibrationTableSaving_DialogTitle,
-                    Resources.Sensor_LLS_Common_CalibrationTableSavingSucess_DialogMessage, MessageBoxButton.OK);
+                    saveError == null ? Resources.Sensor_LLS_Common_CalibrationTableSavingSucess_DialogMessage : saveError.Message,
+                    MessageBoxButton.OK);
             }
         }
 
