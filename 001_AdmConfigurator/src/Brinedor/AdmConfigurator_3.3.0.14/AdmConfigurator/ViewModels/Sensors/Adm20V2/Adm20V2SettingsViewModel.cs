@@ -908,7 +908,12 @@ namespace AdmConfigurator.ViewModels.Sensors.Adm20V2
 
             Address = adm20V2Reader.Address;
             SelectedReaderMode = adm20V2Reader.ReaderMode;
-            SelectedCardDetectionMode = SelectedReaderMode & ~Adm20ReaderMode.Adm21RadioTag;
+            var cardDetectionMode = SelectedReaderMode & ~Adm20ReaderMode.Adm21RadioTag;
+            if (cardDetectionMode != 0)
+            {
+                SelectedCardDetectionMode = cardDetectionMode;
+            }
+
             SelectedOutputMode = adm20V2Reader.OutputMode;
             SelectedActivityState = adm20V2Reader.OutputSignalState;
             SelectedUseSnMode = adm20V2Reader.UseSnMode;
