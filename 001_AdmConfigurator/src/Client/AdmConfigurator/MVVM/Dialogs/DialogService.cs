@@ -150,7 +150,7 @@ namespace AdmConfigurator.MVVM.Dialogs
         private Window GetActiveWindow()
         {
             return Application.Current.Windows.OfType<Window>().SingleOrDefault(x => x.IsActive)
-                ?? Application.Current.Windows.OfType<Window>().First();
+                ?? Application.Current.Windows.OfType<Window>().LastOrDefault(x => x != Application.Current.MainWindow);
         }
 
         /// <summary>
