@@ -128,7 +128,7 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.CanBus
 
         private bool CheckIsCanTagTableEqual(List<CanTag> otherCanTagTable)
         {
-            var diff = this.CanTagTable.Except(otherCanTagTable).ToArray();
+            var diff = this.CanTagTable.Except(otherCanTagTable).Concat(otherCanTagTable.Except(this.CanTagTable)).ToArray();
             if (diff.Length != 0)
             {
                 return diff.All(tag => tag.IsEmpty);
