@@ -32,6 +32,10 @@ namespace AdmConfigurator.Models.Device.Commands.BluetoothPeriphery.BleSensorAdm
                     inputState1 = false;
                     inputState2 = true;
                     break;
+                case 1:
+                    inputState1 = true;
+                    inputState2 = false;
+                    break;
                 default:
                     inputState1 = false;
                     inputState2 = false;
