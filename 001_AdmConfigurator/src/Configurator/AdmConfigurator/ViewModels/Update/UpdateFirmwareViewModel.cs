@@ -437,7 +437,8 @@ namespace AdmConfigurator.ViewModels.Update
 
                 string updatedFirmwareFilePath = await DownloadActualFirmwareAsync();
 
-                await PrepareUsbComDeviceForUpdateAndCopyFirmware(updatedFirmwareFilePath);
+                if (!String.IsNullOrWhiteSpace(updatedFirmwareFilePath))
+                    await PrepareUsbComDeviceForUpdateAndCopyFirmware(updatedFirmwareFilePath);
             }
             else if (_deviceService.DeviceIdentification.DeviceType == DeviceType.AdmP50)
             {
