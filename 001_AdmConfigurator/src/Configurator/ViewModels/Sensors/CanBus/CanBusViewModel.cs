@@ -785,9 +785,11 @@ namespace AdmConfigurator.ViewModels.Sensors.CanBus
                     UpdateStorageInformation(cstFromDelete);
                 }
                 SelectedCanTag.Index = SelectedCanTagIndex;
-                if (!string.IsNullOrWhiteSpace(SelectedCanTagIdString))
+                uint parsedTagId;
+                if (!string.IsNullOrWhiteSpace(SelectedCanTagIdString) &&
+                    uint.TryParse(SelectedCanTagIdString, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out parsedTagId))
                 {
-                    SelectedCanTag.Id = uint.Parse(SelectedCanTagIdString, NumberStyles.AllowHexSpecifier);
+                    SelectedCanTag.Id = parsedTagId;
                 }
                 
                 var cstFromUpdate = await _deviceService.UpdateCanTagAsync(SelectedCanTag.Index, SelectedCanTag.Id,
