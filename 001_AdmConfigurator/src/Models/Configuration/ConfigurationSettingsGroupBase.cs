@@ -109,7 +109,7 @@ namespace AdmConfigurator.Models.Configuration
                 if (deviceHasFeature == null || deviceHasFeature.Value)
                 {
                     var sourceSubGroupObject = property.GetValue(this, null);
-                    var targetSubGrupObject = property.GetValue(otherConfigurationSettingsGroup, null);
+                    var targetSubGrupObject = otherConfigurationSettingsGroup == null ? null : property.GetValue(otherConfigurationSettingsGroup, null);
 
                     var configSettingsGroup = sourceSubGroupObject as IConfigurationSettingsGroup;
                     var targetConfigSettingsGroup = targetSubGrupObject as IConfigurationSettingsGroup;
