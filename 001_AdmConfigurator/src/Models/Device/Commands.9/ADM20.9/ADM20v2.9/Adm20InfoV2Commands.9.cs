@@ -74,7 +74,7 @@ namespace AdmConfigurator.Models.Device.Commands.ADM20V2
         /// Регулярное выражение ответа контроллера на команду запроса данных буферов.
         /// </summary>
         readonly Regex _answerParsingRegex = 
-            new Regex(@"ADM20INFO: (?<emptinessMask>\d); (?<cardUId>\d+?); (?<tagId>\d+?),(?<tagSn>\d+?),(?<tagRssi>\d+?),(?<tagAdc>\d+?),(?<tagPeriod>\d+?)");
+            new Regex(@"ADM20INFO: (?<emptinessMask>\d); (?<cardUId>\d+?); (?<tagId>\d+?),(?<tagSn>\d+?),(?<tagRssi>\d+?),(?<tagAdc>\d+?),(?<tagPeriod>\d+)");
 
         protected override Adm20InfoV2Answer ProcessAnswerInternal(string answer)
         {
