@@ -128,6 +128,12 @@ namespace AdmConfigurator.Models.Device.Commands.Core
         /// </summary>
         public void Start(IConnection deviceConnection, CommandProtocolType sendCommandProtocolType)
         {
+            // Дожидаемся завершения предыдущего обработчика команд
+            if (_isStopped)
+            {
+                _commandProcessingThread?.Join();
+            }
+
             // Устанавливаем соединение
             if (_deviceConnection == null)
             {
@@ -448,7 +454,7 @@ namespace AdmConfigurator.Models.Device.Commands.Core
             while (_commandQueue.Count > 0)
             {
                 // Выставляем непройденное событие для остальных команд в очереди
-                WaitableCommand commandToRemove = _commandQueue.Take();
+                if (!_commandQueue.TryTake(out WaitableCommand commandToRemove)) break;
                 if (commandToRemove != null)
                 {
                     commandToRemove.AnswerReceivedEvent.Set();
