@@ -538,7 +538,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Tacho
 
                 default:
                     
-                    throw new ArgumentOutOfRangeException("devTachoType", devTachoType, null);
+                    return false;
             }
         }
 
