@@ -193,6 +193,8 @@ namespace AdmConfigurator.ViewModels.Sensors.Adm20
                 viewModel.Load(readerSettings);
                 ReaderCollection.Add(viewModel);
             }
+
+            CanAddReader = ReaderCollection.Count < _featureMap.Adm20ReaderMaxCount;
         }
 
         private void OnConfigurationSaving(IConfiguration configuration)
