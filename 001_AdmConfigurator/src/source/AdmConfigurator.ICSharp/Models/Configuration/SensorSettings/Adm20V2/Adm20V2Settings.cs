@@ -265,6 +265,7 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.Adm20V2
                 {
                     var answer = admReaderCommand.ProcessExternalCommand(command);
                     otherConfiguration.SensorSettings.Rs485_Settings.Adm20V2Configuration.Adm20V2Reader.ReaderMode = answer.Adm20ReaderMode;
+                    otherConfiguration.SensorSettings.Rs485_Settings.Adm20V2Configuration.Adm20V2Reader.Address = answer.Rs485Address;
                 }
             }
             else if (isAdmReaderCommand2 && !isAdmOutCommand && !isAdmIdModeCommand)
@@ -281,6 +282,7 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.Adm20V2
                 {
                     var answer = admOutCommand.ProcessExternalCommand(command);
                     otherConfiguration.SensorSettings.Rs485_Settings.Adm20V2Configuration.Adm20V2Reader.OutputMode = answer.Adm20OutMode;
+                    otherConfiguration.SensorSettings.Rs485_Settings.Adm20V2Configuration.Adm20V2Reader.OutputSignalState = answer.SignalState;
                 }
             }
             else if (isAdmIdModeCommand)
