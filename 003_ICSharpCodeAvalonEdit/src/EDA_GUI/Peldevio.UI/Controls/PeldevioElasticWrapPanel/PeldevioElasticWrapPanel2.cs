@@ -28,8 +28,12 @@ namespace Peldevio.UI.Controls.PeldevioElasticWrapPanel
             if (!isAligned)
             {
                 AlignStaticContentByHeight(_layoutTable, _adjustedRowsCount);
-                _adjustedRowsCount = AdjustContentByMinWidth(availableSize, childrenSizeList, _layoutTable, true);
+                _adjustedRowsCount = Math.Max(_adjustedRowsCount,
+                    AdjustContentByMinWidth(availableSize, childrenSizeList, _layoutTable, true));
             }
+
+            if (double.IsInfinity(availableSize.Width))
+                availableSize.Width = GetLayoutWidth();
 
             AlignLayoutByRemainedWidth(availableSize, _layoutTable, _adjustedRowsCount);
             availableSize.Height = GetLayoutHeight();
@@ -392,7 +396,16 @@ namespace Peldevio.UI.Controls.PeldevioElasticWrapPanel
 
             for (var rowPartIndex = 0; rowPartIndex < rowIndex; rowPartIndex++)
             {
-                columnPartHeight += _layoutTable.GetElement(rowPartIndex, columnIndex).Height;
+                var rowPartElement = _layoutTable.GetElement(rowPartIndex, columnIndex);
+
+                // a shorter row above: its cells share one height (AlignStaticContentByHeight)
+                if (rowPartElement == null)
+                {
+                    rowPartElement = _layoutTable.GetElement(rowPartIndex, 0);
+                    if (rowPartElement == null || rowPartElement.IsEmbedded) continue;
+                }
+
+                columnPartHeight += rowPartElement.Height;
             }
 
             return columnPartHeight;
