@@ -7,7 +7,7 @@ namespace Peldevio.UI.Controls
     public class ConstantWidthListBox : ListBox
     {
         public static readonly DependencyProperty ParameterNameProperty =
-            DependencyProperty.Register("ItemWidthProperty",
+            DependencyProperty.Register("ItemWidth",
                 typeof(double), typeof(ConstantWidthListBox), new PropertyMetadata(0.0));
 
         public double ItemWidth
