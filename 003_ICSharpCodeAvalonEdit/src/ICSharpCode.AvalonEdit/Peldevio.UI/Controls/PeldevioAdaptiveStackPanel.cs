@@ -50,7 +50,7 @@ namespace Peldevio.UI.Controls
             if (NeedToChangeOrientation)
             {
                 HasEnoughSpace = availableSize.Width > ItemWidth * ItemCount;
-                Orientation = HasEnoughSpace ? Orientation.Vertical : Orientation.Horizontal;
+                Orientation = HasEnoughSpace ? Orientation.Horizontal : Orientation.Vertical;
             }
             else
             {
