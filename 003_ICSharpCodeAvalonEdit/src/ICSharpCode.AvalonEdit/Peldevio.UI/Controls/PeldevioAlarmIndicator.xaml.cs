@@ -34,7 +34,7 @@ namespace Peldevio.UI.Controls
         private static void TextChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var ai = (PeldevioAlarmIndicator)d;
-            if (ai != null) ai.IsAlarm = e.NewValue as bool? ?? false;
+            if (ai != null) ai.SetCurrentValue(IsAlarmProperty, e.NewValue as bool? ?? false);
         }
 
         public string AlarmText
@@ -69,7 +69,7 @@ namespace Peldevio.UI.Controls
 
         public PeldevioAlarmIndicator()
         {
-            IsAlarm = false;
+            SetCurrentValue(IsAlarmProperty, false);
             _isLoaded = false;
             Loaded += OnLoaded;
             InitializeComponent();
