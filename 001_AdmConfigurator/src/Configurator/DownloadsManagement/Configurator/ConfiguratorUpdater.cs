@@ -213,7 +213,11 @@ namespace AdmConfigurator.Models.Update.Configurator
         /// </summary>
         private async void UpdateCheckTimerTick(object sender, ElapsedEventArgs elapsedEventArgs)
         {
-            await CheckConfiguratorUpdateIsAvailableAsync(_checkConfiguratorUpdateCts.Token);
+            try
+            {
+                await CheckConfiguratorUpdateIsAvailableAsync(_checkConfiguratorUpdateCts.Token);
+            }
+            catch (ObjectDisposedException) { }
         }
 
         /// <summary>
