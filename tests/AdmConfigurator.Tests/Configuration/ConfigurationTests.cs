@@ -84,6 +84,11 @@ namespace AdmConfigurator.Tests.Config
             TakeReceived();
             Assert.True(await _service.WriteConfigurationAsync(_progress));
             Assert.Empty(TakeReceived());
+
+            // a list item that the device's copy lacks is written whole
+            _service.DeviceConfiguration.CommunicationSettings.SimSettings.RemoveAll(sim => sim.SimIndex == 1);
+            Assert.True(await _service.WriteConfigurationAsync(_progress));
+            Assert.Contains(TakeReceived(), command => command.StartsWith("SETGPRS1 internet"));
         }
 
         [Fact]
@@ -149,6 +154,15 @@ namespace AdmConfigurator.Tests.Config
 
             await _service.LoadAdmcfgConfigurationFileAsync(Path.Combine(_directory, "profile.admcfg"));
             Assert.Equal(("ADM100", "127.0.0.1", 5000, 10, 120), Settings(_service.CurrentConfiguration));
+
+            // a profile written by hand: a name with spaces; the alarm numbers cleared, then one added, in the file's copy alone
+            var path = Path.Combine(_directory, "hand.txt");
+            File.WriteAllLines(path, new[] { "NAME Truck 1", "EVENTLIST 255", "EVENTLIST +79001234567" });
+            _service.CurrentConfiguration.EventSettings.AlarmTelephoneNumbers = new List<string> { "+70000000000" };
+            await _service.LoadTxtConfigurationFileAsync(path);
+            Assert.Equal("Truck 1", _service.DeviceConfigurationFromFile.Name);
+            Assert.Equal(new[] { "+79001234567" }, _service.DeviceConfigurationFromFile.EventSettings.AlarmTelephoneNumbers);
+            Assert.Equal(new[] { "+70000000000" }, _service.CurrentConfiguration.EventSettings.AlarmTelephoneNumbers);
         }
 
         [Fact]

@@ -97,6 +97,13 @@ namespace AdmConfigurator.Tests.ViewModels
 
             Assert.True(opened.IsCalibrationEnabled);
             Assert.Equal(new[] { (0, 340u, 60u) }, opened.CalibrationTable.Select(row => (row.Index, row.SensorValue, row.RealFuelLevel)));
+
+            // a file whose last row is its last line keeps that row; deleting with no row selected changes nothing
+            var lastLineIsARow = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(csv.ToArray()).TrimEnd());
+            Assert.True(opened.LoadCalibrationTableFromCsv(new StreamReader(new MemoryStream(lastLineIsARow))));
+            opened.SelectedCalibrationUnit = null;
+            opened.DeleteRowCommand.Execute(null);
+            Assert.Equal(new[] { (0, 340u, 60u) }, opened.CalibrationTable.Select(row => (row.Index, row.SensorValue, row.RealFuelLevel)));
             sensor.CleanUp();
             opened.CleanUp();
         }
