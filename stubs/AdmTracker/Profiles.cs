@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace AdmTracker
 {
     /// <summary>
-    /// What a tracker model is and the settings it starts with (protocol.md §4).
+    /// What a tracker model is and the settings it starts with.
     /// A settings command is known to the model only if its key is in <see cref="Settings"/>.
     /// </summary>
     internal sealed class Profile

@@ -11,7 +11,7 @@ namespace AdmTracker
 {
     /// <summary>
     /// One TCP listener on 127.0.0.1 that plays the remote-configuration server (33-byte request, 5-byte Wait and
-    /// Connected answers, protocol.md §1.6) and then, on the same socket, the tracker (protocol.md §1.3, §4).
+    /// Connected answers) and then, on the same socket, the tracker.
     /// All connections talk to the same tracker, whose settings stay in memory for the stand-in's life.
     /// </summary>
     public sealed class TrackerStandIn : IDisposable
@@ -32,7 +32,7 @@ namespace AdmTracker
 
         /// <param name="imei">The IMEI the server accepts and the tracker reports (digits).</param>
         /// <param name="password">The tracker's password the server checks (up to 8 characters).</param>
-        /// <param name="model">ADM50, ADM100 (protocol.md §4) or ADM007BLE (BLE and fuel sensors).</param>
+        /// <param name="model">ADM50, ADM100 or ADM007BLE (BLE and fuel sensors).</param>
         public TrackerStandIn(string imei, string password, string model)
         {
             if (string.IsNullOrEmpty(imei) || imei.Length > 16 || !IsDigits(imei))
