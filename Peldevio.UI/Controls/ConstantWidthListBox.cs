@@ -6,14 +6,14 @@ namespace Peldevio.UI.Controls
 {
     public class ConstantWidthListBox : ListBox
     {
-        public static readonly DependencyProperty ParameterNameProperty =
+        public static readonly DependencyProperty ItemWidthProperty =
             DependencyProperty.Register("ItemWidth",
                 typeof(double), typeof(ConstantWidthListBox), new PropertyMetadata(0.0));
 
         public double ItemWidth
         {
-            get { return (double) GetValue(ParameterNameProperty); }
-            set { SetValue(ParameterNameProperty, value); }
+            get { return (double) GetValue(ItemWidthProperty); }
+            set { SetValue(ItemWidthProperty, value); }
         }
 
         public ConstantWidthListBox()

@@ -36,19 +36,19 @@ namespace AdmConfigurator.Models.Device.Commands.LLS_Omnicom
                 }
             }
 
-            string replacedInputStr = match.Groups["address"].Value;
-            if (string.IsNullOrWhiteSpace(replacedInputStr))
+            string sensorAddressStr = match.Groups["address"].Value;
+            if (string.IsNullOrWhiteSpace(sensorAddressStr))
             {
                 throw new CommandAnswerParsingException(CommandData, "address");
             }
 
-            string sensorAddressStr = match.Groups["input"].Value;
-            if (string.IsNullOrWhiteSpace(sensorAddressStr))
+            string replacedInputStr = match.Groups["input"].Value;
+            if (string.IsNullOrWhiteSpace(replacedInputStr))
             {
                 throw new CommandAnswerParsingException(CommandData, "replaced input");
             }
 
-            var result = new LLS_Omnicom_Rs232_DataToInputAnswer(replacedInputIndex: Byte.Parse(sensorAddressStr), address: Byte.Parse(replacedInputStr));
+            var result = new LLS_Omnicom_Rs232_DataToInputAnswer(replacedInputIndex: Byte.Parse(replacedInputStr), address: Byte.Parse(sensorAddressStr));
             
             return result;
         }
