@@ -162,14 +162,14 @@ namespace Peldevio.UI.Controls.PeldevioElasticWrapPanel
                     MaxHeight += childFE.MaxHeight;
 
                     var marginTotalWidth = childFE.Margin.Left + childFE.Margin.Right;
-                    var measureMaxWidth = childFE.MinWidth + marginTotalWidth;
+                    var measureMinWidth = childFE.MinWidth + marginTotalWidth;
 
-                    if (MinWidth < measureMaxWidth)
-                        MinWidth = measureMaxWidth;
+                    if (MinWidth < measureMinWidth)
+                        MinWidth = measureMinWidth;
 
-                    var measureWidth = childFE.MaxWidth + marginTotalWidth;
-                    if (MaxWidth < measureWidth)
-                        MaxWidth = measureWidth;
+                    var measureMaxWidth = childFE.MaxWidth + marginTotalWidth;
+                    if (MaxWidth < measureMaxWidth)
+                        MaxWidth = measureMaxWidth;
                 }
             }
         }

@@ -224,27 +224,27 @@ namespace Peldevio.UI.Controls.PeldevioElasticWrapPanel
             {
                 for (var columnIndex = 1; columnIndex < layoutTable.ColumnCount; columnIndex++)
                 {
-                    var leftElement = _layoutTable.GetElement(rowIndex, columnIndex);
-                    var rightElement = _layoutTable.GetElement(rowIndex, columnIndex - 1);
+                    var rightElement = _layoutTable.GetElement(rowIndex, columnIndex);
+                    var leftElement = _layoutTable.GetElement(rowIndex, columnIndex - 1);
               
-                    if (rightElement == null || leftElement == null)
+                    if (leftElement == null || rightElement == null)
                         return false;
 
-                    remainedDeltaSize.Width = rightElement.Width;
-                    remainedDeltaSize.Height = Math.Abs(leftElement.Height - rightElement.Height);
+                    remainedDeltaSize.Width = leftElement.Width;
+                    remainedDeltaSize.Height = Math.Abs(rightElement.Height - leftElement.Height);
 
                     int placingColumnIndex;
-                    ILayoutElement biggestElement;
+                    ILayoutElement shorterElement;
                 
-                    if (rightElement.Height < leftElement.Height)
+                    if (leftElement.Height < rightElement.Height)
                     {
                         placingColumnIndex = columnIndex - 1;
-                        biggestElement = rightElement;
+                        shorterElement = leftElement;
                     }
                     else
                     {
                         placingColumnIndex = columnIndex;
-                        biggestElement = leftElement;
+                        shorterElement = rightElement;
                     }
 
                     dynamicContentElement.Orientation = Orientation.Horizontal;
@@ -256,7 +256,7 @@ namespace Peldevio.UI.Controls.PeldevioElasticWrapPanel
                         dynamicContentElement.Height = remainedDeltaSize.Height ;
                         dynamicContentElement.Width = remainedDeltaSize.Width;
                         dynamicContentElement.IsEmbedded = true;
-                        biggestElement.AddEmbeddedElement(dynamicContentElement);
+                        shorterElement.AddEmbeddedElement(dynamicContentElement);
 
                         _layoutTable.AddElement(dynamicContentElement, rowIndex + 1, placingColumnIndex);
                         _adjustedRowsCount++;
