@@ -25,22 +25,22 @@ namespace AdmConfigurator.Models.Configuration
         /// <summary>
         /// will contain a method that checks for equality between the source data and the target data.
         /// </summary>
-        private readonly CheckDataEqualityDelegate<TOwner> _chekDataDifferenceDelegate;
+        private readonly CheckDataEqualityDelegate<TOwner> _checkDataEqualityDelegate;
 
         /// <summary>
         /// Creates a new instance that sets all the delegates.
         /// </summary>
         /// <param name="writeAction">The delegate that will encapsulate a method with WriteValuesToDevice().</param>
         /// <param name="readActionDelegate">The delegate that will encapsulate a method with ReadValuesFromDevice(ICommandProcessor commandProcessor).</param>
-        /// <param name="readAndWriteConfigDelegate">The delegate that will encapsulate a method with WriteValuesToExternConfig().</param>
-        /// <param name="chekDataDifferenceDelegate">The delegate that will encapsulate a method for checking for equality between the source data and the target data.</param>
+        /// <param name="writeToExternConfigDelegate">The delegate that will encapsulate a method with WriteValuesToExternConfig().</param>
+        /// <param name="checkDataEqualityDelegate">The delegate that will encapsulate a method for checking for equality between the source data and the target data.</param>
         /// <param name="settingsGroupName">The name of the settings group this ConfigurationActionSet will belong to.</param>
-        public ConfigurationVerifiableActionSet(WriteActionDelegate writeAction, ReadActionDelegate readActionDelegate, WriteToExternConfigDelegate readAndWriteConfigDelegate, CheckDataEqualityDelegate<TOwner> chekDataDifferenceDelegate, string settingsGroupName)
+        public ConfigurationVerifiableActionSet(WriteActionDelegate writeAction, ReadActionDelegate readActionDelegate, WriteToExternConfigDelegate writeToExternConfigDelegate, CheckDataEqualityDelegate<TOwner> checkDataEqualityDelegate, string settingsGroupName)
             : base(writeAction, settingsGroupName)
         {
-            _writeToExternConfigDelegate = readAndWriteConfigDelegate;
+            _writeToExternConfigDelegate = writeToExternConfigDelegate;
             _readActionDelegate = readActionDelegate;
-            _chekDataDifferenceDelegate = chekDataDifferenceDelegate;
+            _checkDataEqualityDelegate = checkDataEqualityDelegate;
 
             if (_writeToExternConfigDelegate != null)
             {
@@ -52,9 +52,9 @@ namespace AdmConfigurator.Models.Configuration
                 TargetConfigurationSettingsGroup = _readActionDelegate.Target as IConfigurationSettingsGroup;
             }
 
-            if (_chekDataDifferenceDelegate != null)
+            if (_checkDataEqualityDelegate != null)
             {
-                TargetConfigurationSettingsGroup = _chekDataDifferenceDelegate.Target as IConfigurationSettingsGroup;
+                TargetConfigurationSettingsGroup = _checkDataEqualityDelegate.Target as IConfigurationSettingsGroup;
             }
         }
 
@@ -103,7 +103,7 @@ namespace AdmConfigurator.Models.Configuration
         /// <returns>Depending on delegate definition.</returns>
         public override bool CheckDataEquality(IConfigurationSettingsGroup otherConfigurationSettingsGroup)
         {
-            if (_chekDataDifferenceDelegate == null)
+            if (_checkDataEqualityDelegate == null)
                 return true;
 
             if (otherConfigurationSettingsGroup != null)
@@ -111,7 +111,7 @@ namespace AdmConfigurator.Models.Configuration
                 var settingsGroup = otherConfigurationSettingsGroup as TOwner;
                 if (settingsGroup != null)
                 {
-                    return _chekDataDifferenceDelegate(settingsGroup);
+                    return _checkDataEqualityDelegate(settingsGroup);
                 }
             }
 

@@ -63,10 +63,10 @@ namespace AdmConfigurator.Models.Device.Bluetooth
 
                     using (var bluetoothClient = new BluetoothClient())
                     {
-                        var mauf = _showOnlyOnlineDevices;
-                        var auth = _showOnlyOnlineDevices;
+                        var unknown = _showOnlyOnlineDevices;
+                        var discoverableOnly = _showOnlyOnlineDevices;
                         bluetoothClient.InquiryLength = TimeSpan.FromMilliseconds(ScanTimeMilliseconds);
-                        var discoDevices = bluetoothClient.DiscoverDevices(null, true, true, mauf, auth);
+                        var discoDevices = bluetoothClient.DiscoverDevices(null, true, true, unknown, discoverableOnly);
 
                         if (!this._isScanning)
                         {
