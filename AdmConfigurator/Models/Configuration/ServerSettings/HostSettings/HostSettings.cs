@@ -202,12 +202,12 @@ namespace AdmConfigurator.Models.Configuration.ServerSettings.HostSettings {
 
         #region Для записи настроек прибора внешними командами
         public override void SetExternalCommand(List<IConfigurationActionSet> actionSetList, IFeatureMap featureMap, string command, IConfiguration otherConfiguration) {
-            var hostAddressCommand = new SetProtocolCommand(ProtocolType);
-            var serverSettings = new SetProtocolCommand(ProtocolType, ServerIndex);
+            var protocolCommand = new SetProtocolCommand(ProtocolType);
+            var multiServerProtocolCommand = new SetProtocolCommand(ProtocolType, ServerIndex);
             var hostCommand = new SetHostCommand(Address, Port, ServerIndex, false);
 
-            var protocolCommandSeparated = hostAddressCommand.CommandData.Split(new char[] { ' ', ',' });
-            var protocolCommandSeparatedMulti = serverSettings.CommandData.Split(new char[] { ' ', ',' });
+            var protocolCommandSeparated = protocolCommand.CommandData.Split(new char[] { ' ', ',' });
+            var protocolCommandSeparatedMulti = multiServerProtocolCommand.CommandData.Split(new char[] { ' ', ',' });
             if (command.StartsWith("DN") || command.StartsWith("SETHOST")) {
                 if (!Equals(hostCommand.CommandData, command)) {
                     string[] sperator = command.Split(new char[] { '.', ':', ' ' });
@@ -235,15 +235,15 @@ namespace AdmConfigurator.Models.Configuration.ServerSettings.HostSettings {
                 }
             }
             if (featureMap.HasFeature(FeatureType.MultiServerSupport) || featureMap.HasFeature(FeatureType.ProtocolEgtsAdmP50)) {
-                if (command.StartsWith(protocolCommandSeparatedMulti[0]) && !Equals(serverSettings.CommandData, command)) {
+                if (command.StartsWith(protocolCommandSeparatedMulti[0]) && !Equals(multiServerProtocolCommand.CommandData, command)) {
                     string[] sperator = command.Split(new char[0]);
-                    var result = serverSettings.ProcessExternalCommand(command);
+                    var result = multiServerProtocolCommand.ProcessExternalCommand(command);
                     otherConfiguration.ServerSettingsList[Convert.ToInt32(Char.GetNumericValue(sperator[0][11]))].HostSettings.ProtocolType = result;
                 }
             }
             else {
-                if (command.StartsWith(protocolCommandSeparated[0]) && !Equals(hostAddressCommand.CommandData, command)) {
-                    var result = hostAddressCommand.ProcessExternalCommand(command);
+                if (command.StartsWith(protocolCommandSeparated[0]) && !Equals(protocolCommand.CommandData, command)) {
+                    var result = protocolCommand.ProcessExternalCommand(command);
                     otherConfiguration.ServerSettingsList[0].HostSettings.ProtocolType =result;
                 }
             }
