@@ -13,7 +13,7 @@ using NLog;
 using Debug = System.Diagnostics.Debug;
 using Math = System.Math;
 using Path = System.IO.Path;
-using Property = AdmConfigurator.Properties.Settings;
+using Settings = AdmConfigurator.Properties.Settings;
 
 namespace AdmConfigurator.Models.Application.Service
 {
@@ -167,54 +167,54 @@ namespace AdmConfigurator.Models.Application.Service
         /// </summary>
         public void LoadUserSettings()
         {
-            if (Property.Default.UpdateRequired)
+            if (Settings.Default.UpdateRequired)
             {
-                Property.Default.Upgrade();
-                Property.Default.UpdateRequired = false;
+                Settings.Default.Upgrade();
+                Settings.Default.UpdateRequired = false;
             }
 
-            var configurationDirectory = Property.Default.ConfigurationDirectoryPath;
+            var configurationDirectory = Settings.Default.ConfigurationDirectoryPath;
             UserApplicationSettings.ConfigurationDirectoryPath = string.IsNullOrEmpty(configurationDirectory)
 				? ApplicationLocalDirectory
                 : configurationDirectory;
-			var scriptsDirectory = Property.Default.ScriptDirectoryPath;
+			var scriptsDirectory = Settings.Default.ScriptDirectoryPath;
 			UserApplicationSettings.ScriptDirectoryPath = string.IsNullOrEmpty(scriptsDirectory)
                 ? ApplicationLocalDirectory
                 : scriptsDirectory;
-            var firmwareDirectory = Property.Default.FirmwareDirectoryPath;
+            var firmwareDirectory = Settings.Default.FirmwareDirectoryPath;
             UserApplicationSettings.FirmwareDirectoryPath = string.IsNullOrEmpty(firmwareDirectory)
                 ? ApplicationLocalDirectory
                 : firmwareDirectory;
-			var fuelSensorsCalibrationTablePath = Property.Default.FuelSensorsCalibrationTablePath;
+			var fuelSensorsCalibrationTablePath = Settings.Default.FuelSensorsCalibrationTablePath;
 			UserApplicationSettings.FuelSensorsCalibrationTablePath = string.IsNullOrEmpty(fuelSensorsCalibrationTablePath)
 				? ApplicationLocalDirectory
 				: fuelSensorsCalibrationTablePath;
-			var canBusScanResultDirectory = Property.Default.CanBusScanResultDirectory;
+			var canBusScanResultDirectory = Settings.Default.CanBusScanResultDirectory;
 			UserApplicationSettings.CanBusScanResultDirectory = string.IsNullOrEmpty(canBusScanResultDirectory)
                 ? ApplicationLocalDirectory
                 : canBusScanResultDirectory;
 
-			UserApplicationSettings.IsCanBusUserManualEnabled = Property.Default.IsCanBusUserManualEnabled;
-            UserApplicationSettings.ShellInputEraseModeEnabled = Property.Default.ShellInputEraseModeEnabled;
-            UserApplicationSettings.ShellMuliLineInputEnabled = Property.Default.ShellMuliLineInputEnabled;
-            UserApplicationSettings.SelectedCultureString = Property.Default.SelectedCultureString;
-            UserApplicationSettings.IsDiagnosticModeEnabled = Property.Default.IsDiagnosticModeEnabled;
-            UserApplicationSettings.DebugChannels = Property.Default.DebugChannels;
-            UserApplicationSettings.NeedShowDeviceModeToolTip = Property.Default.NeedShowDeviceModeToolTip;
-            UserApplicationSettings.NeedShowPollRemoteDeviceToolTip = Property.Default.NeedShowPollRemoteDeviceToolTip;
-            UserApplicationSettings.ResetAllToolTipsMessageWasShown = Property.Default.ResetAllToolTipsMessageWasShown;
-            UserApplicationSettings.IsGsmSignalPollEnabled = Property.Default.IsGsmSignalPollEnabled;
-            UserApplicationSettings.IsAnimationEnabled = Property.Default.IsAnimationEnabled;
-            UserApplicationSettings.IsCommandTabSelectedAtStartup = Property.Default.IsCommandTabSelectedAtStartup;
-            UserApplicationSettings.SelectedAdapterType = Property.Default.SelectedAdapterType;
-            UserApplicationSettings.IsImeiFilterEnabled = Property.Default.IsImeiFilterEnabled;
-            UserApplicationSettings.TrackExperModeEnabled = Property.Default.TrackExperModeEnabled;
-			UserApplicationSettings.ResetDebugChannelsOnDeviceConnection = Property.Default.ResetDebugChannelsOnDeviceConnection;
-			UserApplicationSettings.IsRemoteDeviceAutoPollEnabled = Property.Default.IsRemoteDeviceAutoPollEnabled;
-			UserApplicationSettings.RemoteDeviceAutoPollIntervalSec = Property.Default.RemoteDeviceAutoPollIntervalSec;
-			UserApplicationSettings.RemoteConfigurationServerAddress = Property.Default.RemoteConfigurationServerAddress;
-			UserApplicationSettings.RemoteConfigurationServerPort = Property.Default.RemoteConfigurationServerPort;
-			UserApplicationSettings.EndOfLineFilter = Property.Default.EndOfLineFilter;
+			UserApplicationSettings.IsCanBusUserManualEnabled = Settings.Default.IsCanBusUserManualEnabled;
+            UserApplicationSettings.ShellInputEraseModeEnabled = Settings.Default.ShellInputEraseModeEnabled;
+            UserApplicationSettings.ShellMuliLineInputEnabled = Settings.Default.ShellMuliLineInputEnabled;
+            UserApplicationSettings.SelectedCultureString = Settings.Default.SelectedCultureString;
+            UserApplicationSettings.IsDiagnosticModeEnabled = Settings.Default.IsDiagnosticModeEnabled;
+            UserApplicationSettings.DebugChannels = Settings.Default.DebugChannels;
+            UserApplicationSettings.NeedShowDeviceModeToolTip = Settings.Default.NeedShowDeviceModeToolTip;
+            UserApplicationSettings.NeedShowPollRemoteDeviceToolTip = Settings.Default.NeedShowPollRemoteDeviceToolTip;
+            UserApplicationSettings.ResetAllToolTipsMessageWasShown = Settings.Default.ResetAllToolTipsMessageWasShown;
+            UserApplicationSettings.IsGsmSignalPollEnabled = Settings.Default.IsGsmSignalPollEnabled;
+            UserApplicationSettings.IsAnimationEnabled = Settings.Default.IsAnimationEnabled;
+            UserApplicationSettings.IsCommandTabSelectedAtStartup = Settings.Default.IsCommandTabSelectedAtStartup;
+            UserApplicationSettings.SelectedAdapterType = Settings.Default.SelectedAdapterType;
+            UserApplicationSettings.IsImeiFilterEnabled = Settings.Default.IsImeiFilterEnabled;
+            UserApplicationSettings.TrackExperModeEnabled = Settings.Default.TrackExperModeEnabled;
+			UserApplicationSettings.ResetDebugChannelsOnDeviceConnection = Settings.Default.ResetDebugChannelsOnDeviceConnection;
+			UserApplicationSettings.IsRemoteDeviceAutoPollEnabled = Settings.Default.IsRemoteDeviceAutoPollEnabled;
+			UserApplicationSettings.RemoteDeviceAutoPollIntervalSec = Settings.Default.RemoteDeviceAutoPollIntervalSec;
+			UserApplicationSettings.RemoteConfigurationServerAddress = Settings.Default.RemoteConfigurationServerAddress;
+			UserApplicationSettings.RemoteConfigurationServerPort = Settings.Default.RemoteConfigurationServerPort;
+			UserApplicationSettings.EndOfLineFilter = Settings.Default.EndOfLineFilter;
         }
 
 		/// <summary>
@@ -234,35 +234,35 @@ namespace AdmConfigurator.Models.Application.Service
 			//Уведомить всех, что настройки нужно сохранить
 			Messenger.Default.Send(UserApplicationSettings, "UserApplicationSettingsSaving");
 
-			Property.Default.ConfigurationDirectoryPath = UserApplicationSettings.ConfigurationDirectoryPath;
-			Property.Default.ScriptDirectoryPath = UserApplicationSettings.ScriptDirectoryPath;
-            Property.Default.FirmwareDirectoryPath = UserApplicationSettings.FirmwareDirectoryPath;
-			Property.Default.FuelSensorsCalibrationTablePath = UserApplicationSettings.FuelSensorsCalibrationTablePath;
-			Property.Default.CanBusScanResultDirectory = UserApplicationSettings.CanBusScanResultDirectory;
+			Settings.Default.ConfigurationDirectoryPath = UserApplicationSettings.ConfigurationDirectoryPath;
+			Settings.Default.ScriptDirectoryPath = UserApplicationSettings.ScriptDirectoryPath;
+            Settings.Default.FirmwareDirectoryPath = UserApplicationSettings.FirmwareDirectoryPath;
+			Settings.Default.FuelSensorsCalibrationTablePath = UserApplicationSettings.FuelSensorsCalibrationTablePath;
+			Settings.Default.CanBusScanResultDirectory = UserApplicationSettings.CanBusScanResultDirectory;
 
-			Property.Default.IsCanBusUserManualEnabled = UserApplicationSettings.IsCanBusUserManualEnabled;
-			Property.Default.ShellInputEraseModeEnabled = UserApplicationSettings.ShellInputEraseModeEnabled;
-            Property.Default.ShellMuliLineInputEnabled = UserApplicationSettings.ShellMuliLineInputEnabled;
-			Property.Default.SelectedCultureString = UserApplicationSettings.SelectedCultureString;
-			Property.Default.IsDiagnosticModeEnabled = UserApplicationSettings.IsDiagnosticModeEnabled;
-			Property.Default.DebugChannels = UserApplicationSettings.DebugChannels;
-			Property.Default.NeedShowDeviceModeToolTip = UserApplicationSettings.NeedShowDeviceModeToolTip;
-			Property.Default.NeedShowPollRemoteDeviceToolTip = UserApplicationSettings.NeedShowPollRemoteDeviceToolTip;
-			Property.Default.ResetAllToolTipsMessageWasShown = UserApplicationSettings.ResetAllToolTipsMessageWasShown;
-			Property.Default.IsGsmSignalPollEnabled = UserApplicationSettings.IsGsmSignalPollEnabled;
-			Property.Default.IsAnimationEnabled = UserApplicationSettings.IsAnimationEnabled;
-			Property.Default.IsCommandTabSelectedAtStartup = UserApplicationSettings.IsCommandTabSelectedAtStartup;
-			Property.Default.SelectedAdapterType = UserApplicationSettings.SelectedAdapterType;
-			Property.Default.IsImeiFilterEnabled = UserApplicationSettings.IsImeiFilterEnabled;
-			Property.Default.TrackExperModeEnabled = UserApplicationSettings.TrackExperModeEnabled;
-			Property.Default.ResetDebugChannelsOnDeviceConnection = UserApplicationSettings.ResetDebugChannelsOnDeviceConnection;
-			Property.Default.IsRemoteDeviceAutoPollEnabled = UserApplicationSettings.IsRemoteDeviceAutoPollEnabled;
-			Property.Default.RemoteDeviceAutoPollIntervalSec = UserApplicationSettings.RemoteDeviceAutoPollIntervalSec;
-			Property.Default.RemoteConfigurationServerAddress = UserApplicationSettings.RemoteConfigurationServerAddress;
-			Property.Default.RemoteConfigurationServerPort = UserApplicationSettings.RemoteConfigurationServerPort;
-			Property.Default.EndOfLineFilter = UserApplicationSettings.EndOfLineFilter;
+			Settings.Default.IsCanBusUserManualEnabled = UserApplicationSettings.IsCanBusUserManualEnabled;
+			Settings.Default.ShellInputEraseModeEnabled = UserApplicationSettings.ShellInputEraseModeEnabled;
+            Settings.Default.ShellMuliLineInputEnabled = UserApplicationSettings.ShellMuliLineInputEnabled;
+			Settings.Default.SelectedCultureString = UserApplicationSettings.SelectedCultureString;
+			Settings.Default.IsDiagnosticModeEnabled = UserApplicationSettings.IsDiagnosticModeEnabled;
+			Settings.Default.DebugChannels = UserApplicationSettings.DebugChannels;
+			Settings.Default.NeedShowDeviceModeToolTip = UserApplicationSettings.NeedShowDeviceModeToolTip;
+			Settings.Default.NeedShowPollRemoteDeviceToolTip = UserApplicationSettings.NeedShowPollRemoteDeviceToolTip;
+			Settings.Default.ResetAllToolTipsMessageWasShown = UserApplicationSettings.ResetAllToolTipsMessageWasShown;
+			Settings.Default.IsGsmSignalPollEnabled = UserApplicationSettings.IsGsmSignalPollEnabled;
+			Settings.Default.IsAnimationEnabled = UserApplicationSettings.IsAnimationEnabled;
+			Settings.Default.IsCommandTabSelectedAtStartup = UserApplicationSettings.IsCommandTabSelectedAtStartup;
+			Settings.Default.SelectedAdapterType = UserApplicationSettings.SelectedAdapterType;
+			Settings.Default.IsImeiFilterEnabled = UserApplicationSettings.IsImeiFilterEnabled;
+			Settings.Default.TrackExperModeEnabled = UserApplicationSettings.TrackExperModeEnabled;
+			Settings.Default.ResetDebugChannelsOnDeviceConnection = UserApplicationSettings.ResetDebugChannelsOnDeviceConnection;
+			Settings.Default.IsRemoteDeviceAutoPollEnabled = UserApplicationSettings.IsRemoteDeviceAutoPollEnabled;
+			Settings.Default.RemoteDeviceAutoPollIntervalSec = UserApplicationSettings.RemoteDeviceAutoPollIntervalSec;
+			Settings.Default.RemoteConfigurationServerAddress = UserApplicationSettings.RemoteConfigurationServerAddress;
+			Settings.Default.RemoteConfigurationServerPort = UserApplicationSettings.RemoteConfigurationServerPort;
+			Settings.Default.EndOfLineFilter = UserApplicationSettings.EndOfLineFilter;
 
-			Property.Default.Save();
+			Settings.Default.Save();
 		}
 
 	    /// <summary>
@@ -270,8 +270,8 @@ namespace AdmConfigurator.Models.Application.Service
 		/// </summary>
 		public void LoadWindowSize(out Size size, out Point position)
         {
-            size = Property.Default.WindowSize;
-            position = Property.Default.WindowPosition;
+            size = Settings.Default.WindowSize;
+            position = Settings.Default.WindowPosition;
             if (Math.Abs(size.Width) < 1 || size.Width > SystemParameters.WorkArea.Width)
             {
                 size.Width = DefaultWindowSize.Width;
@@ -306,10 +306,10 @@ namespace AdmConfigurator.Models.Application.Service
 		/// </summary>
 		public void SaveWindowSize(Size size, Point position)
         {
-			Property.Default.WindowSize = size;
-			Property.Default.WindowPosition = position;
+			Settings.Default.WindowSize = size;
+			Settings.Default.WindowPosition = position;
 
-			Property.Default.Save();
+			Settings.Default.Save();
 		}
 
 		/// <summary>
