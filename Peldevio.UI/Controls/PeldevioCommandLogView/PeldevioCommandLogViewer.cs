@@ -56,10 +56,10 @@ namespace Peldevio.UI.Controls.PeldevioCommandLogView
                     xshdTemplate = xshdTemplate.Replace(DebugModeEnabledMessageTag, DebugModeEnabledMessage);
                     xshdTemplate = xshdTemplate.Replace(DebugModeDisabledMessageTag, DebugModeDisabledMessage);
 
-                    using (var newReader = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xshdTemplate)))
-                    using (XmlReader textoReader = new XmlTextReader(newReader))
+                    using (var xshdStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xshdTemplate)))
+                    using (XmlReader xmlReader = new XmlTextReader(xshdStream))
                     {
-                        SyntaxHighlighting = HighlightingLoader.Load(textoReader, HighlightingManager.Instance);
+                        SyntaxHighlighting = HighlightingLoader.Load(xmlReader, HighlightingManager.Instance);
                     }
 
                     _isHighlightSchemeInitialized = true;

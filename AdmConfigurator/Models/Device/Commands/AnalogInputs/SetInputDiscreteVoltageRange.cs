@@ -45,8 +45,8 @@ namespace AdmConfigurator.Models.Device.Commands.AnalogInputs
                 discreteState = true;
             }
 
-            string minSpeedStr = match.Groups["inputValue"].Value;
-            if (string.IsNullOrWhiteSpace(minSpeedStr))
+            string inputNumberStr = match.Groups["inputValue"].Value;
+            if (string.IsNullOrWhiteSpace(inputNumberStr))
             {
                 throw new CommandAnswerParsingException("minSpeed");
             }
@@ -61,7 +61,7 @@ namespace AdmConfigurator.Models.Device.Commands.AnalogInputs
                 throw new CommandAnswerParsingException("maxValue");
             }
 
-            inputNumber = int.Parse(minSpeedStr);
+            inputNumber = int.Parse(inputNumberStr);
             minValue = int.Parse(minValueStr);
             maxValue = int.Parse(maxValueStr);
 

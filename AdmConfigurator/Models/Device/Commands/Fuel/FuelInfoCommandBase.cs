@@ -365,9 +365,9 @@ namespace AdmConfigurator.Models.Device.Commands.Fuel
             var match = _technocomVoltageRegex.Match(fuelSensorLine);
             if (match.Success)
             {
-                var adcLevelString = match.Groups["voltage"].Value;
-                ValidateParamString(adcLevelString, "voltage");
-                result = float.Parse(adcLevelString, NumberFormatInfo.InvariantInfo);
+                var voltageString = match.Groups["voltage"].Value;
+                ValidateParamString(voltageString, "voltage");
+                result = float.Parse(voltageString, NumberFormatInfo.InvariantInfo);
             }
             return result;
         }
