@@ -230,22 +230,22 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 
 		public override void SetExternalCommand(List<IConfigurationActionSet> actionSetList, IFeatureMap featureMap, string command, IConfiguration otherConfiguration)
 		{
-			var SetInputDiscreteVoltageRangeCommand =
+			var falseRangeCommand =
 								new SetInputDiscreteVoltageRangeCommand(this.Index, false, this.FalseMinVoltage, this.FalseMaxVoltage);
-			var SetInputDiscreteVoltageRangeTrueCommand =
+			var trueRangeCommand =
 								new SetInputDiscreteVoltageRangeCommand(this.Index, true, this.TrueMinVoltage, this.TrueMaxVoltage);
-			var SetAverageFilterTimeCommand =
+			var averagingFilterTimeCommand =
 								new SetInputAveragingFilterTimeCommand(this.Index, this.AveragingFilterTime);
 
-			var inputDiscreteVoltageRangeArray = SetInputDiscreteVoltageRangeCommand.CommandData.Split(' ', ',');
-			var inputDiscreteVoltageRangeTrueArray = SetInputDiscreteVoltageRangeTrueCommand.CommandData.Split(' ', ',');
-			var averagingTimeArray = SetAverageFilterTimeCommand.CommandData.Split(' ', ',');
+			var inputDiscreteVoltageRangeArray = falseRangeCommand.CommandData.Split(' ', ',');
+			var inputDiscreteVoltageRangeTrueArray = trueRangeCommand.CommandData.Split(' ', ',');
+			var averagingTimeArray = averagingFilterTimeCommand.CommandData.Split(' ', ',');
 
 			if (command.StartsWith(inputDiscreteVoltageRangeArray[0]))
 			{
-				if (!Equals(SetInputDiscreteVoltageRangeCommand.CommandData, command))
+				if (!Equals(falseRangeCommand.CommandData, command))
 				{
-					var result = SetInputDiscreteVoltageRangeCommand.ProcessExternalCommand(command);
+					var result = falseRangeCommand.ProcessExternalCommand(command);
 					if (!result.Item1)
 					{
 						otherConfiguration.IoSettings.AnalogInputs[result.Item2].FalseMaxVoltage = result.Item4;
@@ -256,9 +256,9 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 			}
 			else if (command.StartsWith(inputDiscreteVoltageRangeTrueArray[0]))
 			{
-				if (!Equals(SetInputDiscreteVoltageRangeTrueCommand.CommandData, command))
+				if (!Equals(trueRangeCommand.CommandData, command))
 				{
-					var result = SetInputDiscreteVoltageRangeTrueCommand.ProcessExternalCommand(command);
+					var result = trueRangeCommand.ProcessExternalCommand(command);
 					if (result.Item1)
 					{
 						otherConfiguration.IoSettings.AnalogInputs[result.Item2].TrueMaxVoltage = result.Item4;
@@ -269,9 +269,9 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 			}
 			else if (command.StartsWith(averagingTimeArray[0]))
 			{
-				if (!Equals(SetAverageFilterTimeCommand.CommandData, command))
+				if (!Equals(averagingFilterTimeCommand.CommandData, command))
 				{
-					var result = SetAverageFilterTimeCommand.ProcessExternalCommand(command);
+					var result = averagingFilterTimeCommand.ProcessExternalCommand(command);
 				}
 			}
 
