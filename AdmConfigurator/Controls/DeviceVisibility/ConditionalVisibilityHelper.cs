@@ -26,7 +26,7 @@ namespace AdmConfigurator.Controls.DeviceVisibility
 		public static readonly DependencyProperty VisibilityWithoutAuhtorizationProperty =
 			DependencyProperty.RegisterAttached("VisibilityWithoutAuhtorization", typeof(Visibility),
 				typeof(ConditionalVisibilityHelper),
-				new UIPropertyMetadata(Visibility.Visible, InvisibleWithoutAuhtorizationPropertyChanged));
+				new UIPropertyMetadata(Visibility.Visible, VisibilityWithoutAuhtorizationPropertyChanged));
 
 		/// <summary>
 		/// Зависимая видимость в режиме отладки.
@@ -80,7 +80,7 @@ namespace AdmConfigurator.Controls.DeviceVisibility
 		/// <summary>
 		/// Для элемента сохраняется состояния видимости до момента авторизации.
 		/// </summary>
-		private static void InvisibleWithoutAuhtorizationPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+		private static void VisibilityWithoutAuhtorizationPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
 		{
 			var control = sender as UIElement;
 			if (control != null)
