@@ -571,8 +571,7 @@ namespace AdmConfigurator.ViewModels.Device
 
         private string ExtractPassword(PasswordBox passwordBox)
         {
-            var result = string.IsNullOrEmpty(passwordBox.Password) ? "0" : passwordBox.Password;
-            return result;
+            return string.IsNullOrEmpty(passwordBox.Password) ? "0" : passwordBox.Password;
         }
 
         private void ClearPassword()

@@ -105,7 +105,7 @@ namespace AdmConfigurator.ViewModels.Monitoring
 		/// <param name="firmwareUpdateAvailableArgs">Аргументы обновления прошивки</param>
 		private void OnFirmwareUpdateIsAvailable(object sender, FirmwareUpdateAvailableArgs firmwareUpdateAvailableArgs)
 		{
-			var actualVersion = (uint) firmwareUpdateAvailableArgs.ActualFirmwareVersion;
+			var actualVersion = firmwareUpdateAvailableArgs.ActualFirmwareVersion;
 			FirmwareVersionActualityStatus = (FirmwareVersion < actualVersion) ? FirmwareVersionActualityStatus.NotActual : FirmwareVersionActualityStatus.Actual;
 		}
 

@@ -125,8 +125,7 @@ namespace AdmConfigurator.Models.Device.Bluetooth
                 }
             }
 
-            bool connectionSuccess = await ConnectDevice(ConnectionMaxTryCount, ConnectionTryTimeoutMilliseconds, isRetryCauseOfNetworUnreachable);
-            return connectionSuccess;
+            return await ConnectDevice(ConnectionMaxTryCount, ConnectionTryTimeoutMilliseconds, isRetryCauseOfNetworUnreachable);
         }
 
         /// <summary>

@@ -439,9 +439,7 @@ namespace AdmConfigurator.ViewModels.IO.AnalogInputs
                 return null;
             }
 
-            IAnalogInputSettings settings = analogInputsSettings.FirstOrDefault(settings1 => settings1.Index == Index);
-
-            return settings;
+            return analogInputsSettings.FirstOrDefault(settings1 => settings1.Index == Index);
         }
 
         /// <summary>

@@ -439,7 +439,7 @@ namespace AdmConfigurator.ViewModels.Sensors.Adm20
                 return;
 
             readerSettings.Index = Index;
-            readerSettings.Address = (byte) Address;
+            readerSettings.Address = Address;
 
             var readerMode = Adm20ReaderMode.None;
             if (IsCardDetectionEnabled)

@@ -698,8 +698,7 @@ namespace AdmConfigurator.ViewModels.Sensors.CanBus
             if (configuration == null) return null;
             var sensorSettings = configuration.SensorSettings;
             if (sensorSettings == null) return null;
-            var canBusSettings = sensorSettings.CanBusSettings;
-            return canBusSettings;
+            return sensorSettings.CanBusSettings;
         }
 
         private bool CheckIsCanTagEmpty(CanTag canTag)

@@ -148,9 +148,8 @@ namespace AdmConfigurator.Models.Configuration.SensorSettings.Adm20
         /// <summary>
         /// Проверяет соответствие текущего считывателя последовательного интерфейса считывателю в ADM
         /// </summary>
-        private bool CheckAdm20ReaderEquality(IAdm20Settings data)
+        private bool CheckAdm20ReaderEquality(IAdm20Settings otherAdm20Settings)
         {
-            var otherAdm20Settings = (IAdm20Settings)data;
             var isEqual = ModeSettings.ReaderMode == otherAdm20Settings.ModeSettings.ReaderMode;
             if (ModeSettings.ReaderMode == Adm20ReaderMode.None)
             {

@@ -305,8 +305,7 @@ namespace AdmConfigurator.Models.Device.Commands.Core
             {
                 return default(TAnswer);
             }
-            TAnswer answer = await ReceiveAnswerAsync<TAnswer>(token.Value);
-            return answer;
+            return await ReceiveAnswerAsync<TAnswer>(token.Value);
         }
         #endregion
 

@@ -48,9 +48,7 @@ namespace AdmConfigurator.Models.Device.Commands.LLS_Omnicom
                 throw new CommandAnswerParsingException(CommandData, "replaced input");
             }
 
-            var result = new LLS_Omnicom_Rs232_DataToInputAnswer(replacedInputIndex: Byte.Parse(replacedInputStr), address: Byte.Parse(sensorAddressStr));
-            
-            return result;
+            return new LLS_Omnicom_Rs232_DataToInputAnswer(replacedInputIndex: Byte.Parse(replacedInputStr), address: Byte.Parse(sensorAddressStr));
         }
     }
 }

@@ -114,8 +114,7 @@ namespace AdmConfigurator.Models.Device.Commands.Poll
 
         private AdmProtocol GetPollPacketType(byte[] answerBytes)
         {
-            var pollPacketType = (AdmProtocol) answerBytes[PollPacketTypePosition];
-            return pollPacketType;
+            return (AdmProtocol) answerBytes[PollPacketTypePosition];
         }
 
         private void ParseNavigationData(PollData pollData, byte[] answerBytes)
