@@ -345,10 +345,10 @@ namespace AdmConfigurator.Models.Configuration
                 BeaconSettings.ErrorSleepTime == 0)
             {
                 DeviceFunctioningMode = DeviceFunctioningMode.Tracker;
-                BeaconSettings.MinActivityTime = 300;
-                BeaconSettings.MaxActivityTime = 600;
-                BeaconSettings.SuccessSleepTime = 3600;
-                BeaconSettings.ErrorSleepTime = 1200;
+                BeaconSettings.MinActivityTime = Models.Configuration.BeaconSettings.BeaconSettings.MinActivityTimeAutoTrackerDefault;
+                BeaconSettings.MaxActivityTime = Models.Configuration.BeaconSettings.BeaconSettings.MaxActivityTimeAutoTrackerDefault;
+                BeaconSettings.SuccessSleepTime = Models.Configuration.BeaconSettings.BeaconSettings.SuccessSleepTimeAutoTrackerDefault;
+                BeaconSettings.ErrorSleepTime = Models.Configuration.BeaconSettings.BeaconSettings.ErrorSleepTimeAutoTrackerDefault;
             }
         }
 

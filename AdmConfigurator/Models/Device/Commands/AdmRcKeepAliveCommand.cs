@@ -1,5 +1,6 @@
 using AdmConfigurator.Models.Device.Commands.Core;
 using AdmConfigurator.Models.Device.Commands.Core.Binary;
+using AdmConfigurator.Models.Device.Remote;
 
 namespace AdmConfigurator.Models.Device.Commands
 {
@@ -10,7 +11,7 @@ namespace AdmConfigurator.Models.Device.Commands
     {
         public AdmRcKeepAliveCommand()
         {
-            CommandData = new byte[] { 0xAA };
+            CommandData = new byte[] { AdmRcDevice.KeepAliveByte };
         }
 
         public override bool IsKeepAlive

@@ -8,7 +8,7 @@ namespace AdmConfigurator.ViewModels.Sensors.OneWire
     {
         #region Private fields
 
-        private double _temperature = -300;
+        private double _temperature = OwTempSensorInfo.OwTempNoData;
         private uint _index;
 
         #endregion

@@ -190,7 +190,7 @@ namespace AdmConfigurator.Models.Device.Commands.Poll
 
 		private bool HasCanLogData(byte[] answerBytes)
 		{
-			return answerBytes.Length > 68 && answerBytes[67] == CanLogPresenceMarker;
+			return answerBytes.Length > 68 && answerBytes[CanLogData.CanLogDataSignaturePosition] == CanLogPresenceMarker;
 		}
 
         private Tuple<byte, byte> GetSatellitesCount(byte satellitesCount)
