@@ -21,11 +21,11 @@ namespace AdmConfigurator.Tests.Application
 {
     public class ApplicationServicesTests
     {
-        /// <summary>The feedback receiver as the first commit holds it (encrypted with the real, redacted key).</summary>
+        /// <summary>The feedback receiver as the program holds it (encrypted with the real key, which the code does not hold).</summary>
         private const string FeedbackReceiverAddress = "Zc/FD2rYk9xzBio4/8w7Ywj0OjI=";
 
         /// <summary>
-        /// CryptService's key is redacted in the first commit (it throws on every address), so the receiver of the
+        /// CryptService's key is a placeholder (it throws on every address), so the receiver of the
         /// sent mail is handed over as it would come out of the real key.
         /// </summary>
         private class DecryptedReceiver : ICryptService
