@@ -430,6 +430,7 @@ namespace AdmConfigurator.Models.Configuration
                 new GnssAlwaysLocateModeCommand(IsGnssAlwaysLocateModeEnabled);
             SosButtonEnabledStateCommand sosButtonEnabledStateCommand =
                 new SosButtonEnabledStateCommand(SosButtonEnableState);
+            BatterySaveCommand batterySaveCommand = new BatterySaveCommand(IsBatterySaveEnabled);
 
             var nameCommandList = nameCommand.CommandData.Split(new[] { ' ', ',' });
             var deviceModeCommandList = deviceModeCommand.CommandData.Split(new[] { ' ', ',' });
@@ -438,6 +439,7 @@ namespace AdmConfigurator.Models.Configuration
                 trackerModeCoordinateSourceCommand.CommandData.Split(new[] { ' ', ',' });
             var gnssAlwaysLocateModeCommandList = gnssAlwaysLocateModeCommand.CommandData.Split(new[] { ' ', ',' });
             var sosButtonEnableStateCommandList = sosButtonEnabledStateCommand.CommandData.Split(new[] { ' ', ',' });
+            var batterySaveCommandList = batterySaveCommand.CommandData.Split(new[] { ' ', ',' });
 
             if (command.StartsWith(nameCommandList[0]))
             {
@@ -491,6 +493,14 @@ namespace AdmConfigurator.Models.Configuration
                 {
                     bool updatedSosButtonEnableState = sosButtonEnabledStateCommand.ProcessExternalCommand(command);
                     otherConfiguration.SosButtonEnableState = updatedSosButtonEnableState;
+                }
+            }
+            else if (command.StartsWith(batterySaveCommandList[0]))
+            {
+                if (!Equals(batterySaveCommand.CommandData, command))
+                {
+                    bool updatedBatterySaveState = batterySaveCommand.ProcessExternalCommand(command);
+                    otherConfiguration.IsBatterySaveEnabled = updatedBatterySaveState;
                 }
             }
 

@@ -1065,7 +1065,7 @@ namespace AdmConfigurator.ViewModels.Sensors
             FuelLow = crashFlags.HasFlag(CanLogCrashFlags.FuelLow);
             Stop = crashFlags.HasFlag(CanLogCrashFlags.Stop);
             Oil = crashFlags.HasFlag(CanLogCrashFlags.Oil);
-            CoolerTemp = crashFlags.HasFlag(CanLogCrashFlags.Oil);
+            CoolerTemp = crashFlags.HasFlag(CanLogCrashFlags.CoolerTemp);
             BreakSystem = crashFlags.HasFlag(CanLogCrashFlags.BreakSystem);
             Battery = crashFlags.HasFlag(CanLogCrashFlags.Battery);
             Srs = crashFlags.HasFlag(CanLogCrashFlags.SRS);

@@ -155,14 +155,17 @@ namespace AdmConfigurator.Tests.Config
             await _service.LoadAdmcfgConfigurationFileAsync(Path.Combine(_directory, "profile.admcfg"));
             Assert.Equal(("ADM100", "127.0.0.1", 5000, 10, 120), Settings(_service.CurrentConfiguration));
 
-            // a profile written by hand: a name with spaces; the alarm numbers cleared, then one added, in the file's copy alone
+            // a profile written by hand: a name with spaces; the alarm numbers cleared, then one added, in the file's copy alone;
+            // an input's averaging time and battery saving
             var path = Path.Combine(_directory, "hand.txt");
-            File.WriteAllLines(path, new[] { "NAME Truck 1", "EVENTLIST 255", "EVENTLIST +79001234567" });
+            File.WriteAllLines(path, new[] { "NAME Truck 1", "EVENTLIST 255", "EVENTLIST +79001234567", "INFILTER 1,2000", "BATSAVE 6" });
             _service.CurrentConfiguration.EventSettings.AlarmTelephoneNumbers = new List<string> { "+70000000000" };
             await _service.LoadTxtConfigurationFileAsync(path);
             Assert.Equal("Truck 1", _service.DeviceConfigurationFromFile.Name);
             Assert.Equal(new[] { "+79001234567" }, _service.DeviceConfigurationFromFile.EventSettings.AlarmTelephoneNumbers);
             Assert.Equal(new[] { "+70000000000" }, _service.CurrentConfiguration.EventSettings.AlarmTelephoneNumbers);
+            Assert.Equal(2000, _service.DeviceConfigurationFromFile.IoSettings.AnalogInputs[1].AveragingFilterTime);
+            Assert.True(_service.DeviceConfigurationFromFile.IsBatterySaveEnabled);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using AdmConfigurator.Models;
 using AdmConfigurator.Models.Configuration;
 using AdmConfigurator.Models.Configuration.Service;
 using AdmConfigurator.Models.Device;
+using AdmConfigurator.Models.Device.Commands.Poll;
 using AdmConfigurator.ViewModels.CommandShell;
 using AdmConfigurator.ViewModels.Sensors;
 using AdmConfigurator.ViewModels.Sensors.LLS;
@@ -155,6 +156,16 @@ namespace AdmConfigurator.Tests.ViewModels
                 Assert.Equal(Rs232_SensorType.CanLog, port.SelectedSensorType);
                 Assert.Equal(new[] { Rs232_SensorType.CanLog }, sensorTypeChanges);
                 Assert.True(port.CanLogMonitoringViewModel.NeedCanLogDepricatedModeWarning);
+
+                // a poll with a CAN-LOG block: the coolant temperature warning is shown as such, not as the oil warning
+                var poll = new PollCommand(_deviceService.GetFeatureMap());
+                var canLogPoll = new byte[131];
+                canLogPoll[67] = 64;
+                canLogPoll[97] = 0x04;
+                poll.ProcessAnswer(string.Concat(canLogPoll.Select(value => value.ToString("X2"))));
+                Messenger.Default.Send(poll.GetAnswer(), "DevicePolled");
+                Assert.Equal((true, false), (port.CanLogMonitoringViewModel.CoolerTemp, port.CanLogMonitoringViewModel.Oil));
+
                 Messenger.Default.Send<IConfiguration>(configuration, "ConfigurationSaving");
                 Assert.Equal(AdmDevice_Rs232_SensorType.CANLog_COM, portSettings.SensorType);
 

@@ -272,6 +272,8 @@ namespace AdmConfigurator.Models.Configuration.IoSettings
 				if (!Equals(averagingFilterTimeCommand.CommandData, command))
 				{
 					var result = averagingFilterTimeCommand.ProcessExternalCommand(command);
+					var averagingTimeValues = command.Split(' ', ',');
+					otherConfiguration.IoSettings.AnalogInputs[int.Parse(averagingTimeValues[1])].AveragingFilterTime = int.Parse(averagingTimeValues[2]);
 				}
 			}
 

@@ -10,10 +10,10 @@ namespace AdmConfigurator.Models.Device.Commands.BluetoothPeriphery.BleSensorAdm
             Empty = 0x00,
             DetachmentFlag = 0x01,
             DetachmentEventFlag = 0x02,
-            AttachmentEventFlag = 0x03,
-            UnlockFlag = 0x04,
-            RotationFlag = 0x05,
-            RotationEventFlag = 0x06,
+            AttachmentEventFlag = 0x04,
+            UnlockFlag = 0x08,
+            RotationFlag = 0x10,
+            RotationEventFlag = 0x20,
         }
 
         public CapStatus CapStat
